@@ -1,0 +1,32 @@
+using System.ComponentModel;
+
+namespace Zats.Services
+{
+    /// <summary>
+    /// Represents Z-Wave Firmware Md command class prepare status.
+    /// </summary>
+    public enum FirmwareMdPrepareStatusNames : byte
+    {
+        [Description("0x00 Invalid IDs")]
+        InvalidIds = 0x00,
+
+        [Description("0x01 No authentication")]
+        NoAuth = 0x01,
+
+        [Description("0x02 Invalid fragment size")]
+        InvalidFragmentSize = 0x02,
+
+        [Description("0x03 Is not downloadable")]
+        IsNotDownloadable = 0x03,
+
+        [Description("0x04 Invalid hardware version")]
+        InvalidHardwareVersion = 0x04,
+
+        /// <summary>
+        /// Only 0xFF starts the transfer. 0x05 to 0xFE have no member, and an unset field reads as
+        /// InvalidIds.
+        /// </summary>
+        [Description("0xFF Initiating transfer")]
+        InitiatingTransfer = 0xFF,
+    }
+}

@@ -1,0 +1,71 @@
+namespace Zats.Services
+{
+    /// <summary>
+    /// Byte values are sent on the wire; they must not be renumbered. Ids 0x64 to 0x7E and 0x84 to
+    /// 0x9E are not named.
+    /// </summary>
+    public enum IndicatorIdNames : byte
+    {
+        [System.ComponentModel.Description("0x01 Armed")] Armed = 0x01,
+        [System.ComponentModel.Description("0x02 Not Armed")] NotArmed = 0x02,
+        [System.ComponentModel.Description("0x03 Ready")] Ready = 0x03,
+        [System.ComponentModel.Description("0x04 Fault")] Fault = 0x04,
+        [System.ComponentModel.Description("0x05 Busy")] Busy = 0x05,
+        [System.ComponentModel.Description("0x06 Enter ID")] EnterId = 0x06,
+        [System.ComponentModel.Description("0x07 Enter PIN")] EnterPin = 0x07,
+        [System.ComponentModel.Description("0x08 Code Accepted")] CodeAccepted = 0x08,
+        [System.ComponentModel.Description("0x09 Code not Accepted")] CodeNotAccepted = 0x09,
+        [System.ComponentModel.Description("0x0A Armed Stay")] ArmedStay = 0x0A,
+        /// <summary>
+        /// The description text reads 0x0 but the value is 0x0B.
+        /// </summary>
+        [System.ComponentModel.Description("0x0 Armed Away")] ArmedAway = 0x0B,
+        [System.ComponentModel.Description("0x0C Alarming")] Alarming = 0x0C,
+        [System.ComponentModel.Description("0x0D Alarming Burglar")] AlarmingBurglar = 0x0D,
+        [System.ComponentModel.Description("0x0E Alarming Smoke Fire")] AlarmingSmokeFire = 0x0E,
+        [System.ComponentModel.Description("0x0F Alarming Carbon Monoxide")] AlarmingCarbonMonoxide = 0x0F,
+        [System.ComponentModel.Description("0x10 Bypass Challenge")] BypassChallenge = 0x10,
+        [System.ComponentModel.Description("0x11 Entry Delay")] EntryDelay = 0x11,
+        [System.ComponentModel.Description("0x12 Exit Delay")] ExitDelay = 0x12,
+        [System.ComponentModel.Description("0x13 Alarming Medical")] AlarmingMedical = 0x13,
+        [System.ComponentModel.Description("0x14 Alarming Freeze Warning")] AlarmingFreezeWarning = 0x14,
+        [System.ComponentModel.Description("0x15 Alarming Water Leak")] AlarmingWaterLeak = 0x15,
+        [System.ComponentModel.Description("0x16 Alarming Panic")] AlarmingPanic = 0x16,
+        [System.ComponentModel.Description("0x20 Zone 1 Armed")] Zone1Armed = 0x20,
+        [System.ComponentModel.Description("0x21 Zone 2 Armed")] Zone2Armed = 0x21,
+        [System.ComponentModel.Description("0x22 Zone 3 Armed")] Zone3Armed = 0x22,
+        [System.ComponentModel.Description("0x23 Zone 4 Armed")] Zone4Armed = 0x23,
+        [System.ComponentModel.Description("0x24 Zone 5 Armed")] Zone5Armed = 0x24,
+        [System.ComponentModel.Description("0x25 Zone 6 Armed")] Zone6Armed = 0x25,
+        [System.ComponentModel.Description("0x26 Zone 7 Armed")] Zone7Armed = 0x26,
+        [System.ComponentModel.Description("0x27 Zone 8 Armed")] Zone8Armed = 0x27,
+        [System.ComponentModel.Description("0x30 LCD Backlight")] LcdBacklight = 0x30,
+        [System.ComponentModel.Description("0x40 Button Backlight Letters")] ButtonBacklightLetters = 0x40,
+        [System.ComponentModel.Description("0x41 Button Backlight Digits")] ButtonBacklightDigits = 0x41,
+        [System.ComponentModel.Description("0x42 Button Backlight Command")] ButtonBacklightCommand = 0x42,
+        [System.ComponentModel.Description("0x43 Button 1 Indication")] Button1Indication = 0x43,
+        [System.ComponentModel.Description("0x44 Button 2 Indication")] Button2Indication = 0x44,
+        [System.ComponentModel.Description("0x45 Button 3 Indication")] Button3Indication = 0x45,
+        [System.ComponentModel.Description("0x46 Button 4 Indication")] Button4Indication = 0x46,
+        [System.ComponentModel.Description("0x47 Button 5 Indication")] Button5Indication = 0x47,
+        [System.ComponentModel.Description("0x48 Button 6 Indication")] Button6Indication = 0x48,
+        [System.ComponentModel.Description("0x49 Button 7 Indication")] Button7Indication = 0x49,
+        [System.ComponentModel.Description("0x4A Button 8 Indication")] Button8Indication = 0x4A,
+        [System.ComponentModel.Description("0x4B Button 9 Indication")] Button9Indication = 0x4B,
+        [System.ComponentModel.Description("0x4C Button 10 Indication")] Button10Indication = 0x4C,
+        [System.ComponentModel.Description("0x4D Button 11 Indication")] Button11Indication = 0x4D,
+        [System.ComponentModel.Description("0x4E Button 12 Indication")] Button12Indication = 0x4E,
+        [System.ComponentModel.Description("0x50 Node Identify")] NodeIdentify = 0x50,
+        [System.ComponentModel.Description("0x60 Generic Event Sound Notification 1")] GenericEventSoundNotification1 = 0x60,
+        [System.ComponentModel.Description("0x61 Generic Event Sound Notification 2")] GenericEventSoundNotification2 = 0x61,
+        [System.ComponentModel.Description("0x62 Generic Event Sound Notification 3")] GenericEventSoundNotification3 = 0x62,
+        [System.ComponentModel.Description("0x63 Generic Event Sound Notification 4")] GenericEventSoundNotification4 = 0x63,
+        [System.ComponentModel.Description("0x7F Generic Event Sound Notification 32")] GenericEventSoundNotification32 = 0x7F,
+        [System.ComponentModel.Description("0x80 Manufacturer Defined Indicator 1")] ManufacturerDefinedIndicator1 = 0x80,
+        [System.ComponentModel.Description("0x81 Manufacturer Defined Indicator 2")] ManufacturerDefinedIndicator2 = 0x81,
+        [System.ComponentModel.Description("0x82 Manufacturer Defined Indicator 3")] ManufacturerDefinedIndicator3 = 0x82,
+        [System.ComponentModel.Description("0x83 Manufacturer Defined Indicator 4")] ManufacturerDefinedIndicator4 = 0x83,
+        [System.ComponentModel.Description("0x9F Manufacturer Defined Indicator 32")] ManufacturerDefinedIndicator32 = 0x9F,
+        [System.ComponentModel.Description("0xF0 Buzzer")] Buzzer = 0xF0,
+    }
+}
