@@ -14,6 +14,14 @@ namespace Zats.Services
         Readonly = 0,
         Config = 1,
         Edit = 2,
-        View = 4
+        View = 4,
+        // The names the front end reads; each stands for one of the flags above.
+        Endpoints = Config,
+        ExposedOnlyWhenConfiguringSupport = Config,
+        Runtime = Edit,
+        ExposedOnlyWhenRuntimeSupport = Edit,
+        StaticFirst = View,
+        ExposedInView = View,
+        ReadWrite = Config | View
     }
 }

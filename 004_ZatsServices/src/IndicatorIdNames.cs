@@ -67,5 +67,9 @@ namespace Zats.Services
         [System.ComponentModel.Description("0x83 Manufacturer Defined Indicator 4")] ManufacturerDefinedIndicator4 = 0x83,
         [System.ComponentModel.Description("0x9F Manufacturer Defined Indicator 32")] ManufacturerDefinedIndicator32 = 0x9F,
         [System.ComponentModel.Description("0xF0 Buzzer")] Buzzer = 0xF0,
+        // Names the front end uses for indicators above.
+        BackLighting = LcdBacklight,
+        ManufacturerDefined = ManufacturerDefinedIndicator1,
+        ZniiaSpecialAppearance = ManufacturerDefinedIndicator2,
     }
 }

@@ -15,6 +15,11 @@ namespace Zats.Services
         [System.ComponentModel.Description("0x07 Timeout Sec")] TimeoutSec = 0x07,
         [System.ComponentModel.Description("0x08 Timeout 1/100 Sec")] TimeoutHSec = 0x08,
         [System.ComponentModel.Description("0x09 Volume")] Volume = 0x09,
-        [System.ComponentModel.Description("0x10 Advertise Sleep")] AdvertiseSleep = 0x10
+        [System.ComponentModel.Description("0x10 Advertise Sleep")] AdvertiseSleep = 0x10,
+        // Names the front end uses for properties above.
+        Low = SpecificLevel,
+        Status = OnOff,
+        HoursMinutes = TimeoutMin,
+        Timeout = TimeoutSec
     }
 }
