@@ -12,5 +12,8 @@ namespace Zats.Services
 
         [Description("0xFF On")]
         On = 0xFF,
+        // Names the front end uses.
+        Inactivate = Off,
+        NotInitialized = Off
     }
 }

@@ -15,5 +15,8 @@ namespace Zats.Services
 
         [Description("0x02 Visual notification")]
         VisualNotification = 0x02,
+        // Names the front end uses.
+        BarrierEventSignalingSubsystem = VisualNotification,
+        BarrierPositionIndicatorAndAudibleNotificationSubsystem = AudibleNotification
     }
 }

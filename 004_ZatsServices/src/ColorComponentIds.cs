@@ -31,5 +31,8 @@ namespace Zats.Services
 
         [Description("0x07 Purple")]
         Purple = 0x07,
+        // Names the front end uses.
+        Warm = WarmWhite,
+        Warm_white = WarmWhite
     }
 }

@@ -18,5 +18,8 @@ namespace Zats.Services
 
         [Description("0x03 Bit Field")]
         BitField = 0x03,
+        // Names the front end uses.
+        SignedInteger = SignedInt,
+        UnsignedInteger = UnsignedInt
     }
 }

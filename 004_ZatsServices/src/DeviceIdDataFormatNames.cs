@@ -12,5 +12,7 @@ namespace Zats.Services
 
         [Description("0x01 Binary")]
         Binary = 0x01,
+        // Names the front end uses.
+        UTF8EncodingDataFormat = UTF8
     }
 }

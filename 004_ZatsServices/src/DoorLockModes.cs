@@ -28,5 +28,10 @@ namespace Zats.Services
 
         [Description("0xFF Secured")]
         Secured = 0xFF,
+        // Names the front end uses (0xFE: state unknown).
+        UnsecuredTimeout = UnsecuredWithTimeout,
+        Closed = Secured,
+        ClosedTimeout = Secured,
+        NotAvailable = 0xFE
     }
 }

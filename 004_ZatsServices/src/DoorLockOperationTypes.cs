@@ -14,5 +14,8 @@ namespace Zats.Services
 
         [Description("0x02 Timed operation")]
         TimedOperation = 0x02,
+        // Names the front end uses.
+        Constant = ConstantOperation,
+        Timed = TimedOperation
     }
 }

@@ -18,5 +18,8 @@ namespace Zats.Services
 
         [Description("0x03 MD5")]
         MD5 = 0x03,
+        // Names the front end uses.
+        None = NA,
+        Status = RAW
     }
 }

@@ -85,5 +85,31 @@ namespace Zats.Services
 
         [Description("0x18 Test")]
         Test = 0x18,
+        // Names the front end uses; those without a counterpart above follow the last event type.
+        CachingOfKeysStarted = Caching,
+        CachedKeysAreReported = CachedKeys,
+        CachedKeysAreReportedButTheyAreInvalid = 0x19,
+        NonSecureKeyMessageReceived = 0x1A,
+        KeyPressed = 0x1B,
+        KeyReleased = 0x1C,
+        KeyHeldDown = 0x1D,
+        InvalidCodeEntered = 0x1E,
+        Arm1Attempt = Arm1,
+        Arm2Attempt = Arm2,
+        Arm3Attempt = Arm3,
+        Arm4Attempt = Arm4,
+        Disarm1Attempt = 0x1F,
+        Disarm2Attempt = 0x20,
+        Disarm3Attempt = 0x21,
+        Disarm4Attempt = 0x22,
+        Alarm1Attempt = 0x23,
+        Alarm2Attempt = 0x24,
+        Alarm3Attempt = 0x25,
+        Alarm4Attempt = 0x26,
+        ASCIICharRXTimeout = 0x27,
+        MDCheckRX = 0x28,
+        MDCheckSRX = 0x29,
+        AddCodeAttempt = 0x2A,
+        DeleteCodeAttempt = 0x2B
     }
 }

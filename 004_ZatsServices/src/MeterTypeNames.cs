@@ -10,6 +10,8 @@ namespace Zats.Services
         [System.ComponentModel.Description("0x02 Gas")] Gas = 0x02,
         [System.ComponentModel.Description("0x03 Water")] Water = 0x03,
         [System.ComponentModel.Description("0x04 Heating")] Heating = 0x04,
-        [System.ComponentModel.Description("0x05 Cooling")] Cooling = 0x05
+        [System.ComponentModel.Description("0x05 Cooling")] Cooling = 0x05,
+        // Names the front end uses.
+        V6Electricity = Electric
     }
 }

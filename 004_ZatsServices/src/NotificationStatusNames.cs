@@ -10,6 +10,9 @@ namespace Zats.Services
         [Description("0x00 Unsolicited Reports disabled")]
         UnsolicitedReportsDisabled = 0,
         [Description("0xFF Unsolicited Reports enabled")]
-        UnsolicitedReportsEnabled = 255
+        UnsolicitedReportsEnabled = 255,
+        // Names the front end uses.
+        Active = UnsolicitedReportsEnabled,
+        Idle = UnsolicitedReportsDisabled
     }
 }

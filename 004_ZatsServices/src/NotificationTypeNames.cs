@@ -54,6 +54,9 @@ namespace Zats.Services
         [Description("0x15 Water Quality Monitoring")]
         WaterQualityMonitoring = 21,
         [Description("0x16 Home Monitoring")]
-        HomeMonitoring = 22
+        HomeMonitoring = 22,
+        // Names the front end uses.
+        Access_Control = AccessControl,
+        Burglar = HomeSecurity
     }
 }
