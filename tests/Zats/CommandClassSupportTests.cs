@@ -24,10 +24,15 @@ namespace Tests.Zats
             return network;
         }
 
+        // A frame for an end point comes in Multi Channel encapsulation.
         static List<SendDataExOperation> Receive(NetworkViewPoint network, byte[] cmd, byte endPoint = 0, SecuritySchemes scheme = SecuritySchemes.NONE, ushort from = 1)
         {
             network.SentFrames.Clear();
-            network.ReceiveFrame(new AchData(new NodeTag(from), new NodeTag(2, endPoint), cmd, scheme));
+            if (endPoint != 0)
+            {
+                cmd = new byte[] { 0x60, 0x0D, 0x00, endPoint }.Concat(cmd).ToArray();
+            }
+            network.ReceiveFrame(new AchData(new NodeTag(from), new NodeTag(2), cmd, scheme));
             return network.SentFrames.ToList();
         }
 
@@ -53,8 +58,7 @@ namespace Tests.Zats
             Assert.Equal(new NodeTag(1), sent.DstNode);
 
             sent = Receive(network, new byte[] { 0x87, 0x02, 0x30 }, endPoint: 1).Single();
-            Assert.Equal(new byte[] { 0x87, 0x03, 0x00, 0x02, 0x30, 0x02, 0x00, 0x30, 0x07, 0x1E }, sent.Data);
-            Assert.Equal(new NodeTag(2, 1), sent.SrcNode);
+            Assert.Equal(new byte[] { 0x60, 0x0D, 0x01, 0x00, 0x87, 0x03, 0x00, 0x02, 0x30, 0x02, 0x00, 0x30, 0x07, 0x1E }, sent.Data);
         }
 
         [Fact]

@@ -35,23 +35,25 @@ namespace ZWave.Devices
         }
 
         /// <summary>
-        /// Takes a frame received for this node: a Supervision Get is answered with a Supervision Report after its
-        /// command has gone to the handlers of its class; any other frame goes to the handlers of its class.
+        /// Takes a frame received for this node: CRC-16 and Multi Channel encapsulation are taken off (giving the end
+        /// points); a Supervision Get is answered with a Supervision Report after its command has gone to the handlers
+        /// of its class; any other frame goes to the handlers of its class.
         /// </summary>
         public void ReceiveFrame(AchData frame)
         {
-            byte[] cmd = frame.Command;
-            if (cmd == null || cmd.Length == 0)
+            frame = Decapsulate(frame);
+            if (frame == null)
             {
                 return;
             }
+            byte[] cmd = frame.Command;
             if (cmd.Length > 1 && cmd[0] == COMMAND_CLASS_SUPERVISION.ID && cmd[1] == COMMAND_CLASS_SUPERVISION.SUPERVISION_GET.ID)
             {
                 COMMAND_CLASS_SUPERVISION.SUPERVISION_GET supervisionGet = cmd;
-                AchData inner = frame with { Command = supervisionGet.encapsulatedCommand.ToArray() };
+                AchData inner = Decapsulate(frame with { Command = supervisionGet.encapsulatedCommand.ToArray() });
                 COMMAND_CLASS_SUPERVISION.SUPERVISION_REPORT supervisionReport = new COMMAND_CLASS_SUPERVISION.SUPERVISION_REPORT();
                 supervisionReport.properties1.sessionId = supervisionGet.properties1.sessionId;
-                if (inner.Command.Length > 0)
+                if (inner != null)
                 {
                     Dispatch(inner);
                     foreach (var handler in Handlers.Where(h => h.CommandClassId == inner.Command[0] && h.DstNode.EndPointId == inner.DstNode.EndPointId).ToList())
@@ -64,6 +66,61 @@ namespace ZWave.Devices
                 return;
             }
             Dispatch(frame);
+        }
+
+        /// <summary>
+        /// The frame without CRC-16 and Multi Channel encapsulation; null for an empty one, one with a wrong checksum
+        /// and one sent to several end points at once (bit address).
+        /// </summary>
+        private static AchData Decapsulate(AchData frame)
+        {
+            byte[] cmd = frame.Command;
+            if (cmd == null || cmd.Length == 0)
+            {
+                return null;
+            }
+            if (cmd.Length >= 6 && cmd[0] == COMMAND_CLASS_CRC_16_ENCAP.ID && cmd[1] == COMMAND_CLASS_CRC_16_ENCAP.CRC_16_ENCAP.ID)
+            {
+                COMMAND_CLASS_CRC_16_ENCAP.CRC_16_ENCAP encap = cmd;
+                ushort crc = Crc16(cmd, cmd.Length - 2);
+                if (encap.checksum[0] != (byte)(crc >> 8) || encap.checksum[1] != (byte)crc)
+                {
+                    return null;
+                }
+                return Decapsulate(frame with { Command = new byte[] { encap.commandClass, encap.command }.Concat(encap.data).ToArray() });
+            }
+            if (cmd.Length >= 6 && cmd[0] == COMMAND_CLASS_MULTI_CHANNEL_V3.ID && cmd[1] == COMMAND_CLASS_MULTI_CHANNEL_V3.MULTI_CHANNEL_CMD_ENCAP.ID)
+            {
+                COMMAND_CLASS_MULTI_CHANNEL_V3.MULTI_CHANNEL_CMD_ENCAP encap = cmd;
+                if (encap.properties2.bitAddress == 1)
+                {
+                    return null;
+                }
+                return Decapsulate(frame with
+                {
+                    SrcNode = frame.SrcNode with { EndPointId = encap.properties1.sourceEndPoint },
+                    DstNode = frame.DstNode with { EndPointId = encap.properties2.destinationEndPoint },
+                    Command = new byte[] { encap.commandClass, encap.command }.Concat(encap.parameter).ToArray()
+                });
+            }
+            return frame;
+        }
+
+        /// <summary>
+        /// CRC-CCITT (polynomial 0x1021, start 0x1D0F) of the first length bytes, as CRC-16 encapsulation uses it.
+        /// </summary>
+        public static ushort Crc16(byte[] data, int length)
+        {
+            ushort crc = 0x1D0F;
+            for (int i = 0; i < length; i++)
+            {
+                crc ^= (ushort)(data[i] << 8);
+                for (int bit = 0; bit < 8; bit++)
+                {
+                    crc = (crc & 0x8000) != 0 ? (ushort)((crc << 1) ^ 0x1021) : (ushort)(crc << 1);
+                }
+            }
+            return crc;
         }
 
         private void Dispatch(AchData frame)
@@ -79,10 +136,24 @@ namespace ZWave.Devices
             }
         }
 
+        /// <summary>
+        /// Sends a frame; one from or to an end point goes in Multi Channel encapsulation.
+        /// </summary>
         public void Send(ApiOperation operation)
         {
             if (operation is SendDataExOperation sendData && sendData.Data != null)
             {
+                if ((sendData.SrcNode.EndPointId != 0 || sendData.DstNode.EndPointId != 0) && sendData.Data.Length > 1)
+                {
+                    COMMAND_CLASS_MULTI_CHANNEL_V3.MULTI_CHANNEL_CMD_ENCAP encap = new COMMAND_CLASS_MULTI_CHANNEL_V3.MULTI_CHANNEL_CMD_ENCAP();
+                    encap.properties1.sourceEndPoint = sendData.SrcNode.EndPointId;
+                    encap.properties2.destinationEndPoint = sendData.DstNode.EndPointId;
+                    encap.commandClass = sendData.Data[0];
+                    encap.command = sendData.Data[1];
+                    encap.parameter = sendData.Data.Skip(2).ToList();
+                    sendData = new SendDataExOperation(this, sendData.SrcNode, sendData.DstNode, encap, sendData.TxOptions, sendData.TxSecOptions,
+                        sendData.SecurityScheme, sendData.TxOptions2);
+                }
                 SentFrames.Add(sendData);
             }
         }
