@@ -15,7 +15,7 @@ namespace Zats.Services
         Config = 1,
         Edit = 2,
         View = 4,
-        // The names the front end reads; each stands for one of the flags above.
+        // The names the front end reads, standing for the flags above.
         Endpoints = Config,
         ExposedOnlyWhenConfiguringSupport = Config,
         Runtime = Edit,
