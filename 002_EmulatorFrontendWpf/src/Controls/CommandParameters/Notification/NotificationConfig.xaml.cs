@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using EmulatorFrontendWpf.Models;
 using System.Linq;
-using EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 using System.Collections.Generic;
 using Zats.Services;
 using EmulatorFrontendWpf.Controls.CommandParameters.Notification;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Zats.Services;
 using EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl;
-using EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 using EmulatorFrontendWpf.Utils;
 using EmulatorFrontendWpf.Utils.ControlUtils.Validation;
 

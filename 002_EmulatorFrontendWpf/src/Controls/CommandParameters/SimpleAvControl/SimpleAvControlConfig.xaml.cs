@@ -4,7 +4,7 @@ using Zats.Services;
 using EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl;
 using EmulatorFrontendWpf.Models;
 using System.Linq;
-using EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 using System.Collections.Generic;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl
