@@ -20,12 +20,10 @@ using JsonRPC.Shared.Classes;
 using JsonRPC.Shared.Connections;
 using JsonRPC.Shared.Utils;
 using Utils;
-using Utils.Statistics;
 using Utils.UI;
 using Utils.UI.Bind;
 
 using ZWaveControllerUI.Bind;
-using ZWaveControllerUI.UI.Bind;
 
 
 namespace EmulatorFrontendWpf

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using Utils;
 using Utils.UI;
-using Utils.UI.Helpers;
 using Utils.UI.Wrappers;
 using ZWave.BasicApplication;
 using ZWave.Devices;

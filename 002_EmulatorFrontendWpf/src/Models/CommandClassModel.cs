@@ -14,7 +14,6 @@ using EmulatorFrontendWpf.Attributes;
 using EmulatorFrontendWpf.Classes;
 using EmulatorFrontendWpf.Controls;
 using EmulatorFrontendWpf.Manager;
-using Zats.Classes;
 using ZWave.Xml.Application;
 
 namespace EmulatorFrontendWpf.Models

@@ -20,7 +20,7 @@ using EmulatorFrontendWpf.Controls.CommandParameters.Version;
 using EmulatorFrontendWpf.Controls.CommandParameters.WindowCovering;
 using EmulatorFrontendWpf.Manager;
 using EmulatorFrontendWpf.Models;
-using EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 using EmulatorFrontendWpf.ViewModels;
 using JsonRPC.Shared.Models.EmulatedDevice;
 using System;

@@ -8,7 +8,7 @@ using EmulatorFrontendWpf.Utils.ControlUtils;
 using EmulatorFrontendWpf.Manager;
 using EmulatorFrontendWpf.Models;
 using EmulatorFrontendWpf.Utils;
-using EmulatorFrontendWpf.Utils.GlobalMessages.Views;
+using static EmulatorFrontendWpf.Utils.GlobalMessages.Views;
 
 
 namespace EmulatorFrontendWpf.Windows

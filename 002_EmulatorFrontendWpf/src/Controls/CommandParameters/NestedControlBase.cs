@@ -334,7 +334,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
         /// the placeholder; with noEvents the list's selection handler does not run for it.
         /// </summary>
         public void UpdateDisplays<TDisplay, TItem>(ComboBox list, IList<TItem> items, bool addChildEnabled,
-            SelectionChangedEventHandler selectionHandler, bool noEvents = false, TItem selected = default)
+            SelectionChangedEventHandler selectionHandler, bool noEvents = false, TItem selectedSourceInstance = default)
             where TDisplay : NestedDisplayBase, new() where TItem : INestedItem
         {
             List<NestedDisplayBase> displays = new List<NestedDisplayBase> { new TDisplay { IsPlaceholder = true } };
@@ -347,7 +347,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
                 displays.Add(new TDisplay { IsCreator = true });
             }
             object shown = list.SelectedItem is NestedDisplayBase current && !current.IsCreator && !current.IsPlaceholder ? current.BaseItem : null;
-            object select = selected != null ? selected : noEvents ? shown : null;
+            object select = selectedSourceInstance != null ? selectedSourceInstance : noEvents ? shown : null;
 
             if (noEvents) list.SelectionChanged -= selectionHandler;
             list.ItemsSource = displays;
@@ -361,14 +361,14 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
         /// that namespace that exposes the item type.
         /// </summary>
         public void UpdateDisplays<TItem>(ComboBox list, IList<TItem> items, bool addChildEnabled,
-            SelectionChangedEventHandler selectionHandler, bool noEvents = false, TItem selected = default) where TItem : INestedItem
+            SelectionChangedEventHandler selectionHandler, bool noEvents = false, TItem selectedSourceInstance = default) where TItem : INestedItem
         {
             Type owner = selectionHandler.Method.DeclaringType;
             Type display = owner.Assembly.GetTypes().First(t => t.Namespace == owner.Namespace && typeof(NestedDisplayBase).IsAssignableFrom(t)
                 && !t.IsAbstract && t.GetProperties().Any(p => p.PropertyType == typeof(TItem)));
             GetType().GetMethods().First(m => m.Name == nameof(UpdateDisplays) && m.GetGenericArguments().Length == 2)
                 .MakeGenericMethod(display, typeof(TItem))
-                .Invoke(this, new object[] { list, items, addChildEnabled, selectionHandler, noEvents, selected });
+                .Invoke(this, new object[] { list, items, addChildEnabled, selectionHandler, noEvents, selectedSourceInstance });
         }
     }
 }

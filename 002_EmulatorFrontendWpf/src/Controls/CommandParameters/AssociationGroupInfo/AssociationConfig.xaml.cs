@@ -1,3 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+using EmulatorFrontendWpf.Models;
+using EmulatorFrontendWpf.Utils;
+using EmulatorFrontendWpf.Utils.ControlUtils;
+using Zats.Services;
+using ZWave.CommandClasses;
+using ZWave.Xml.Application;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+
 namespace EmulatorFrontendWpf.Controls.CommandParameters.AssociationGroupInfo;
 
 /// <summary>

@@ -1,3 +1,11 @@
+using System.Windows;
+using System.Windows.Controls;
+using EmulatorFrontendWpf.Models;
+using EmulatorFrontendWpf.Utils;
+using EmulatorFrontendWpf.Utils.ControlUtils;
+using Zats.Services;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+
 namespace EmulatorFrontendWpf.Controls.CommandParameters.BarrierOperator;
 
 /// <summary>

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ZAccessoriesFrontend;
 using Zats.Services;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.ColorSwitch
