@@ -13,6 +13,7 @@ using JsonRPC.Shared.Utils;
 using Newtonsoft.Json;
 using NJsonSchema;
 using NJsonSchema.Generation;
+using NJsonSchema.NewtonsoftJson.Generation;
 using Utils;
 using Zats.Services;
 using ZWave.Enums;
@@ -218,7 +219,7 @@ namespace EmulatorFrontendWpf.Utils
             EmulatedDeviceConfigVersioning emulatedDeviceConfigVersioning = JsonUtils.JsonStr2Obj<EmulatedDeviceConfigVersioning>(fileContent);
             // Extra properties are allowed, so files that carry fields unknown to this schema
             // still validate.
-            JsonSchemaGeneratorSettings jsonSchemaGeneratorSettings = new JsonSchemaGeneratorSettings
+            JsonSchemaGeneratorSettings jsonSchemaGeneratorSettings = new NewtonsoftJsonSchemaGeneratorSettings
             {
                 AlwaysAllowAdditionalObjectProperties = true,
             };
