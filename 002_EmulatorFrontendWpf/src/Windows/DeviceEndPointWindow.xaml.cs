@@ -19,6 +19,16 @@ namespace EmulatorFrontendWpf.Windows
 
         private DeviceDataModel Device => deviceView.DeviceDataModel;
 
+        /// <summary>
+        /// A new device: its name and root end point (NewDeviceConfig gives the configuration).
+        /// </summary>
+        public DeviceEndPointWindow()
+        {
+            InitializeComponent();
+            Title = "New Device";
+            EndPointControl.Configure();
+        }
+
         public DeviceEndPointWindow(DeviceView deviceView, EndPointConfig endPoint = null)
         {
             this.deviceView = deviceView;
@@ -44,6 +54,12 @@ namespace EmulatorFrontendWpf.Windows
             {
                 EmulatorFrontendManager.Instance.MessageWindow.Setup("Please select a device type and the generic and specific device class" +
                     (EndPointControl.IsRootDevice ? ", and give the device a name that no other device has." : "."), MessageBoxButton.OK, this).ShowDialog();
+                return;
+            }
+
+            if (deviceView == null)
+            {
+                DialogResult = true;
                 return;
             }
 
@@ -76,6 +92,25 @@ namespace EmulatorFrontendWpf.Windows
             DeviceViewUtils.UpdateCommandClassList(deviceView);
             DeviceDataModelUtils.SaveOpenedDeviceTabs(EmulatorFrontendManager.Instance.DeviceDataModels);
             DialogResult = true;
+        }
+
+        /// <summary>
+        /// The configuration of the device created in the dialog: its root end point and security.
+        /// </summary>
+        public EmulatedDeviceConfig NewDeviceConfig()
+        {
+            return new EmulatedDeviceConfig
+            {
+                EndPoints = new List<EndPointConfig>
+                {
+                    new EndPointConfig(0, EndPointControl.GenericDeviceClass, EndPointControl.SpecificDeviceClass, (byte)EndPointControl.ZWavePlusVersion,
+                        false, EndPointControl.SupervisionSupport, new List<CommandClassConfig>())
+                },
+                CommandClassSupportData = new Dictionary<string, Zats.Services.CommandClassSupportData>(),
+                SecuritySchemes = EndPointControl.SecuritySchemes,
+                Crc16Support = EndPointControl.Crc16Support,
+                TransportServiceSupport = EndPointControl.TransportServiceSupport,
+            };
         }
     }
 }
