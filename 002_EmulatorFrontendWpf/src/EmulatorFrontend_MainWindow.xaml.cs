@@ -207,7 +207,7 @@ namespace EmulatorFrontendWpf
                 }
             }
 
-            // Save opened tabs but don't save unconnected devices (true)
+            // Save the opened tabs and which of them is active (true)
             DeviceDataModelUtils.SaveOpenedDeviceTabs(efm.DeviceDataModels, true);
 
             EmulatorFrontendManager.Instance.Actions.MainWindowActions.SaveAppState();
