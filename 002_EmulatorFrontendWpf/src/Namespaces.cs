@@ -5,5 +5,4 @@ namespace EmulatorFrontendWpf.Attributes { }
 namespace EmulatorFrontendWpf.enums { }
 namespace EmulatorFrontendWpf.Controls.Base { }
 namespace EmulatorFrontendWpf.Controls.Metadata { }
-namespace EmulatorFrontendWpf.Controls.CommandClasses { }
 namespace EmulatorFrontendWpf.Utils.CommonBindings { }

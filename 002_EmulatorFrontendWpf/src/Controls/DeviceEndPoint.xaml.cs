@@ -103,10 +103,10 @@ namespace EmulatorFrontendWpf.Controls
             get
             {
                 List<SecuritySchemes> schemes = new List<SecuritySchemes>();
-                if (schemeS0.IsChecked.Value) { schemes.Add(ZWave.Enums.SecuritySchemes.S0_AUTHENTICATION); }
+                if (schemeS0.IsChecked.Value) { schemes.Add(ZWave.Enums.SecuritySchemes.S0); }
                 if (schemeS2Unauthenticated.IsChecked.Value) { schemes.Add(ZWave.Enums.SecuritySchemes.S2_UNAUTHENTICATED); }
                 if (schemeS2Authenticated.IsChecked.Value) { schemes.Add(ZWave.Enums.SecuritySchemes.S2_AUTHENTICATED); }
-                if (schemeS2Access.IsChecked.Value) { schemes.Add(ZWave.Enums.SecuritySchemes.S2_ACCESS_CONTROL); }
+                if (schemeS2Access.IsChecked.Value) { schemes.Add(ZWave.Enums.SecuritySchemes.S2_ACCESS); }
                 return schemes;
             }
         }
@@ -288,10 +288,10 @@ namespace EmulatorFrontendWpf.Controls
             // Security and protocol options are device-wide and always taken from the device, even
             // when editing a non-root endpoint.
             this.deviceName.Text = Device.Name;
-            this.schemeS0.IsChecked = Device.EmulatedDeviceConfig.SecuritySchemes.Contains(ZWave.Enums.SecuritySchemes.S0_AUTHENTICATION);
+            this.schemeS0.IsChecked = Device.EmulatedDeviceConfig.SecuritySchemes.Contains(ZWave.Enums.SecuritySchemes.S0);
             this.schemeS2Unauthenticated.IsChecked = Device.EmulatedDeviceConfig.SecuritySchemes.Contains(ZWave.Enums.SecuritySchemes.S2_UNAUTHENTICATED);
             this.schemeS2Authenticated.IsChecked = Device.EmulatedDeviceConfig.SecuritySchemes.Contains(ZWave.Enums.SecuritySchemes.S2_AUTHENTICATED);
-            this.schemeS2Access.IsChecked = Device.EmulatedDeviceConfig.SecuritySchemes.Contains(ZWave.Enums.SecuritySchemes.S2_ACCESS_CONTROL);
+            this.schemeS2Access.IsChecked = Device.EmulatedDeviceConfig.SecuritySchemes.Contains(ZWave.Enums.SecuritySchemes.S2_ACCESS);
             this.crc16Support.IsChecked = Device.EmulatedDeviceConfig.Crc16Support;
             this.transportServiceSupport.IsChecked = Device.EmulatedDeviceConfig.TransportServiceSupport;
 

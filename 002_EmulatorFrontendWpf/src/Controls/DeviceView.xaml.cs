@@ -30,7 +30,7 @@ namespace EmulatorFrontendWpf.Controls
         /// Wake Up only for a connected device whose root supports the Wake Up command class.
         /// </summary>
         public Visibility WakeUpButtonVisibility =>
-            RuntimeMode && DeviceDataModel.IsCommandClassSelectedOnRoot(CommandClasses.WakeUp.CommandClass.Id) ? Visibility.Visible : Visibility.Collapsed;
+            RuntimeMode && DeviceDataModel.IsCommandClassSelectedOnRoot(EmulatorFrontendWpf.CommandClasses.WakeUp.CommandClass.Id) ? Visibility.Visible : Visibility.Collapsed;
 
         public event PropertyChangedEventHandler PropertyChanged;
 

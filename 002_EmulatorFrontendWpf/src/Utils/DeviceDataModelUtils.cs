@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Configuration;
+using System.IO;
 using System.Windows.Controls;
 using EmulatorFrontendWpf.Controls;
 using EmulatorFrontendWpf.Enums;
@@ -744,8 +745,8 @@ namespace EmulatorFrontendWpf.Utils
             newDevice.SecuritySchemes = new List<SecuritySchemes>
             {
                 SecuritySchemes.S0,
-                SecuritySchemes.S2_AccessControl,
-                SecuritySchemes.S2_Authenticated,
+                SecuritySchemes.S2_ACCESS,
+                SecuritySchemes.S2_AUTHENTICATED,
             };
             newDevice.EndPoints = endPoints;
 

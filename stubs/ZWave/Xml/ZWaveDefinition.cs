@@ -41,6 +41,15 @@ namespace ZWave.Xml.Application
     }
 
     /// <summary>
+    /// A generic device class of the definitions.
+    /// </summary>
+    public class GenericDevice
+    {
+        [XmlAttribute] public byte KeyId { get; set; }
+        [XmlAttribute] public string Text { get; set; }
+    }
+
+    /// <summary>
     /// The command classes of a definition file: one CommandClass element per class and version,
     /// each with its Command elements and their (nested) Param elements.
     /// </summary>

@@ -6,7 +6,6 @@ using Zats.Services;
 using Zats.Services.CommandClassesImpl;
 using System.Reflection;
 using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
-using EmulatorFrontendWpf.Controls.CommandClasses;
 using EmulatorFrontendWpf.Models;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters

@@ -332,9 +332,10 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
         /// Rebuilds a list's entries: a placeholder, one entry per item and, if adding is enabled,
         /// the creator. The given item (else, without events, the item shown before) is selected, or
         /// the placeholder; with noEvents the list's selection handler does not run for it.
+        /// Templates (names, a version) go to each item entry's method that takes them.
         /// </summary>
         public void UpdateDisplays<TDisplay, TItem>(ComboBox list, IList<TItem> items, bool addChildEnabled,
-            SelectionChangedEventHandler selectionHandler, bool noEvents = false, TItem selectedSourceInstance = default)
+            SelectionChangedEventHandler selectionHandler, bool noEvents = false, TItem selectedSourceInstance = default, object templates = null)
             where TDisplay : NestedDisplayBase, new() where TItem : INestedItem
         {
             List<NestedDisplayBase> displays = new List<NestedDisplayBase> { new TDisplay { IsPlaceholder = true } };
@@ -345,6 +346,12 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
             if (addChildEnabled)
             {
                 displays.Add(new TDisplay { IsCreator = true });
+            }
+            System.Reflection.MethodInfo setTemplates = templates == null ? null : typeof(TDisplay).GetMethods()
+                .FirstOrDefault(m => m.DeclaringType == typeof(TDisplay) && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(templates));
+            foreach (NestedDisplayBase display in displays)
+            {
+                setTemplates?.Invoke(display, new[] { templates });
             }
             object shown = list.SelectedItem is NestedDisplayBase current && !current.IsCreator && !current.IsPlaceholder ? current.BaseItem : null;
             object select = selectedSourceInstance != null ? selectedSourceInstance : noEvents ? shown : null;

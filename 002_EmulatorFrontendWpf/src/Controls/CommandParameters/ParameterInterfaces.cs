@@ -19,7 +19,10 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
         List<string> InvalidInputs { get; set; }
         void ForceLabelWidth(double width, bool includeCheckBoxes = false);
     }
+}
 
+namespace EmulatorFrontendWpf.Controls
+{
     /// <summary>
     /// A row with a label whose width a parameter list aligns with the other rows.
     /// </summary>

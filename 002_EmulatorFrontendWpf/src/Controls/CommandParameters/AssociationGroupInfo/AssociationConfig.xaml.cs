@@ -4,7 +4,7 @@ using EmulatorFrontendWpf.Models;
 using EmulatorFrontendWpf.Utils;
 using EmulatorFrontendWpf.Utils.ControlUtils;
 using Zats.Services;
-using ZWave.CommandClasses;
+using ZWaveCmdClassIDs = ZWave.CommandClasses.ZWaveCmdClassIDs;
 using ZWave.Xml.Application;
 using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 

@@ -5,6 +5,7 @@ using System.Windows;
 using EmulatorFrontendWpf.Utils;
 using EmulatorFrontendWpf.Models;
 using EmulatorFrontendWpf.Manager;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.AssociationGroupInfo
 {
@@ -58,9 +59,9 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.AssociationGroupInfo
         /// </summary>
         public bool EndPointSelectionEnabled => InstanceLoaded && WorkingDestination.IsMultiChannel && McaSupported;
 
-        public override bool AddEnabled => Mode != WindowModes.Disabled;                // Only off between deviceViews
+        public override bool AddEnabled => Mode != ControlMode.View;                // Only off between deviceViews
 
-        public override bool RemoveEnabled => Mode != WindowModes.Disabled && !AddMode;   // Only off between deviceViews and during Add
+        public override bool RemoveEnabled => Mode != ControlMode.View && !AddMode;   // Only off between deviceViews and during Add
 
         public Visibility EndPointSelectionVisibility => EndPointSelectionEnabled ? Visibility.Visible : Visibility.Collapsed;
 

@@ -67,7 +67,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Notification
 
         public void RemoveNotificationType(NotificationTypeData notificationType)
         {
-            ControlUtils.NestedControlUtils.RemoveItem(ConfiguredSupportData.Notifications, notificationType);
+            RemoveItem(ConfiguredSupportData.Notifications, notificationType);
             UpdateNotificationTypeDisplays();
         }
 

@@ -63,7 +63,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl
 
         public void RemoveCommand(SupportedAvCommand command)
         {
-            ControlUtils.NestedControlUtils.RemoveItemAdjustIds(ConfiguredSupportData.SupportedAvCommands, command);
+            RemoveItemAdjustIds(ConfiguredSupportData.SupportedAvCommands, command);
 
             UpdateCommandDisplays();
         }
