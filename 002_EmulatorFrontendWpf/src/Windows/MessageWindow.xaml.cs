@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using EmulatorFrontendWpf.Manager;
 
@@ -18,7 +19,8 @@ namespace EmulatorFrontendWpf.Windows
         }
 
         /// <summary>
-        /// Sets the text and the buttons; the window is shown over owner, or over the main window.
+        /// Sets the text and the buttons; the window is shown over owner, else over the active
+        /// window or the main window.
         /// </summary>
         public MessageWindow Setup(string message, MessageBoxButton buttons, Window owner = null)
         {
@@ -29,7 +31,9 @@ namespace EmulatorFrontendWpf.Windows
             NoButton.Visibility = YesButton.Visibility;
             CancelButton.Visibility = buttons == MessageBoxButton.OKCancel || buttons == MessageBoxButton.YesNoCancel ? Visibility.Visible : Visibility.Collapsed;
 
-            Window ownerWindow = owner ?? EmulatorFrontendManager.Instance.MainWindow;
+            Window ownerWindow = owner
+                ?? Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive && w != this)
+                ?? EmulatorFrontendManager.Instance.MainWindow;
             if (ownerWindow != null && ownerWindow != this && ownerWindow.IsVisible)
             {
                 Owner = ownerWindow;
