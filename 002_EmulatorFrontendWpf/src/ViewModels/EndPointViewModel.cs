@@ -70,8 +70,8 @@ namespace EmulatorFrontendWpf.ViewModels
         }
 
         /// <summary>
-        /// Puts an edited model in place of the one with its id, with its configuration entry and
-        /// its support data in the device configuration.
+        /// Puts an edited model in place of the one with its id, with its configuration entry, its
+        /// support data and its root mapping in the device configuration.
         /// </summary>
         public void ReplaceCommandClassModel(CommandClassModel commandClassModel)
         {
@@ -92,6 +92,8 @@ namespace EmulatorFrontendWpf.ViewModels
                 configs[configIndex] = commandClassModel.CommandClassConfig;
             }
             Parent?.UpdateCommandClassDictionary(commandClassModel);
+            // The edit window may have changed which end point maps the class to the root.
+            Parent?.SetRootMappingToConfig(commandClassModel);
         }
 
         public void SetSupportData(CommandClassModel commandClassModel, CommandClassSupportData commandClassSupportData)

@@ -106,6 +106,7 @@ namespace EmulatorFrontendWpf.Windows
             }
             if (model.MapToRootControl != null)
             {
+                (model.MapToRootControl.Parent as Panel)?.Children.Remove(model.MapToRootControl);
                 header.Children.Add(model.MapToRootControl);
             }
             grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
