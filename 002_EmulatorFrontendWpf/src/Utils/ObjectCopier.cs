@@ -18,8 +18,10 @@ namespace EmulatorFrontendWpf.Utils
 
             // Replace makes collections created by constructors get replaced rather than added to,
             // so items are not doubled.
-            var deserializeSettings = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
-            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source), deserializeSettings);
+            // Type names travel where a value's type is not the declared one (support data held as
+            // CommandClassSupportData), so the copy has the same concrete types.
+            var deserializeSettings = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace, TypeNameHandling = TypeNameHandling.Auto };
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source, typeof(T), deserializeSettings), deserializeSettings);
 
         }
 

@@ -20,6 +20,11 @@ namespace EmulatorFrontendWpf.ViewModels
         [JsonIgnore]
         public DeviceDataModel Parent { get; set; }
 
+        /// <summary>
+        /// Built from the configuration (DeviceDataModelUtils.SetCommandClassViewModels), so it is
+        /// not saved with the open tabs.
+        /// </summary>
+        [JsonIgnore]
         public List<CommandClassModel> SupportedCommandClasses { get; set; } = new List<CommandClassModel>();
 
         public bool IsRootDevice => EndPointConfig != null && EndPointConfig.EndPointId == 0;
