@@ -72,7 +72,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
     /// A child edits a copy (WorkingNestedInstance) of the item (ConfiguredNestedInstance) and
     /// writes it back on Add or Apply.
     /// </summary>
-    public abstract class NestedControlBase : CustomControl, INotifyPropertyChanged
+    public class NestedControlBase : CustomControl, INotifyPropertyChanged
     {
         private NestedControlBase parentControl;
         private bool addMode;
