@@ -375,7 +375,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
                 && !t.IsAbstract && t.GetProperties().Any(p => p.PropertyType == typeof(TItem)));
             GetType().GetMethods().First(m => m.Name == nameof(UpdateDisplays) && m.GetGenericArguments().Length == 2)
                 .MakeGenericMethod(display, typeof(TItem))
-                .Invoke(this, new object[] { list, items, addChildEnabled, selectionHandler, noEvents, selectedSourceInstance });
+                .Invoke(this, new object[] { list, items, addChildEnabled, selectionHandler, noEvents, selectedSourceInstance, null });
         }
     }
 }
