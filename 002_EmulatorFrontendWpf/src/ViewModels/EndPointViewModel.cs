@@ -116,7 +116,7 @@ namespace EmulatorFrontendWpf.ViewModels
         public void ResetCommandClassConfigDatas()
         {
             Dictionary<string, string> renamed = new Dictionary<string, string>();
-            Dictionary<string, CommandClassSupportData> supportData = Parent?.EmulatedDeviceConfig?.CommandClassSupportData;
+            IDictionary<string, CommandClassSupportData> supportData = Parent?.EmulatedDeviceConfig?.CommandClassSupportData;
             foreach (CommandClassModel commandClassModel in SupportedCommandClasses)
             {
                 if (commandClassModel.CommandClassId == CommandClasses.Basic.CommandClass.Id
