@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using EmulatorFrontendWpf.Controls;
@@ -15,7 +13,6 @@ using EmulatorFrontendWpf.Windows;
 using JsonRPC.Frontend.Proxies;
 using JsonRPC.Shared.Classes;
 using JsonRPC.Shared.Connections;
-using JsonRPC.Shared.Models.EmulatedDevice;
 using JsonRPC.Shared.Utils;
 using Microsoft.Win32;
 
