@@ -20,12 +20,10 @@ using JsonRPC.Shared.Classes;
 using JsonRPC.Shared.Connections;
 using JsonRPC.Shared.Utils;
 using Utils;
-using Utils.Statistics;
 using Utils.UI;
 using Utils.UI.Bind;
 
 using ZWaveControllerUI.Bind;
-using ZWaveControllerUI.UI.Bind;
 
 
 namespace EmulatorFrontendWpf
@@ -209,7 +207,7 @@ namespace EmulatorFrontendWpf
                 }
             }
 
-            // Save opened tabs but don't save unconnected devices (true)
+            // Save the opened tabs and which of them is active (true)
             DeviceDataModelUtils.SaveOpenedDeviceTabs(efm.DeviceDataModels, true);
 
             EmulatorFrontendManager.Instance.Actions.MainWindowActions.SaveAppState();

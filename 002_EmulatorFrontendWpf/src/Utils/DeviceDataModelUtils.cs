@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Configuration;
+using System.IO;
 using System.Windows.Controls;
 using EmulatorFrontendWpf.Controls;
 using EmulatorFrontendWpf.Enums;
@@ -13,6 +14,7 @@ using JsonRPC.Shared.Utils;
 using Newtonsoft.Json;
 using NJsonSchema;
 using NJsonSchema.Generation;
+using NJsonSchema.NewtonsoftJson.Generation;
 using Utils;
 using Zats.Services;
 using ZWave.Enums;
@@ -218,7 +220,7 @@ namespace EmulatorFrontendWpf.Utils
             EmulatedDeviceConfigVersioning emulatedDeviceConfigVersioning = JsonUtils.JsonStr2Obj<EmulatedDeviceConfigVersioning>(fileContent);
             // Extra properties are allowed, so files that carry fields unknown to this schema
             // still validate.
-            JsonSchemaGeneratorSettings jsonSchemaGeneratorSettings = new JsonSchemaGeneratorSettings
+            JsonSchemaGeneratorSettings jsonSchemaGeneratorSettings = new NewtonsoftJsonSchemaGeneratorSettings
             {
                 AlwaysAllowAdditionalObjectProperties = true,
             };
@@ -743,8 +745,8 @@ namespace EmulatorFrontendWpf.Utils
             newDevice.SecuritySchemes = new List<SecuritySchemes>
             {
                 SecuritySchemes.S0,
-                SecuritySchemes.S2_AccessControl,
-                SecuritySchemes.S2_Authenticated,
+                SecuritySchemes.S2_ACCESS,
+                SecuritySchemes.S2_AUTHENTICATED,
             };
             newDevice.EndPoints = endPoints;
 

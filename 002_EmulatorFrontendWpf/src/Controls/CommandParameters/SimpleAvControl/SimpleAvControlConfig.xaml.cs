@@ -4,7 +4,7 @@ using Zats.Services;
 using EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl;
 using EmulatorFrontendWpf.Models;
 using System.Linq;
-using EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
+using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 using System.Collections.Generic;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl
@@ -63,7 +63,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl
 
         public void RemoveCommand(SupportedAvCommand command)
         {
-            ControlUtils.NestedControlUtils.RemoveItemAdjustIds(ConfiguredSupportData.SupportedAvCommands, command);
+            RemoveItemAdjustIds(ConfiguredSupportData.SupportedAvCommands, command);
 
             UpdateCommandDisplays();
         }
