@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 
 namespace JsonRPC.Shared.Utils
@@ -117,10 +118,11 @@ namespace JsonRPC.Shared.Utils
 
             if (jsonRpc.ContainsKey("params"))
             {
+                // The backend sends "SerialDevice", the front end "serialDevice".
                 var jobjParams = jsonRpc.SelectToken("params").Value<JObject>();
-                if (jobjParams.ContainsKey("serialDevice"))
+                if (jobjParams.GetValue("serialDevice", StringComparison.OrdinalIgnoreCase) is JToken device)
                 {
-                    deviceContext = jobjParams.SelectToken("serialDevice").Value<string>();
+                    deviceContext = device.Value<string>();
                 }
             }
 
@@ -219,13 +221,13 @@ namespace JsonRPC.Shared.Utils
         {
             object result = null;
 
-            // Reads a public property of the params object's runtime type by reflection. A
-            // dictionary or JObject exposes no such property, so the result is null.
-            if (request.Params != null &&
-                request.Params.GetType().GetProperty(paramName) != null)
+            // Reads a public property of the params object's runtime type by reflection, whatever
+            // the case of its name. A dictionary or JObject exposes no such property, so the result
+            // is null.
+            var property = request.Params?.GetType().GetProperty(paramName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            if (property != null)
             {
-                result = request.Params.GetType().GetProperty(paramName)
-                        .GetValue(request.Params, null);
+                result = property.GetValue(request.Params, null);
             }
             return result;
         }
