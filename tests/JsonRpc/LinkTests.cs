@@ -75,13 +75,19 @@ public class LinkTests
         public void Refresh() { }
     }
 
-    static int Serve(params JsonRpcService[] services)
+    static int FreePort()
     {
         RpcTaskList.Instance.TaskListView ??= new Writer();
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
+        return port;
+    }
+
+    static int Serve(params JsonRpcService[] services)
+    {
+        int port = FreePort();
         new WSServer(port, services);
         return port;
     }
@@ -89,8 +95,11 @@ public class LinkTests
     [Fact]
     public void CallReachesHandlerOnOtherEndpointAndResultComesBackTyped()
     {
+        // The other side starts listening only after the call was made: the client waits for it.
         var backend = new Backend();
-        var proxy = new FrontendServicesProxy(new JsonRpcClient(Serve(backend)));
+        int port = FreePort();
+        System.Threading.Tasks.Task.Delay(500).ContinueWith(_ => new WSServer(port, backend));
+        var proxy = new FrontendServicesProxy(new JsonRpcClient(port));
 
         var (task, ids) = proxy.GetNetworkIds("ttyLink1");
         Assert.Equal((0xC0FFEEu, (ushort)8), (ids.HomeId, ids.NodeId));
