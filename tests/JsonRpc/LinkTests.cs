@@ -157,4 +157,14 @@ public class LinkTests
         var (failed, _) = proxy.SerialDeviceDisconnect("ttyLink3");
         Assert.True(failed.Error);
     }
+
+    [Fact]
+    public void RequestFromThePeerWithAnOlderIdDoesNotMakeIdsRepeat()
+    {
+        RpcTaskList.Instance.TaskListView ??= new Writer();
+        RpcTaskList.Instance.IncrementRequestId();
+        int sent = RpcTaskList.Instance.IncrementRequestId();
+        RpcTaskList.Instance.UpdateTask("{\"jsonrpc\":\"2.0\",\"method\":\"getNetworkIds\",\"params\":{\"SerialDevice\":\"ttyLink4\"},\"id\":1}");
+        Assert.True(RpcTaskList.Instance.IncrementRequestId() > sent);
+    }
 }

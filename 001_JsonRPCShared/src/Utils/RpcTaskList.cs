@@ -111,8 +111,10 @@ namespace JsonRPC.Shared.Utils
                 if(!isResponse)
                 {
                     // Keeps the counter in step with ids seen in raw requests, so the next
-                    // IncrementRequestId follows the last id seen.
-                    Interlocked.Exchange(ref _requestId, messageId);
+                    // IncrementRequestId follows the last id seen. It never moves back: an id this
+                    // side has already sent is not given out again while its answer may be pending.
+                    int current;
+                    while ((current = _requestId) < messageId && Interlocked.CompareExchange(ref _requestId, messageId, current) != current) { }
                 }
             }
 
