@@ -14,7 +14,6 @@ using EmulatorFrontendWpf.Utils;
 using EmulatorFrontendWpf.Models;
 using EmulatorFrontendWpf.Windows;
 
-using WebSocketSharp;
 using JsonRPC.Frontend.Proxies;
 using JsonRPC.Shared.Classes;
 using JsonRPC.Shared.Connections;

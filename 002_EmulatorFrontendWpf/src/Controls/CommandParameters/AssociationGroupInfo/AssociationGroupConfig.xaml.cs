@@ -11,7 +11,6 @@ using EmulatorFrontendWpf.Utils;
 using ZWave.Xml.Application;
 using Diagnostics = System.Diagnostics;
 using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
-using ZWave.Utils;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.AssociationGroupInfo
 {

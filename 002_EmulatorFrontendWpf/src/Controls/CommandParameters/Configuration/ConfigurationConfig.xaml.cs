@@ -9,7 +9,6 @@ using Zats.Services;
 
 using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 
-using CommandClass = ZWave.CommandClasses.CommandClass;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.Configuration
 {

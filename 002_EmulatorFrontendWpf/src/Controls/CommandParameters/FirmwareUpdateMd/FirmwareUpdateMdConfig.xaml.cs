@@ -10,7 +10,6 @@ using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
 using ZWave.CommandClasses;
 using Zats.Services;
 
-using CommandClass = ZWave.CommandClasses.CommandClass;
 
 namespace EmulatorFrontendWpf.Controls.CommandParameters.FirmwareUpdateMd
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using ZWave;
 using ZWave.Enums;
 
-using CommandClass = ZWave.CommandClasses.CommandClass;
 using EmulatorFrontendWpf.Utils;
 using EmulatorFrontendWpf.Utils.ControlUtils;
 using static EmulatorFrontendWpf.Utils.ControlUtils.NestedControlUtils;
