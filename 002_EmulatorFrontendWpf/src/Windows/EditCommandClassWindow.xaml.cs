@@ -208,12 +208,9 @@ namespace EmulatorFrontendWpf.Windows
             deviceDataModel.UpdateCommandClassDictionary(model);
             CCSupportUtils.UpdateBackendCommandClassSupportData(model);
 
+            // The bar stays in edit mode (see its Apply handler): the applied data is shown for further editing.
             CommandClassPropertiesButtonBar buttonBar = ButtonBarOf(properties);
-            if (buttonBar != null)
-            {
-                buttonBar.EditMode = false;
-            }
-            RefreshEditUI(properties, buttonBar, false);
+            RefreshEditUI(properties, buttonBar, buttonBar?.EditMode ?? false);
         }
 
         /// <summary>
