@@ -8,6 +8,6 @@ namespace JsonRPC.Shared.Models.EmulatedDevice
         public byte CommandClassId { get; set; }
         public byte Version { get; set; }
         public bool Secure { get; set; }
-        public string DataKey { get; set; }
+        public string? DataKey { get; set; }
     }
 }
