@@ -11,7 +11,7 @@ internal class Program
 
     static Program()
     {
-        _jsonRpcservices = new object[] { new BackendServices() };
+        _jsonRpcservices = new object[] { new BackendServices(), new DialogServices() };
     }
 
     private static void Main(string[] args)

@@ -9,6 +9,7 @@ using Zats.Services;
 using ZWave;
 using ZWave.Enums;
 using static JsonRPC.Shared.Models.Log.Config;
+using LogLevel = JsonRPC.Shared.Models.Log.Config.LogLevel;
 
 namespace JsonRPC.Backend.Proxies;
 

@@ -116,7 +116,7 @@ namespace JsonRPC.Backend.Services
         private static void LoggedWaiting(RpcTask task, CancellationToken cancelToken)
         {
             // Question tasks wait 86400000 ms (24 h); every other task waits 1000 ms.
-            int intervall = task.Task == RpcTask.Tasks.Question ? questionSleepTime : dialogSleepTime;
+            int intervall = task.Task == RpcTask.Tasks.UltimateQuestion ? questionSleepTime : dialogSleepTime;
             ConsoleLogger.Instance.Debug($"Waiting {intervall / 1000.0} seconds before responding");
             // Long waits sleep in one-second steps so cancellation is seen within about a second;
             // short waits are a single sleep that cannot be cut short.
