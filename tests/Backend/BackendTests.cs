@@ -208,6 +208,10 @@ public class BackendTests
         }
 
         Assert.Equal("configured Failed ttyNoModule", backend.Configure("ttyNoModule"));
+        // A handler that does not take the data its key names.
+        var wrong = BackendProcess.Config();
+        wrong.CommandClassSupportData["Indicator"] = new DeviceResetLocallySupportData();
+        Assert.Equal("configured Failed ZW0", backend.Configure("ZW0", wrong));
 
         proxy.EmulatedDeviceConfigure("ZW1", "EU", BackendProcess.Config());
         proxy.EmulatedDeviceConfigureAbort("ZW1");
