@@ -151,7 +151,7 @@ namespace Zats.Services
             public ExpectControllerUpdate(ZWave.BasicApplication.Operations.ApplicationControllerUpdateResult value)
                 : base(value)
             {
-                this.Status = value.Status;
+                this.Status = (ControllerUpdateStatuses)value.Status;
                 this.NodeId = value.NodeId;
                 this.Payload = value.Payload;
             }
@@ -246,7 +246,7 @@ namespace Zats.Services
             public NvmBackupRestoreOpen(NvmBackupRestoreOpenResult value)
                 : base(value)
             {
-                this.Status = value.Status;
+                this.Status = (NvmBackupRestoreStatuses)value.Status;
                 this.NvmSize = value.NvmSize;
             }
         }
@@ -260,7 +260,7 @@ namespace Zats.Services
             public NvmBackupRestoreRead(NvmBackupRestoreReadResult value)
                 : base(value)
             {
-                this.Status = value.Status;
+                this.Status = (NvmBackupRestoreStatuses)value.Status;
                 this.Data = value.Data;
             }
         }
@@ -273,7 +273,7 @@ namespace Zats.Services
             public NvmBackupRestoreWrite(NvmBackupRestoreWriteResult value)
                 : base(value)
             {
-                this.Status = value.Status;
+                this.Status = (NvmBackupRestoreStatuses)value.Status;
             }
         }
 
@@ -584,7 +584,7 @@ namespace Zats.Services
             {
                 this.SerialApiVersion = value.SerialApiVersion;
                 this.SerialApiCapability = value.SerialApiCapability;
-                this.ChipType = value.ChipType;
+                this.ChipType = (ChipSeries)value.ChipType;
                 this.ChipRevision = value.ChipRevision;
                 // IncludedNodes stays null when the source gives no node list. Each id is narrowed
                 // to a byte in the same way as the routing list.
@@ -866,7 +866,7 @@ namespace Zats.Services
             public GetLRChannel(GetLRChannelResult value)
                 : base(value)
             {
-                this.Channel = value.Channel;
+                this.Channel = (LongRangeChannels)value.Channel;
             }
         }
 
@@ -878,7 +878,7 @@ namespace Zats.Services
             public GetDcdcMode(DcdcModeGetResult value)
                 : base(value)
             {
-                this.DcdcMode = value.DcdcMode;
+                this.DcdcMode = (DcdcModes)value.DcdcMode;
             }
         }
 

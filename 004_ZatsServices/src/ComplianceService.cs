@@ -428,7 +428,7 @@ namespace Zats.Services
             // This short pause gives the device time after smart start is disabled before learn
             // mode begins.
             System.Threading.Thread.Sleep(500);
-            SetLearnModeResult learnModeResult = device.SetLearnMode(LearnModes.Claim, false, 30000);
+            SetLearnModeResult learnModeResult = device.SetLearnMode(ZWave.Enums.LearnModes.Claim, false, 30000);
             DeviceManager.EnableSmartStart(nodeNumber);
             // The wait for completion comes only after learn mode, because the inclusion cannot
             // finish until the new device has joined.

@@ -21,6 +21,7 @@ using ZWave.BasicApplication.Devices;
 
 namespace Zats.Services
 {
+#if DEBUG_SERVICE_CONTRACT // IDebugService is built from IDebugService.cs (the fuller copy)
     [ServiceContract(Namespace = "Zats.Services")]
     public interface IDebugService
     {
@@ -29,6 +30,7 @@ namespace Zats.Services
         ServiceSettings Settings { get; set; }
         #endregion
     }
+#endif
 
     public class DebugService : ServiceBase, IDebugService
     {
@@ -187,13 +189,13 @@ namespace Zats.Services
 
             ActionToken token;
             // 65000 ms timeout for the whole add operation.
-            token = primary.AddNodeToNetwork(_mode, 65000, new Action<IActionItem>(x => {
+            token = primary.AddNodeToNetwork((ZWave.Enums.Modes)_mode, 65000, new Action<IActionItem>(x => {
                 this.DeviceManager.EnableSmartStart(Primary);
             }));
 
             // Learn mode must not start before the controller has entered add mode, or the
             // device's request could be missed.
-            primary.WaitNodeStatusSignal(NodeStatuses.Begin);
+            primary.WaitNodeStatusSignal(ZWave.BasicApplication.Enums.NodeStatuses.Begin);
 
             Send(debugDeviceNumber, D_CH.a, D_CMD.LearnModeStart);
 
@@ -213,11 +215,11 @@ namespace Zats.Services
             this.DeviceManager.DisableSmartStart(Primary);
 
             ActionToken token;
-            token = primary.RemoveNodeFromNetwork(_mode, 65000, new Action<IActionItem>(x => {
+            token = primary.RemoveNodeFromNetwork((ZWave.Enums.Modes)_mode, 65000, new Action<IActionItem>(x => {
                 this.DeviceManager.EnableSmartStart(Primary);
             }));
 
-            primary.WaitNodeStatusSignal(NodeStatuses.Begin);
+            primary.WaitNodeStatusSignal(ZWave.BasicApplication.Enums.NodeStatuses.Begin);
 
             Send(debugDeviceNumber, D_CH.a, D_CMD.LearnModeStart);
 

@@ -1,5 +1,5 @@
 using ZWave;
-using static BasicResult;
+using static Zats.Services.BasicResult;
 
 namespace Zats.Services {
     /// <summary>

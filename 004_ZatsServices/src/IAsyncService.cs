@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZWave;
 using ZWave.Devices;
 using ZWave.Enums;
-using static BasicToken;
+using static Zats.Services.BasicToken;
 
 namespace Zats.Services {
     /// <summary>

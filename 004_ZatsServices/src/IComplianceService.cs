@@ -1,6 +1,6 @@
 using ZWave;
 using ZWave.Enums;
-using static BasicResult;
+using static Zats.Services.BasicResult;
 
 namespace Zats.Services {
     /// <summary>

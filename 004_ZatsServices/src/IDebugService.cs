@@ -1,6 +1,6 @@
 using System;
-using static DebugResult;
-using static DebugToken;
+using static Zats.Services.DebugResult;
+using static Zats.Services.DebugToken;
 
 namespace Zats.Services {
     /// <summary>

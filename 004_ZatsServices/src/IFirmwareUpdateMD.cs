@@ -1,5 +1,5 @@
 using ZWave.BasicApplication;
-using static BasicResult;
+using static Zats.Services.BasicResult;
 
 namespace Zats.Services {
     public interface IFirmwareUpdateMD {

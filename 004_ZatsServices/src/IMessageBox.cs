@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Forms;
-using static System.Windows.Forms.MessageBox;
 
 namespace Zats.Services
 {

@@ -15,7 +15,7 @@ using ControllerChangeModes = ZWave.ControllerChangeModes;
 using LearnModes = ZWave.LearnModes;
 using Modes = ZWave.Modes;
 using NodeStatuses = ZWave.BasicApplication.Enums.NodeStatuses;
-using TransmitOptions = ZWave.TransmitOptions;
+using TransmitOptions = ZWave.Enums.TransmitOptions;
 
 namespace Zats.Services
 {
@@ -27,7 +27,7 @@ namespace Zats.Services
     {
         private DeviceManager DeviceManager { get; set; }
 
-        private readonly ZWave.TransmitOptions TX_OPTIONS = ZWave.TransmitOptions.Ack | ZWave.TransmitOptions.AutoRoute | ZWave.TransmitOptions.Explore;
+        private readonly ZWave.Enums.TransmitOptions TX_OPTIONS = ZWave.Enums.TransmitOptions.Ack | ZWave.Enums.TransmitOptions.AutoRoute | ZWave.Enums.TransmitOptions.Explore;
 
         /// <summary>
         /// Data requests wait 10 s by default, inclusion-type operations 65 s.

@@ -5,7 +5,6 @@ using System.Threading;
 using ZWave;
 using ZWave.Operations;
 using Zats.Services.Constants;
-using PrimS.Telnet;
 using Utils;
 
 

@@ -40,7 +40,7 @@ namespace Zats.Services
         /// <summary>
         /// Not read anywhere in this class.
         /// </summary>
-        private Libraries [] _sampleLibs = new Libraries[] { Libraries.DoorLock, Libraries.FsSampleApp, Libraries.ZwIpClientPlusSampleApp, Libraries.ZwIpClientPlusSplitSampleApp, Libraries.RouterSdkSampleApp, Libraries.ReducedRfSampleApp, Libraries.ApiLight };
+        private Libraries [] _sampleLibs = new Libraries[] { ZWave.Enums.Libraries.DoorLock, ZWave.Enums.Libraries.FsSampleApp, ZWave.Enums.Libraries.ZwIpClientPlusSampleApp, ZWave.Enums.Libraries.ZwIpClientPlusSplitSampleApp, ZWave.Enums.Libraries.RouterSdkSampleApp, ZWave.Enums.Libraries.ReducedRfSampleApp, ZWave.Enums.Libraries.ApiLight };
 
         public UnknownDevice(
             int number,
@@ -68,7 +68,7 @@ namespace Zats.Services
             // inside Contains.
             if (this.Libraries != null && this.Libraries.Length > 0)
             {
-                this.HasDoorLockLibrary = this.Libraries.Contains(Libraries.DoorLock);
+                this.HasDoorLockLibrary = this.Libraries.Contains(ZWave.Enums.Libraries.DoorLock);
             }
 
             this.Hop = hop;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using PrimS.Telnet;
 using ZWave;
 using ZWave.BasicApplication;
 using ZWave.BasicApplication.Enums;

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Timers;
 using Newtonsoft.Json;
-using PrimS.Telnet;
 using Zats.Services;
 using ZWave;
 using ZWave.Configuration;

@@ -6,7 +6,7 @@ using ZWave.Enums;
 
 namespace ZWave.Devices
 {
-    public class NetworkViewPoint
+    public partial class NetworkViewPoint
     {
         /// <summary>
         /// This node (end point 0).
@@ -155,6 +155,60 @@ namespace ZWave.Devices
                         sendData.SecurityScheme, sendData.TxOptions2);
                 }
                 SentFrames.Add(sendData);
+            }
+        }
+    }
+}
+
+namespace ZWave.Devices
+{
+    /// <summary>
+    /// The security keys known for the other nodes, and the transport service segment size.
+    /// </summary>
+    public partial class NetworkViewPoint
+    {
+        private readonly Dictionary<ushort, SecuritySchemes[]> _nodeSchemes = new Dictionary<ushort, SecuritySchemes[]>();
+        private readonly Dictionary<ushort, SecuritySchemes> _currentSchemes = new Dictionary<ushort, SecuritySchemes>();
+        public int TransportServiceMaxSegmentSize { get; set; }
+
+        public void SetSecuritySchemes(NodeTag node, SecuritySchemes[] schemes)
+        {
+            lock (_nodeSchemes)
+            {
+                _nodeSchemes[node.NodeId] = GetSecuritySchemes(node) is SecuritySchemes[] known ? known.Union(schemes).ToArray() : schemes.ToArray();
+            }
+        }
+
+        public SecuritySchemes[] GetSecuritySchemes(NodeTag node)
+        {
+            lock (_nodeSchemes)
+            {
+                return _nodeSchemes.TryGetValue(node.NodeId, out SecuritySchemes[] schemes) ? schemes : null;
+            }
+        }
+
+        public void ResetSecuritySchemes(NodeTag node)
+        {
+            lock (_nodeSchemes)
+            {
+                _nodeSchemes.Remove(node.NodeId);
+                _currentSchemes.Remove(node.NodeId);
+            }
+        }
+
+        public void SetCurrentSecurityScheme(NodeTag node, SecuritySchemes scheme)
+        {
+            lock (_nodeSchemes)
+            {
+                _currentSchemes[node.NodeId] = scheme;
+            }
+        }
+
+        public SecuritySchemes GetCurrentSecurityScheme(NodeTag node)
+        {
+            lock (_nodeSchemes)
+            {
+                return _currentSchemes.TryGetValue(node.NodeId, out SecuritySchemes scheme) ? scheme : SecuritySchemes.NONE;
             }
         }
     }

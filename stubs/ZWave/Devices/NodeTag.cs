@@ -4,5 +4,6 @@ namespace ZWave.Devices
     public record struct NodeTag(ushort NodeId, byte EndPointId = 0)
     {
         public static NodeTag Empty { get { return new NodeTag(); } }
+        public ushort Id { get { return NodeId; } }
     }
 }

@@ -19,5 +19,13 @@ namespace Utils
             Trace.TraceError(message);
             Console.Error.WriteLine(message);
         }
+
+        /// <summary>
+        /// Logs a debug text to the trace listeners.
+        /// </summary>
+        public static void _DLOG(string message)
+        {
+            Trace.WriteLine(message);
+        }
     }
 }
