@@ -23,6 +23,7 @@ namespace Zats.Services
         private readonly SortedList<int, DeviceHostClient> _clients = new SortedList<int, DeviceHostClient>();
         private readonly Dictionary<int, byte[]> _dsks = new Dictionary<int, byte[]>();
         private readonly HashSet<int> _smartStartEnabled = new HashSet<int>();
+        private readonly RadioMedium _medium = new RadioMedium();
 
         public ISendDataSettings SendDataSettings { get; }
         public IIncludeSettings IncludeSettings { get; } = new IncludeSettings();
@@ -53,7 +54,7 @@ namespace Zats.Services
                 Libraries library = mapping.Library == LibTypes.ControllerBridgeLib ? Libraries.ControllerBridgeLib
                     : mapping.Library == LibTypes.ControllerStaticLib || mapping.Library == LibTypes.ControllerPortableLib || mapping.Library == LibTypes.Controller
                     ? Libraries.ControllerStaticLib : Libraries.EndDeviceLib;
-                DeviceHostClient client = new DeviceHostClient(host, new BasicApplicationLayer(library), new ApplicationLayer())
+                DeviceHostClient client = new DeviceHostClient(host, new BasicApplicationLayer(library, _medium), new ApplicationLayer())
                 {
                     DeviceNumber = mapping.Number,
                     DevKit = mapping.DevKit,

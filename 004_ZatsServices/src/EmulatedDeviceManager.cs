@@ -89,7 +89,7 @@ namespace Zats.Services
                     {
                         _devices.Add(
                             currentDevice.Number,
-                            new RemoteDevice { HostAddress = app.HostAddress, DeviceId = currentDevice.Number, Libraries = app.SupportedLibraries }
+                            new RemoteDevice { HostAddress = app.HostAddress, DeviceId = currentDevice.Number, Libraries = currentDevice.Libraries }
                         );
                         --app.ConnectedDevicesCount;
                         // The caller's list is modified; devices that were assigned are removed

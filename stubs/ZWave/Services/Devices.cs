@@ -59,13 +59,13 @@ namespace ZWave.BasicApplication.Devices
     }
 
     /// <summary>
-    /// The radio between the connected stand-in modules of this process.
+    /// The radio between connected stand-in modules (the modules of one bench share one).
     /// </summary>
-    public static class RadioMedium
+    public class RadioMedium
     {
-        private static readonly List<Device> _devices = new List<Device>();
+        private readonly List<Device> _devices = new List<Device>();
 
-        public static void Join(Device device)
+        public void Join(Device device)
         {
             lock (_devices)
             {
@@ -76,7 +76,7 @@ namespace ZWave.BasicApplication.Devices
             }
         }
 
-        public static void Leave(Device device)
+        public void Leave(Device device)
         {
             lock (_devices)
             {
@@ -87,7 +87,7 @@ namespace ZWave.BasicApplication.Devices
         /// <summary>
         /// The connected module that answers for the node id in the home id.
         /// </summary>
-        public static Device Find(byte[] homeId, ushort nodeId)
+        public Device Find(byte[] homeId, ushort nodeId)
         {
             lock (_devices)
             {
@@ -98,7 +98,7 @@ namespace ZWave.BasicApplication.Devices
         /// <summary>
         /// A connected module in learn mode, other than the asking one.
         /// </summary>
-        public static Device FindLearner(Device asking)
+        public Device FindLearner(Device asking)
         {
             lock (_devices)
             {
@@ -114,6 +114,7 @@ namespace ZWave.BasicApplication.Devices
         private SetLearnModeResult _learnResult;
         private readonly ManualResetEventSlim _learned = new ManualResetEventSlim(false);
 
+        public RadioMedium Medium { get; set; } = new RadioMedium();
         public ushort Id { get; protected set; }
         public byte[] HomeId { get; protected set; }
         public Libraries Library { get; set; }
@@ -128,7 +129,7 @@ namespace ZWave.BasicApplication.Devices
         public byte Specific { get; set; }
         public byte[] CommandClasses { get; set; } = new byte[0];
         /// <summary>
-        /// Every frame received, decapsulated (CRC-16 and Multi Channel taken off), in order.
+        /// Every frame received, as it came on air, in order.
         /// </summary>
         public List<AchData> ReceivedFrames { get; } = new List<AchData>();
 
@@ -147,13 +148,13 @@ namespace ZWave.BasicApplication.Devices
         public override void Connect()
         {
             IsConnected = true;
-            RadioMedium.Join(this);
+            Medium.Join(this);
         }
 
         public override void Disconnect()
         {
             IsConnected = false;
-            RadioMedium.Leave(this);
+            Medium.Leave(this);
         }
 
         /// <summary>
@@ -178,7 +179,7 @@ namespace ZWave.BasicApplication.Devices
         {
             result = result ?? new SendDataResult();
             result.SentData = data;
-            Device target = IsConnected ? RadioMedium.Find(HomeId, dstNode.NodeId) : null;
+            Device target = IsConnected ? Medium.Find(HomeId, dstNode.NodeId) : null;
             result.TransmitStatus = target != null ? TransmitStatuses.CompleteOk : TransmitStatuses.CompleteNoAcknowledge;
             result.State = IsConnected ? ActionStates.Completed : ActionStates.Failed;
             target?.Receive(new AchData(srcNode, dstNode, data, scheme));
@@ -374,7 +375,7 @@ namespace ZWave.BasicApplication.Devices
             AchData received = frame with { Command = command };
             lock (ReceivedFrames)
             {
-                ReceivedFrames.Add(received);
+                ReceivedFrames.Add(frame);
             }
             if (command.Length >= 2 && command[0] == 0x01 && command[1] == 0x02)
             {
@@ -530,7 +531,7 @@ namespace ZWave.BasicApplication.Devices
         protected virtual ActionToken RequestNetworkUpdate()
         {
             RequestNetworkUpdateResult result = new RequestNetworkUpdateResult();
-            bool done = SucNodeId != 0 && SucNodeId != Id && RadioMedium.Find(HomeId, SucNodeId) != null;
+            bool done = SucNodeId != 0 && SucNodeId != Id && Medium.Find(HomeId, SucNodeId) != null;
             result.Status = done ? SucUpdateStatuses.Done : SucUpdateStatuses.Failed;
             return ActionToken.Done(result, done);
         }
@@ -601,7 +602,7 @@ namespace ZWave.BasicApplication.Devices
 
         private bool IsReachable(NodeTag node)
         {
-            return IsConnected && RadioMedium.Find(HomeId, node.NodeId) != null;
+            return IsConnected && Medium.Find(HomeId, node.NodeId) != null;
         }
 
         public ActionToken AddNodeToNetwork(ZWave.Enums.Modes mode, int timeoutMs, Action<IActionItem> completedCallback)
@@ -646,7 +647,7 @@ namespace ZWave.BasicApplication.Devices
                 SetNodeStatusSignal.Set((int)NodeStatuses.LearnReady);
                 while (token.IsStateActive)
                 {
-                    Device learner = RadioMedium.FindLearner(this);
+                    Device learner = Medium.FindLearner(this);
                     if (learner != null)
                     {
                         ushort newId;
@@ -686,7 +687,7 @@ namespace ZWave.BasicApplication.Devices
             {
                 while (token.IsStateActive)
                 {
-                    Device learner = RadioMedium.FindLearner(this);
+                    Device learner = Medium.FindLearner(this);
                     if (learner != null)
                     {
                         ushort oldId = learner.HomeId.SequenceEqual(HomeId) ? learner.Id : (ushort)0;
@@ -866,10 +867,12 @@ namespace ZWave.BasicApplication
     public class BasicApplicationLayer : IApplicationLayer
     {
         private readonly Libraries _library;
+        private readonly RadioMedium _medium;
 
-        public BasicApplicationLayer(Libraries library)
+        public BasicApplicationLayer(Libraries library, RadioMedium medium)
         {
             _library = library;
+            _medium = medium;
         }
 
         public IApplicationClient CreateClient()
@@ -877,6 +880,7 @@ namespace ZWave.BasicApplication
             Device device = _library == Libraries.ControllerBridgeLib ? new BridgeController()
                 : _library == Libraries.ControllerStaticLib ? new Controller() : new Slave();
             device.Library = _library;
+            device.Medium = _medium;
             device.SessionClient.SubstituteManagers.Add(new SettingsSubstituteManager());
             device.SessionClient.SubstituteManagers.Add(new SecurityManager());
             return device;

@@ -1,0 +1,136 @@
+// Stand-in for the chips' programmer tool: it keeps each chip's state (image, S2 key pair, NVM) in a file per port
+// (folder: setting ZATS_PROGRAMMER_STATE, else the temp folder) and answers from it.
+using System.Text.Json;
+
+static class Program
+{
+    class Chip
+    {
+        public string Image { get; set; }
+        public string[] Tokens { get; set; }
+        public string PrivateKey { get; set; }
+        public string PublicKey { get; set; }
+        public string Nvm { get; set; }
+    }
+
+    static int Main(string[] args)
+    {
+        List<string> a = args.ToList();
+        string Value(string name, int offset = 1) => a.IndexOf(name) is int i && i >= 0 && i + offset < a.Count ? a[i + offset] : null;
+        if (a.Contains("-v"))
+        {
+            Console.WriteLine("programmer stand-in 1.0");
+            return 0;
+        }
+        if (a.Contains("-gbl"))
+        {
+            string hex = Value("-gbl"), gbl = Value("-gbl", 2), sign = Value("-sign"), encrypt = Value("-encrypt");
+            if (new[] { hex, sign, encrypt }.Any(f => f == null || !File.Exists(f)) || gbl == null)
+            {
+                return Fail("GBL: a file is missing");
+            }
+            File.WriteAllBytes(gbl, File.ReadAllBytes(hex));
+            return 0;
+        }
+        string port = Value("-c");
+        if (port == null)
+        {
+            return Fail("no port (-c)");
+        }
+        string folder = Environment.GetEnvironmentVariable("ZATS_PROGRAMMER_STATE") ?? Path.Combine(Path.GetTempPath(), "zats-programmer");
+        Directory.CreateDirectory(folder);
+        string stateFile = Path.Combine(folder, string.Concat(port.Select(ch => char.IsLetterOrDigit(ch) ? ch : '_')) + ".json");
+        Chip chip = File.Exists(stateFile) ? JsonSerializer.Deserialize<Chip>(File.ReadAllText(stateFile)) : new Chip();
+        int ret = Run(a, Value, chip);
+        File.WriteAllText(stateFile, JsonSerializer.Serialize(chip));
+        return ret;
+    }
+
+    static int Run(List<string> a, Func<string, int, string> value, Chip chip)
+    {
+        if (a.Contains("-e"))
+        {
+            chip.Image = null;
+            chip.PrivateKey = null;
+            chip.PublicKey = null;
+        }
+        if (a.Contains("-p"))
+        {
+            string image = value("-p", 1);
+            if (image == null || !File.Exists(image))
+            {
+                return Fail("image not found: " + image);
+            }
+            if (a.Contains("-tk"))
+            {
+                string[] tokens = a.Skip(a.IndexOf("-tk") + 1).TakeWhile(t => !t.StartsWith("-")).ToArray();
+                if (tokens.Any(t => !File.Exists(t)))
+                {
+                    return Fail("token file not found");
+                }
+                chip.Tokens = tokens;
+            }
+            chip.Image = Path.GetFullPath(image);
+            if (a.Contains("-pks"))
+            {
+                string[] keys = a.Skip(a.IndexOf("-pks") + 1).TakeWhile(t => !t.StartsWith("-")).ToArray();
+                chip.PrivateKey = keys.Length == 2 ? keys[0] : null;
+                chip.PublicKey = keys.Length == 2 ? keys[1] : null;
+            }
+        }
+        if (a.Contains("-pe"))
+        {
+            string nvm = value("-pe", 1);
+            if (nvm != "1" && !File.Exists(nvm))
+            {
+                return Fail("NVM file not found: " + nvm);
+            }
+            chip.Nvm = nvm == "1" ? null : Convert.ToHexString(File.ReadAllBytes(nvm));
+        }
+        if (a.Contains("-pr"))
+        {
+            File.WriteAllText(value("-pr", 1), chip.Nvm ?? "");
+        }
+        if (a.Contains("-rdsk"))
+        {
+            // The DSK is the first 16 bytes of the S2 public key.
+            if (chip.PublicKey == null)
+            {
+                return Fail("no S2 key pair");
+            }
+            Console.WriteLine(chip.PublicKey.Substring(0, 32));
+        }
+        if (a.Contains("-rprk"))
+        {
+            if (chip.PrivateKey == null)
+            {
+                return Fail("no S2 key pair");
+            }
+            Console.WriteLine(chip.PrivateKey);
+        }
+        if (a.Contains("-renewdsk"))
+        {
+            return Fail("the stand-in makes no key pairs");
+        }
+        if (a.Contains("-secinfo"))
+        {
+            Console.WriteLine($"S2 key pair: {(chip.PublicKey == null ? "absent" : "present")}");
+        }
+        if (a.Contains("-pm"))
+        {
+            // The stand-in has no meter: it reads nothing.
+            Console.WriteLine($"Averaged over {value("-pm", 1)} ms:");
+            Console.WriteLine("Current [mA]: 0.0");
+            Console.WriteLine("Power [mW]: 0.0");
+            Console.WriteLine("Voltage [V]: 0.0");
+            Console.WriteLine("DONE");
+        }
+        return 0;
+    }
+
+    static int Fail(string text)
+    {
+        Console.Error.WriteLine(text);
+        return 1;
+    }
+}
