@@ -22,7 +22,12 @@ namespace Tests.Services
         public TcpPeer(int port, Func<byte[], byte[]> answer)
         {
             _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
+            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            for (int tries = 0; ; tries++)
+            {
+                try { _listener.Start(); break; }
+                catch (SocketException) when (tries < 50) { Thread.Sleep(100); }
+            }
             new Thread(() =>
             {
                 try
