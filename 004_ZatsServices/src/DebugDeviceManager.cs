@@ -114,7 +114,7 @@ namespace Zats.Services
                         else
                         {
                             textDevice = this.ApplicationLayer.CreateTextDevice();
-                            textDevice.DataSource = new SerialPortDataSource(name, BaudRates.RATE_115200);
+                            textDevice.DataSource = new SerialPortDataSource(name, BaudRates._115200);
                         }
 
                         // Add throws if the key already holds a device, so a number must be

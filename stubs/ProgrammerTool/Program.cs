@@ -1,5 +1,4 @@
-// Stand-in for the chips' programmer tool: it keeps each chip's state (image, S2 key pair, NVM) in a file per port
-// (folder: setting ZATS_PROGRAMMER_STATE, else the temp folder) and answers from it.
+// Stand-in for the chips' programmer tool: each chip's state (image, S2 key pair, NVM) is a file per port in ZATS_PROGRAMMER_STATE (else the temp folder).
 using System.Text.Json;
 
 static class Program

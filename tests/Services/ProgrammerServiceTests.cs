@@ -59,7 +59,7 @@ namespace Tests.Services
 
             var serial = new DeviceHostClient(new DeviceHost { SName = "/dev/zats-none", PName = "/dev/zats-none-p", Alias = "A", SArgs = "x" }, new ApplicationLayer());
             var source = (SerialPortDataSource)serial.SClient.DataSource;
-            Assert.Equal((ZWave.Enums.BaudRates.RATE_115200, "A", "x"), (source.BaudRate, source.Alias, source.Args));
+            Assert.Equal((ZWave.Enums.BaudRates._115200, "A", "x"), (source.BaudRate, source.Alias, source.Args));
             Assert.Null(((SerialPortDataSource)serial.PClient.DataSource).Args);
             Assert.ThrowsAny<Exception>(() => serial.SClient.Connect());
         }

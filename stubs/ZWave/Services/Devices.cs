@@ -1,5 +1,4 @@
-// Stand-in for the Z-Wave modules (devices) and the maker's device classes over them: each stand-in module keeps
-// its home id, node id and node table, and sends frames over an in-process radio to the other stand-in modules.
+// Stand-in for the Z-Wave modules (devices) and the maker's device classes: each keeps its home id, node id and node table and sends frames over an in-process radio.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -123,8 +123,7 @@ namespace ZWave.Enums
 
     public enum BaudRates
     {
-        RATE_115200 = 115200,
-        _115200 = RATE_115200
+        _115200 = 115200
     }
 }
 
