@@ -10,6 +10,11 @@ static class Program
         public string PrivateKey { get; set; }
         public string PublicKey { get; set; }
         public string Nvm { get; set; }
+        /// <summary>
+        /// What the chip draws, as its meter reads it (the chip's state file holds it; absent: the chip draws nothing).
+        /// </summary>
+        public double CurrentMa { get; set; }
+        public double VoltageV { get; set; }
     }
 
     static int Main(string[] args)
@@ -117,11 +122,11 @@ static class Program
         }
         if (a.Contains("-pm"))
         {
-            // The stand-in has no meter: it reads nothing.
+            var en = System.Globalization.CultureInfo.GetCultureInfo("en-US");
             Console.WriteLine($"Averaged over {value("-pm", 1)} ms:");
-            Console.WriteLine("Current [mA]: 0.0");
-            Console.WriteLine("Power [mW]: 0.0");
-            Console.WriteLine("Voltage [V]: 0.0");
+            Console.WriteLine(string.Format(en, "Current [mA]: {0:0.0##}", chip.CurrentMa));
+            Console.WriteLine(string.Format(en, "Power [mW]: {0:0.0##}", chip.CurrentMa * chip.VoltageV));
+            Console.WriteLine(string.Format(en, "Voltage [V]: {0:0.0##}", chip.VoltageV));
             Console.WriteLine("DONE");
         }
         return 0;

@@ -39,9 +39,11 @@ namespace Tests.Services
             Assert.Equal(ChipSeries.Default, dm.ProgrammingProvider.GetChipSeries(dm.GetDeviceHostClient(a1)));
             Assert.Equal(0, service.SetHomeId(a1, new byte[] { 0xC0, 0xFF, 0xEE, 0x01 }));
             Assert.Contains(chip.Received, f => f.SequenceEqual(new byte[] { 0xEF, 0x00, 0x06, 0x00, 0xC0, 0xFF, 0xEE, 0x01 }));
+            string chipState = Path.Combine(state, "127_0_0_1.json");
+            File.WriteAllText(chipState, File.ReadAllText(chipState).Replace("\"CurrentMa\":0", "\"CurrentMa\":2.5").Replace("\"VoltageV\":0", "\"VoltageV\":3.2"));
             var power = service.GetPowerMeasure(a1, 1000);
             Assert.True(power.Completed);
-            Assert.Equal(1000, power.AveragedOver);
+            Assert.Equal((1000, 2.5f, 8f, 3.2f), (power.AveragedOver, power.Current, power.Power, power.Voltage));
             Assert.Equal(2, dm.GetDevice(a1).NodeIdBaseType);
             service.ProgramSample(a1, image + ".missing");
             Assert.Contains(log, l => l.Contains("image not found"));
