@@ -474,9 +474,6 @@ namespace Zats.Services
     {
         public ThermostatOperatingStateNames OperatingState { get; set; }
         public byte UsageTodayHours { get; set; }
-        public byte UsageTodayMinutes { get; set; }
-        public byte UsageYesterdayHours { get; set; }
-        public byte UsageYesterdayMinutes { get; set; }
         [JsonIgnore]
         public int NestedId { get { return (int)OperatingState; } set { OperatingState = (ThermostatOperatingStateNames)value; } }
 

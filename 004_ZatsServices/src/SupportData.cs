@@ -170,6 +170,7 @@ namespace Zats.Services
     public class VersionSupportData : CommandClassSupportData
     {
         public byte CapVersion { get; set; }
+        [NestedControl(1)]
         public List<TargetFirmwareVersion> FirmwareVersions { get; set; } = new List<TargetFirmwareVersion>();
         public byte[] SDKVersion { get; set; } = new byte[3];
     }

@@ -243,6 +243,7 @@ namespace Zats.Services
     {
         public byte FactoryDefaultSetDuration { get; set; }
         public byte FactoryDefaultLevelDuration { get; set; }
+        [NestedControl(1)]
         public List<WindowCoveringParameter> Parameters { get; set; } = new List<WindowCoveringParameter>();
 
         /// <summary>

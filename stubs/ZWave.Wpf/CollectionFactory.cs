@@ -11,15 +11,12 @@ namespace Utils.UI
 namespace ZWaveControllerUI.Bind
 {
     /// <summary>
-    /// Creates its collections for the given UI dispatcher.
+    /// The front end only hands it on; nothing asks it for a collection.
     /// </summary>
     public class UCollectionFactory : Utils.UI.ISubscribeCollectionFactory
     {
-        public Dispatcher Dispatcher { get; }
-
         public UCollectionFactory(Dispatcher dispatcher)
         {
-            Dispatcher = dispatcher;
         }
     }
 }

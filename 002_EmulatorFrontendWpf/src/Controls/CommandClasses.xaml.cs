@@ -9,8 +9,6 @@ namespace EmulatorFrontendWpf
     /// </summary>
     public partial class CommandClasses : UserControl
     {
-        public DeviceView DeviceView { get; }
-
         /// <summary>
         /// Set once the rows show the device's current command classes.
         /// </summary>
@@ -18,7 +16,6 @@ namespace EmulatorFrontendWpf
 
         public CommandClasses(DeviceView deviceView)
         {
-            DeviceView = deviceView;
             InitializeComponent();
         }
     }

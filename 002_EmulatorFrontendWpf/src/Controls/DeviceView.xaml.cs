@@ -78,15 +78,8 @@ namespace EmulatorFrontendWpf.Controls
         private void RefreshButton_Click(object sender, RoutedEventArgs e) =>
             EmulatorFrontendManager.Instance.Actions.DeviceViewActions.RefreshClick(DeviceDataModel);
 
-        private void ConnectButton_Click(object sender, RoutedEventArgs e)
-        {
-            if (string.IsNullOrEmpty(DeviceDataModel.ComPort))
-            {
-                EmulatorFrontendManager.Instance.MessageWindow.Setup("Please select a serial device first.", MessageBoxButton.OK).ShowDialog();
-                return;
-            }
+        private void ConnectButton_Click(object sender, RoutedEventArgs e) =>
             EmulatorFrontendManager.Instance.Actions.DeviceViewActions.ConnectClick(DeviceDataModel);
-        }
 
         private void DisconnectButton_Click(object sender, RoutedEventArgs e) =>
             EmulatorFrontendManager.Instance.Actions.DeviceViewActions.DisconnectClick(DeviceDataModel);

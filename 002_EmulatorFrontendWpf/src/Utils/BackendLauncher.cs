@@ -12,7 +12,7 @@ namespace EmulatorFrontendWpf.Utils
     /// </summary>
     public class BackendLauncher
     {
-        public const string BackendProgramName = "JsonRPC.Backend";
+        private const string BackendProgramName = "JsonRPC.Backend";
 
         private Process backendProcess;
 

@@ -14,9 +14,7 @@ namespace EmulatorFrontendWpf.ViewModels
     {
         private byte[] value;
 
-        public CommandClassModel CommandClassModel { get; }
         public Param ZWaveParam { get; }
-        public EntityBase Parent { get; }
         public ISubscribeCollectionFactory CollectionFactory { get; }
         public ZWaveDefinition ZWaveDefinition { get; }
         public EditType EditType { get; }
@@ -40,9 +38,7 @@ namespace EmulatorFrontendWpf.ViewModels
         public ParameterViewModel(CommandClassModel commandClassModel, Param param, EntityBase parent,
             ISubscribeCollectionFactory collectionFactory, ZWaveDefinition zwaveDefinition, EditType editType)
         {
-            CommandClassModel = commandClassModel;
             ZWaveParam = param;
-            Parent = parent;
             CollectionFactory = collectionFactory;
             ZWaveDefinition = zwaveDefinition;
             EditType = editType;

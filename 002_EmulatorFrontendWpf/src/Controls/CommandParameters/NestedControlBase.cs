@@ -23,17 +23,12 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
         public Type ChildType { get; }
         public ComboBox List { get; }
         public NestedControlBase ChildControl { get; }
-        /// <summary>
-        /// The child holds text inputs, so its validation is part of the parent's.
-        /// </summary>
-        public bool InputList { get; }
 
         public NestedChildDefinition(Type childType, ComboBox list, NestedControlBase childControl, bool inputList = false)
         {
             ChildType = childType;
             List = list;
             ChildControl = childControl;
-            InputList = inputList;
         }
     }
 
