@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
+using Zats.Services.CommandClassesImpl;
 using ZatsServices_netcore.CommandClassesImpl.Definitions.Interfaces;
 
 namespace Zats.Services
@@ -96,6 +97,7 @@ namespace Zats.Services
     public class IndicatorProperty : INestedItem
     {
         public byte PropertyId { get; set; }
+        [CustomDataParameter(1, "Value", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte PropertyValue { get; set; }
         [JsonIgnore]
         public IndicatorPropertyNames IdName { get { return (IndicatorPropertyNames)PropertyId; } set { PropertyId = (byte)value; } }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using Zats.Services.CommandClassesImpl;
 using ZatsServices_netcore.CommandClassesImpl.Definitions.Interfaces;
 
 namespace Zats.Services
@@ -98,8 +99,11 @@ namespace Zats.Services
     public class ColorComponent : INestedItem
     {
         public ColorComponentIds ColorId { get; set; }
+        [CustomDataParameter(1, "Current value", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte CurrentValueB { get; set; }
+        [CustomDataParameter(1, "Target value", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte TargetValueB { get; set; }
+        [CustomDataParameter(1, "Duration (s)", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte DurationTransitionSec { get; set; }
         [JsonIgnore]
         public int NestedId { get { return (int)ColorId; } set { ColorId = (ColorComponentIds)value; } }
@@ -191,8 +195,11 @@ namespace Zats.Services
     {
         public int NestedId { get; set; }
         public byte Target { get; set; }
+        [CustomDataParameter(1, "Upgradable", UiControl.TextBox, InputType.Boolean, EditType.ReadWrite)]
         public bool Upgradable { get; set; }
+        [CustomDataParameter(1, "Firmware id", UiControl.TextBox, InputType.HexArray, EditType.ReadWrite)]
         public byte[] FirmwareId { get; set; }
+        [CustomDataParameter(1, "Checksum", UiControl.TextBox, InputType.HexArray, EditType.ReadWrite)]
         public byte[] Checksum { get; set; }
 
         public FirmwareTarget()
@@ -443,7 +450,9 @@ namespace Zats.Services
         /// <summary>
         /// Seconds.
         /// </summary>
+        [CustomDataParameter(1, "Duration (s)", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public ushort Duration { get; set; }
+        [CustomDataParameter(1, "Name", UiControl.TextBox, InputType.String, EditType.ReadWrite)]
         public string Name { get; set; }
         [JsonIgnore]
         public int NestedId { get { return ToneId; } set { ToneId = (byte)value; } }
@@ -473,6 +482,7 @@ namespace Zats.Services
     public class OperatingStateLog : INestedItem
     {
         public ThermostatOperatingStateNames OperatingState { get; set; }
+        [CustomDataParameter(1, "Usage today (h)", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte UsageTodayHours { get; set; }
         [JsonIgnore]
         public int NestedId { get { return (int)OperatingState; } set { OperatingState = (ThermostatOperatingStateNames)value; } }

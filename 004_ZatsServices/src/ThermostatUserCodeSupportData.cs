@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using Zats.Services.CommandClassesImpl;
 using ZatsServices_netcore.CommandClassesImpl.Definitions.Interfaces;
 
 namespace Zats.Services
@@ -74,7 +75,9 @@ namespace Zats.Services
     public class TargetFirmwareVersion : INestedItem
     {
         public int NestedId { get; set; }
+        [CustomDataParameter(1, "Major", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public byte Major { get; set; }
+        [CustomDataParameter(1, "Minor", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public byte Minor { get; set; }
 
         public TargetFirmwareVersion()
@@ -118,14 +121,19 @@ namespace Zats.Services
     public class ThermostatSetpoint : INestedItem
     {
         public ThermostatSetpointTypes SetpointType { get; set; }
+        [CustomDataParameter(1, "Precision", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public byte Precision { get; set; }
+        [CustomDataParameter(1, "Size", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public byte Size { get; set; }
         public ThermostatSetpointScales Scale { get; set; }
         public ThermostatSetpointScales RangeScale { get; set; }
         public byte MinSize { get; set; }
         public byte MaxSize { get; set; }
+        [CustomDataParameter(1, "Minimum", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public double MinValue { get; set; }
+        [CustomDataParameter(1, "Maximum", UiControl.TextBox, InputType.Decimal, EditType.ReadWrite)]
         public double MaxValue { get; set; }
+        [CustomDataParameter(1, "Value", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public double Value { get; set; }
         [JsonIgnore]
         public int NestedId { get { return (int)SetpointType; } set { SetpointType = (ThermostatSetpointTypes)value; } }
@@ -180,6 +188,7 @@ namespace Zats.Services
         public UserCodeUserIdStatusV2 UserIdStatusV2 { get; set; }
         [JsonIgnore]
         public UserCodeUserIdStatusV1 UserIdStatusV1 { get { return (UserCodeUserIdStatusV1)UserIdStatusV2; } set { UserIdStatusV2 = (UserCodeUserIdStatusV2)value; } }
+        [CustomDataParameter(1, "User code", UiControl.TextBox, InputType.HexArray, EditType.Config | EditType.Edit | EditType.View)]
         public byte[] UserCode { get; set; }
         [JsonIgnore]
         public int NestedId { get { return UserId; } set { UserId = (ushort)value; } }
@@ -264,8 +273,11 @@ namespace Zats.Services
     public class WindowCoveringParameter
     {
         public WindowCoveringParameterNames ParamId { get; set; }
+        [CustomDataParameter(1, "Current value", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte CurrentValueB { get; set; }
+        [CustomDataParameter(1, "Target value", UiControl.TextBox, InputType.Decimal, EditType.Config | EditType.Edit | EditType.View)]
         public byte TargetValueB { get; set; }
+        [CustomDataParameter(1, "Duration", UiControl.TextBox, InputType.Hex, EditType.Config | EditType.Edit | EditType.View)]
         public byte DurationTransitionHex { get; set; }
     }
 
