@@ -8,9 +8,7 @@ namespace ZWave.Enums
     {
         None = 0x00,
         Ack = 0x01,
-        LowPower = 0x02,
         AutoRoute = 0x04,
-        NoRoute = 0x10,
         Explore = 0x20
     }
 }

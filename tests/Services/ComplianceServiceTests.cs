@@ -33,7 +33,7 @@ namespace Tests.Services
             Assert.True(result);
             Assert.Equal(TransmitStatuses.CompleteOk, result.TransmitStatus);
             byte[] air = dm.GetDevice(A2).ReceivedFrames.Last().Command;
-            ushort crc = NetworkViewPoint.Crc16(air, air.Length - 2);
+            ushort crc = Utils.Tools.ZW_CreateCrc16(air, air.Length - 2, null, 0);
             Assert.Equal(new byte[] { 0x56, 0x01, 0x60, 0x0D, 0x01, 0x02, 0x6C, 0x01, 0x06, 0x03, 0x20, 0x01, 0xFF, (byte)(crc >> 8), (byte)crc }, air);
             Assert.Equal(6, cs.SendDataSettings.GetSessionID(A1));
             Assert.Equal(TransmitStatuses.CompleteNoAcknowledge, cs.SendData(A1, new Node(9), new byte[] { 0x20, 0x01 }).TransmitStatus);

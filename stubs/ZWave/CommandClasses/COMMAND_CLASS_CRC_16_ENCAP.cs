@@ -5,7 +5,6 @@ using ZWave;
 public class COMMAND_CLASS_CRC_16_ENCAP
 {
     public const byte ID = 0x56;
-    public const byte VERSION = 0x01;
 
     public class CRC_16_ENCAP // 0x01
     {

@@ -5,7 +5,6 @@ using ZWave;
 public class COMMAND_CLASS_INDICATOR
 {
     public const byte ID = 0x87;
-    public const byte VERSION = 0x01;
 
     public class INDICATOR_SET // 0x01
     {
@@ -69,7 +68,6 @@ public class COMMAND_CLASS_INDICATOR
 public class COMMAND_CLASS_INDICATOR_V2
 {
     public const byte ID = 0x87;
-    public const byte VERSION = 0x02;
 
     /// <summary>
     /// Set and Report share one layout: the Indicator 0 value, the object count (bits 0-4) and the objects.
@@ -351,7 +349,6 @@ public class COMMAND_CLASS_INDICATOR_V2
 public class COMMAND_CLASS_INDICATOR_V4
 {
     public const byte ID = 0x87;
-    public const byte VERSION = 0x04;
 
     public class INDICATOR_SUPPORTED_GET // 0x04
     {

@@ -5,7 +5,6 @@ using ZWave;
 public class COMMAND_CLASS_MULTI_CHANNEL_V3
 {
     public const byte ID = 0x60;
-    public const byte VERSION = 0x03;
 
     public class MULTI_CHANNEL_CMD_ENCAP // 0x0D
     {

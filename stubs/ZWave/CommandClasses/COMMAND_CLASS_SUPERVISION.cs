@@ -5,7 +5,6 @@ using ZWave;
 public class COMMAND_CLASS_SUPERVISION
 {
     public const byte ID = 0x6C;
-    public const byte VERSION = 0x01;
 
     public class SUPERVISION_GET // 0x01
     {
@@ -142,16 +141,6 @@ public class COMMAND_CLASS_SUPERVISION
             {
                 get { return (byte)(_value & 0x3F); }
                 set { HasValue = true; _value &= unchecked((byte)(~0x3F)); _value += (byte)((value << (0)) & 0x3F); }
-            }
-            public byte wakeUpRequest
-            {
-                get { return (byte)((_value >> 6) & 0x01); }
-                set { HasValue = true; _value &= unchecked((byte)(~0x40)); _value += (byte)((value << (6)) & 0x40); }
-            }
-            public byte moreStatusUpdates
-            {
-                get { return (byte)((_value >> 7) & 0x01); }
-                set { HasValue = true; _value &= unchecked((byte)(~0x80)); _value += (byte)((value << (7)) & 0x80); }
             }
 
             public static implicit operator Tproperties1(byte data)

@@ -16,12 +16,10 @@ namespace ZWave.CommandClasses
 public class COMMAND_CLASS_ZWAVEPLUS_INFO_V2
 {
     public const byte ID = 0x5E;
-    public const byte VERSION = 0x02;
 
     public enum ZWAVEPLUS_INFO_CMD : byte
     {
-        ZWAVEPLUS_INFO_GET = 0x01,
-        ZWAVEPLUS_INFO_REPORT = 0x02
+        ZWAVEPLUS_INFO_GET = 0x01
     }
 
     public class ZWAVEPLUS_INFO_REPORT // 0x02

@@ -82,7 +82,7 @@ namespace ZWave.Devices
             if (cmd.Length >= 6 && cmd[0] == COMMAND_CLASS_CRC_16_ENCAP.ID && cmd[1] == COMMAND_CLASS_CRC_16_ENCAP.CRC_16_ENCAP.ID)
             {
                 COMMAND_CLASS_CRC_16_ENCAP.CRC_16_ENCAP encap = cmd;
-                ushort crc = Crc16(cmd, cmd.Length - 2);
+                ushort crc = global::Utils.Tools.ZW_CreateCrc16(cmd, cmd.Length - 2, null, 0);
                 if (encap.checksum[0] != (byte)(crc >> 8) || encap.checksum[1] != (byte)crc)
                 {
                     return null;
@@ -104,23 +104,6 @@ namespace ZWave.Devices
                 });
             }
             return frame;
-        }
-
-        /// <summary>
-        /// CRC-CCITT (polynomial 0x1021, start 0x1D0F) of the first length bytes, as CRC-16 encapsulation uses it.
-        /// </summary>
-        public static ushort Crc16(byte[] data, int length)
-        {
-            ushort crc = 0x1D0F;
-            for (int i = 0; i < length; i++)
-            {
-                crc ^= (ushort)(data[i] << 8);
-                for (int bit = 0; bit < 8; bit++)
-                {
-                    crc = (crc & 0x8000) != 0 ? (ushort)((crc << 1) ^ 0x1021) : (ushort)(crc << 1);
-                }
-            }
-            return crc;
         }
 
         private void Dispatch(AchData frame)
@@ -168,7 +151,6 @@ namespace ZWave.Devices
     public partial class NetworkViewPoint
     {
         private readonly Dictionary<ushort, SecuritySchemes[]> _nodeSchemes = new Dictionary<ushort, SecuritySchemes[]>();
-        private readonly Dictionary<ushort, SecuritySchemes> _currentSchemes = new Dictionary<ushort, SecuritySchemes>();
         public int TransportServiceMaxSegmentSize { get; set; }
 
         public void SetSecuritySchemes(NodeTag node, SecuritySchemes[] schemes)
@@ -192,24 +174,14 @@ namespace ZWave.Devices
             lock (_nodeSchemes)
             {
                 _nodeSchemes.Remove(node.NodeId);
-                _currentSchemes.Remove(node.NodeId);
             }
         }
 
+        /// <summary>
+        /// Nothing reads the scheme in use with a node back, so the stand-in keeps none.
+        /// </summary>
         public void SetCurrentSecurityScheme(NodeTag node, SecuritySchemes scheme)
         {
-            lock (_nodeSchemes)
-            {
-                _currentSchemes[node.NodeId] = scheme;
-            }
-        }
-
-        public SecuritySchemes GetCurrentSecurityScheme(NodeTag node)
-        {
-            lock (_nodeSchemes)
-            {
-                return _currentSchemes.TryGetValue(node.NodeId, out SecuritySchemes scheme) ? scheme : SecuritySchemes.NONE;
-            }
         }
     }
 }

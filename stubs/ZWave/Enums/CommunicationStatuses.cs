@@ -4,7 +4,6 @@ namespace ZWave.Enums
     public enum CommunicationStatuses
     {
         Done,
-        Failed,
-        Busy
+        Failed
     }
 }

@@ -5,7 +5,6 @@ namespace ZWave.Enums
     {
         CompleteOk = 0,
         CompleteNoAcknowledge = 1,
-        CompleteFail = 2,
-        ResMissing = 0xFF
+        CompleteFail = 2
     }
 }

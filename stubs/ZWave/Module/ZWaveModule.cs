@@ -31,7 +31,7 @@ namespace ZWave.Module
     /// </summary>
     public class ZWaveModule
     {
-        public const string ModulesVariable = "ZWAVE_STANDIN_MODULES";
+        private const string ModulesVariable = "ZWAVE_STANDIN_MODULES";
         /// <summary>
         /// How long a module takes to answer when its port is opened.
         /// </summary>
@@ -42,7 +42,6 @@ namespace ZWave.Module
         private readonly List<StreamWriter> radio = new List<StreamWriter>();
         private TaskCompletionSource<ActionStates> learnMode;
 
-        public string Port { get; }
         public uint HomeId { get; private set; }
         public ushort NodeId { get; private set; }
         public string RfRegion { get; set; }
@@ -50,7 +49,7 @@ namespace ZWave.Module
         /// Per end point (0 is the root device).
         /// </summary>
         public Dictionary<byte, NodeInformation> NodeInformation { get; } = new Dictionary<byte, NodeInformation>();
-        public bool IsLearnMode => learnMode != null;
+        private bool IsLearnMode => learnMode != null;
         /// <summary>
         /// The DSK of the module's S2 key (eight groups of five digits); the stand-in derives its key from its port name.
         /// </summary>
@@ -95,7 +94,6 @@ namespace ZWave.Module
 
         private ZWaveModule(string port, string radioEndPoint)
         {
-            Port = port;
             byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes(port));
             Dsk = string.Join("-", Enumerable.Range(0, 8).Select(i => BinaryPrimitives.ReadUInt16BigEndian(key.AsSpan(i * 2)).ToString("D5")));
             Reset();
@@ -180,7 +178,7 @@ namespace ZWave.Module
         /// <summary>
         /// Takes a frame from the radio: protocol frames the module handles itself, the others go to the application.
         /// </summary>
-        public void Receive(NodeTag source, byte[] command)
+        private void Receive(NodeTag source, byte[] command)
         {
             if (command.Length == 0)
             {

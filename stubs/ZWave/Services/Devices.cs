@@ -177,7 +177,6 @@ namespace ZWave.BasicApplication.Devices
         protected SendDataResult Transmit(NodeTag srcNode, NodeTag dstNode, byte[] data, SecuritySchemes scheme, SendDataResult result = null)
         {
             result = result ?? new SendDataResult();
-            result.SentData = data;
             Device target = IsConnected ? Medium.Find(HomeId, dstNode.NodeId) : null;
             result.TransmitStatus = target != null ? TransmitStatuses.CompleteOk : TransmitStatuses.CompleteNoAcknowledge;
             result.State = IsConnected ? ActionStates.Completed : ActionStates.Failed;
@@ -192,7 +191,7 @@ namespace ZWave.BasicApplication.Devices
                 Transmit(srcNode, dst, data, scheme);
             }
             // A multicast is not acknowledged: it is done once it went on air.
-            return new SendDataResult { SentData = data, TransmitStatus = TransmitStatuses.CompleteOk, State = IsConnected ? ActionStates.Completed : ActionStates.Failed };
+            return new SendDataResult { TransmitStatus = TransmitStatuses.CompleteOk, State = IsConnected ? ActionStates.Completed : ActionStates.Failed };
         }
 
         /// <summary>
@@ -223,7 +222,7 @@ namespace ZWave.BasicApplication.Devices
                 encap.data = data.Skip(2).ToList();
                 encap.checksum = new byte[2];
                 byte[] frame = encap;
-                ushort crc = NetworkViewPoint.Crc16(frame, frame.Length - 2);
+                ushort crc = global::Utils.Tools.ZW_CreateCrc16(frame, frame.Length - 2, null, 0);
                 encap.checksum = new byte[] { (byte)(crc >> 8), (byte)crc };
                 data = encap;
             }
@@ -506,7 +505,6 @@ namespace ZWave.BasicApplication.Devices
                     {
                         RequestDataResult answer = Request(request.DstNode, request.Data, SecuritySchemes.NONE, request.ExpectedData, request.TimeoutMs);
                         requestResult.TransmitStatus = answer.TransmitStatus;
-                        requestResult.SentData = answer.SentData;
                         requestResult.Command = answer.Command;
                         requestResult.SrcNode = answer.SrcNode;
                         return answer.State;
@@ -577,14 +575,6 @@ namespace ZWave.BasicApplication.Devices
             : base(1)
         {
             _nodes[1] = new NodeInfo();
-        }
-
-        /// <summary>
-        /// The node ids of the network.
-        /// </summary>
-        public ushort[] IncludedNodes
-        {
-            get { lock (_nodes) { return _nodes.Keys.OrderBy(k => k).ToArray(); } }
         }
 
         protected override void SetDefault()

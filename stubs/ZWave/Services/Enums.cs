@@ -5,17 +5,16 @@ namespace ZWave
 {
     public enum Modes : byte
     {
-        None = 0, NodeAny = 0x01, NodeController = 0x02, NodeSlave = 0x03, NodeExisting = 0x04, NodeStop = 0x05, NodeStopFailed = 0x06, NodeAnyS2 = 0x07
+        NodeAny = 0x01, NodeSlave = 0x03, NodeAnyS2 = 0x07
     }
 
     public enum LearnModes : byte
     {
-        LearnModeDisable = 0, LearnModeClassic = 1, LearnModeNWI = 2, LearnModeNWE = 3, LearnModeSmartStart = 4
+        LearnModeDisable = 0, LearnModeClassic = 1
     }
 
     public enum ControllerChangeModes : byte
     {
-        Start = 0x02, Stop = 0x05, StopFailed = 0x06
     }
 
     /// <summary>
@@ -44,22 +43,18 @@ namespace ZWave
 
     public enum ServiceSettings
     {
-        Default
     }
 
     public enum SubstituteResult
     {
-        None
     }
 
     public enum SleepModes : byte
     {
-        PowerDownSleep = 0, WakeUpOnRf = 1
     }
 
     public enum Tags
     {
-        None
     }
 
     public enum ZWaveSet
@@ -70,38 +65,37 @@ namespace ZWave
     [Flags]
     public enum SecurityVersions
     {
-        None = 0, S0 = 1, S2 = 2
+        S0 = 1, S2 = 2
     }
 
-    public enum SecurityS0Delays { None }
-    public enum SecurityS2ExtensionTypes { None }
-    public enum SecurityS2MessageTypes { None }
-    public enum SecurityS2ParameterTypes { None }
-    public enum SecurityS2TestFrames { None }
-    public enum TestExtensionS2Settings { None }
-    public enum ByteData { None }
-    public enum ProductPlusAppIds : byte { None = 0 }
+    public enum SecurityS0Delays { }
+    public enum SecurityS2ExtensionTypes { }
+    public enum SecurityS2MessageTypes { }
+    public enum SecurityS2ParameterTypes { }
+    public enum SecurityS2TestFrames { }
+    public enum TestExtensionS2Settings { }
+    public enum ByteData { }
+    public enum ProductPlusAppIds : byte { }
 }
 
 namespace ZWave.Enums
 {
     public enum Modes : byte
     {
-        None = 0, NodeAny = 0x01, NodeController = 0x02, NodeSlave = 0x03, NodeExisting = 0x04, NodeStop = 0x05, NodeStopFailed = 0x06, NodeAnyS2 = 0x07
+        NodeAny = 0x01, NodeSlave = 0x03, NodeAnyS2 = 0x07
     }
 
     public enum LearnModes : byte
     {
-        LearnModeDisable = 0, LearnModeClassic = 1, LearnModeNWI = 2, LearnModeNWE = 3, LearnModeSmartStart = 4, Claim = 0x80
+        LearnModeDisable = 0, LearnModeClassic = 1, Claim = 0x80
     }
 
     public enum ControllerChangeModes : byte
     {
-        Start = 0x02, Stop = 0x05, StopFailed = 0x06
     }
 
-    public enum Security { None }
-    public enum SupervisionReportStatuses : byte { NoSupport = 0x00, Working = 0x01, Fail = 0x02, Success = 0xFF }
+    public enum Security { }
+    public enum SupervisionReportStatuses : byte { }
 
     /// <summary>
     /// Bits that ask the session layer to wrap a frame (security, CRC-16, Multi Channel).
@@ -109,7 +103,7 @@ namespace ZWave.Enums
     [Flags]
     public enum SubstituteFlags
     {
-        None = 0, S2TempOnly = 0x01, AllS2Scheme = 0x02, DryRun = 0x04, Crc16 = 0x08, MultiChannel = 0x10
+        S2TempOnly = 0x01, AllS2Scheme = 0x02, DryRun = 0x04, Crc16 = 0x08, MultiChannel = 0x10
     }
 
     /// <summary>
@@ -131,12 +125,12 @@ namespace ZWave.BasicApplication.Enums
 {
     public enum NodeStatuses
     {
-        Unknown = 0, Begin, LearnReady, NodeFound, AddingRemovingSlave, AddingRemovingController, ProtocolDone, Done, Failed
+        Begin = 1, LearnReady, NodeFound, Done = 7, Failed
     }
 
     public enum FailedNodeStatuses
     {
-        Unknown = 0, ReplaceWithNewNodeReady, ReplaceWithNewNodeSucceed, ReplaceFailed
+        ReplaceWithNewNodeSucceed = 2, ReplaceFailed
     }
 
     public enum RfRegions : byte
@@ -146,34 +140,34 @@ namespace ZWave.BasicApplication.Enums
 
     public enum NodeIdBaseTypes : byte
     {
-        NodeIdBaseType8bit = 1, NodeIdBaseType16bit = 2
+        NodeIdBaseType16bit = 2
     }
 }
 
 namespace ZWave.BasicApplication.Tests
 {
-    public enum TransmitRfOptions { None }
-    public enum ButtonActions { None }
-    public enum SecurityAuthentications { None }
-    public enum SlaveLearnModes { None }
+    public enum TransmitRfOptions { }
+    public enum ButtonActions { }
+    public enum SecurityAuthentications { }
+    public enum SlaveLearnModes { }
 }
 
 namespace ZWave.BasicApplication
 {
-    public enum TasksAccessPoint { None }
+    public enum TasksAccessPoint { }
 }
 
 namespace ZWave.BasicApplication.Operations
 {
-    public enum SubstituteStatuses { None, Ok, Failed }
-    public enum ApplicationControllerUpdate { None }
-    public enum LearnModeStatuses { None, Started, Done, Failed }
-    public enum ProtocolStatuses { None }
+    public enum SubstituteStatuses { Ok = 1 }
+    public enum ApplicationControllerUpdate { }
+    public enum LearnModeStatuses { Started = 1, Done, Failed }
+    public enum ProtocolStatuses { }
     public enum ReceiveStatuses { None }
-    public enum RequestNeighborUpdateStatuses { None, Started, Done, Failed }
-    public enum RoutingSchemes { Idle }
-    public enum SerialApiCommands : byte { None }
+    public enum RequestNeighborUpdateStatuses { Done = 2, Failed }
+    public enum RoutingSchemes { }
+    public enum SerialApiCommands : byte { }
     public enum SetSucReturnValues { SucSetFailed = 0, SucSetSucceeded = 1 }
-    public enum SucUpdateStatuses { None, Done, Failed }
-    public enum SubstitutionInfo { None }
+    public enum SucUpdateStatuses { Done = 1, Failed }
+    public enum SubstitutionInfo { }
 }

@@ -156,18 +156,16 @@ namespace ZWave.Layers
     }
 
     /// <summary>
-    /// Keeps the services' log: each line goes to the LogMessage handlers.
+    /// The services' log: nothing reads it, so the stand-in keeps no lines.
     /// </summary>
     [Serializable]
     public class DeviceManagerBase
     {
         public ServiceSettings Settings { get; set; }
         public object SessionLayer { get; } = new object();
-        public event Action<string, LogLevels> LogMessage;
 
         public void Log(string text, LogLevels logLevel)
         {
-            LogMessage?.Invoke(text, logLevel);
         }
     }
 }

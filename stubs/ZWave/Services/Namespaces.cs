@@ -2,10 +2,7 @@
 namespace ZWave.BasicApplication.Misc { internal static class NamespaceHolder { } }
 namespace ZWave.BasicApplication.Tasks { internal static class NamespaceHolder { } }
 namespace ZWave.Channel { internal static class NamespaceHolder { } }
-namespace ZWave.Channels { internal static class NamespaceHolder { } }
-namespace ZWave.Channels.Zniffer { internal static class NamespaceHolder { } }
 namespace ZWave.Channels.Zniffer.Enums { internal static class NamespaceHolder { } }
-namespace ZWave.CommandClasses { internal static class NamespaceHolder { } }
 namespace ZWave.CommandInterface { internal static class NamespaceHolder { } }
 namespace ZWave.Commands.Zwavelr.Internal { internal static class NamespaceHolder { } }
 namespace ZWave.Configuration { internal static class NamespaceHolder { } }
@@ -19,7 +16,6 @@ namespace ZWave.Security.Layers.Session { internal static class NamespaceHolder 
 namespace ZWave.Serial { internal static class NamespaceHolder { } }
 namespace ZWave.Truck { internal static class NamespaceHolder { } }
 namespace ZWave.UicApplication.NetCore.Tests { internal static class NamespaceHolder { } }
-namespace ZWave.Xml { internal static class NamespaceHolder { } }
 namespace ZWave.Xml.Application.Logging { internal static class NamespaceHolder { } }
 namespace ZWave.Xml.ApplicationViewModel { internal static class NamespaceHolder { } }
 namespace ZWave.ZipApplication.Sockets { internal static class NamespaceHolder { } }

@@ -12,23 +12,20 @@ namespace ZWave.BasicApplication.Operations
 
     public class AddNodeOperation : ActionOperation
     {
-        public ZWave.Enums.Modes Mode { get; }
         public int TimeoutMs { get; }
-        public AddNodeOperation(NetworkViewPoint network, ZWave.Enums.Modes mode, StatusSignal signal, int timeoutMs) { Mode = mode; TimeoutMs = timeoutMs; }
+        public AddNodeOperation(NetworkViewPoint network, ZWave.Enums.Modes mode, StatusSignal signal, int timeoutMs) { TimeoutMs = timeoutMs; }
     }
 
     public class RemoveNodeOperation : ActionOperation
     {
-        public ZWave.Enums.Modes Mode { get; }
         public int TimeoutMs { get; }
-        public RemoveNodeOperation(NetworkViewPoint network, ZWave.Enums.Modes mode, StatusSignal signal, int timeoutMs) { Mode = mode; TimeoutMs = timeoutMs; }
+        public RemoveNodeOperation(NetworkViewPoint network, ZWave.Enums.Modes mode, StatusSignal signal, int timeoutMs) { TimeoutMs = timeoutMs; }
     }
 
     public class ControllerChangeOperation : ActionOperation
     {
-        public ZWave.Enums.ControllerChangeModes Mode { get; }
         public int TimeoutMs { get; }
-        public ControllerChangeOperation(NetworkViewPoint network, ZWave.Enums.ControllerChangeModes mode, StatusSignal signal, int timeoutMs) { Mode = mode; TimeoutMs = timeoutMs; }
+        public ControllerChangeOperation(NetworkViewPoint network, ZWave.Enums.ControllerChangeModes mode, StatusSignal signal, int timeoutMs) { TimeoutMs = timeoutMs; }
     }
 
     public class SetLearnModeSlaveOperation : ActionOperation
@@ -47,28 +44,25 @@ namespace ZWave.BasicApplication.Operations
 
     public class SetSleepModeOperation : ActionOperation
     {
-        public SleepModes Mode { get; }
-        public SetSleepModeOperation(SleepModes mode, byte intEnable) { Mode = mode; }
+        public SetSleepModeOperation(SleepModes mode, byte intEnable) { }
     }
 
     public class SendDataOperation : ActionOperation
     {
         public NodeTag DstNode { get; }
         public byte[] Data { get; }
-        public TransmitOptions TxOptions { get; }
-        public SendDataOperation(NetworkViewPoint network, NodeTag dstNode, byte[] data, TransmitOptions txOptions) { DstNode = dstNode; Data = data; TxOptions = txOptions; }
+        public SendDataOperation(NetworkViewPoint network, NodeTag dstNode, byte[] data, TransmitOptions txOptions) { DstNode = dstNode; Data = data; }
     }
 
     public class RequestDataOperation : ActionOperation
     {
         public NodeTag DstNode { get; }
         public byte[] Data { get; }
-        public TransmitOptions TxOptions { get; }
         public byte[] ExpectedData { get; }
         public int TimeoutMs { get; }
         public RequestDataOperation(NetworkViewPoint network, NodeTag srcNode, NodeTag dstNode, byte[] data, TransmitOptions txOptions, byte[] expectedData, int expectedCount, int timeoutMs)
         {
-            DstNode = dstNode; Data = data; TxOptions = txOptions; ExpectedData = expectedData; TimeoutMs = timeoutMs;
+            DstNode = dstNode; Data = data; ExpectedData = expectedData; TimeoutMs = timeoutMs;
         }
     }
 
@@ -79,14 +73,12 @@ namespace ZWave.BasicApplication.Operations
     public class RequestNodeNeighborUpdateOperation : ActionOperation
     {
         public NodeTag Node { get; }
-        public int TimeoutMs { get; }
-        public RequestNodeNeighborUpdateOperation(NetworkViewPoint network, NodeTag node, int timeoutMs) { Node = node; TimeoutMs = timeoutMs; }
+        public RequestNodeNeighborUpdateOperation(NetworkViewPoint network, NodeTag node, int timeoutMs) { Node = node; }
     }
 
     public class SetRFReceiveModeOperation : ActionOperation
     {
-        public byte Mode { get; }
-        public SetRFReceiveModeOperation(byte mode) { Mode = mode; }
+        public SetRFReceiveModeOperation(byte mode) { }
     }
 
     /// <summary>

@@ -9,10 +9,6 @@ namespace ZWave.BasicApplication.Operations
     public class SendDataResult : ActionResult
     {
         public TransmitStatuses TransmitStatus { get; set; } = TransmitStatuses.CompleteFail;
-        /// <summary>
-        /// The frame as it went on air, after the session layer's encapsulation.
-        /// </summary>
-        public byte[] SentData { get; set; }
     }
 
     public class RequestDataResult : SendDataResult
@@ -195,7 +191,7 @@ namespace ZWave.UicApplication
 
 namespace ZWave.UicApplication.PayloadWrappers.Enums
 {
-    public enum OnOffStatuses { Off, On }
+    public enum OnOffStatuses { }
 }
 
 namespace ZWave
