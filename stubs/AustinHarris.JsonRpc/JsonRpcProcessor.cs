@@ -87,7 +87,7 @@ namespace AustinHarris.JsonRpc
         }
     }
 
-    public class JsonRpcException : Exception
+    internal class JsonRpcException : Exception
     {
         public JsonRpcException(int code, string message) : base(message)
         {

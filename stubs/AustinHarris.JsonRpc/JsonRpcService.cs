@@ -20,7 +20,7 @@ namespace AustinHarris.JsonRpc
         /// <summary>
         /// Every service constructed in this process, oldest first.
         /// </summary>
-        public static IReadOnlyList<JsonRpcService> Registered
+        internal static IReadOnlyList<JsonRpcService> Registered
         {
             get { lock (registered) return registered.ToList(); }
         }

@@ -3,7 +3,7 @@ using Zats.Services;
 namespace JsonRPC.Shared.Classes
 {
     /// <summary>
-    /// The front end's options the backend works with: where unsolicited reports go and where Simplicity Commander is.
+    /// The front end's options the backend works with: where unsolicited reports go and where the chips' programmer tool is.
     /// </summary>
     public class BackendOptions
     {
