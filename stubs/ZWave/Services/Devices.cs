@@ -164,7 +164,7 @@ namespace ZWave.BasicApplication.Devices
             HomeId = homeId ?? RandomNumberGenerator.GetBytes(4);
             Id = nodeId;
             Network.NodeTag = new NodeTag(nodeId);
-            _learnResult = new SetLearnModeResult { NodeId = (byte)nodeId, Node = new NodeTag(nodeId), HomeId = HomeId, Status = 0x06, LearnModeStatus = LearnModeStatuses.Done };
+            _learnResult = new SetLearnModeResult { NodeId = (byte)nodeId, Node = new NodeTag(nodeId), Status = 0x06, LearnModeStatus = LearnModeStatuses.Done };
             IsLearning = false;
             _learned.Set();
         }
@@ -472,7 +472,7 @@ namespace ZWave.BasicApplication.Devices
             SetAssignStatusSignal.Set((int)LearnModeStatuses.Started);
             bool learned = _learned.Wait(timeoutMs);
             IsLearning = false;
-            SetLearnModeResult result = learned ? _learnResult : new SetLearnModeResult { NodeId = (byte)Id, Node = new NodeTag(Id), HomeId = HomeId, LearnModeStatus = LearnModeStatuses.Failed };
+            SetLearnModeResult result = learned ? _learnResult : new SetLearnModeResult { NodeId = (byte)Id, Node = new NodeTag(Id), LearnModeStatus = LearnModeStatuses.Failed };
             result.State = learned ? ActionStates.Completed : ActionStates.Expired;
             SetAssignStatusSignal.Set((int)result.LearnModeStatus);
             return result;
@@ -543,7 +543,6 @@ namespace ZWave.BasicApplication.Devices
                 SetLearnModeResult learned = SetLearnMode(mode, false, timeoutMs);
                 result.NodeId = learned.NodeId;
                 result.Node = learned.Node;
-                result.HomeId = learned.HomeId;
                 result.Status = learned.Status;
                 result.LearnModeStatus = learned.LearnModeStatus;
                 return learned.State;

@@ -197,14 +197,13 @@ namespace ZWave.UicApplication.PayloadWrappers.Enums
 namespace ZWave
 {
     /// <summary>
-    /// The outcome of a learn mode: the node id and home id the device was given.
+    /// The outcome of a learn mode: the node id the device was given.
     /// </summary>
     public class SetLearnModeResult : ZipApplication.Operations.RequestDataResult
     {
         public byte NodeId { get; set; }
         public byte Status { get; set; }
         public NodeTag Node { get; set; }
-        public byte[] HomeId { get; set; }
         public BasicApplication.Operations.SubstituteStatuses SubstituteStatus { get; set; }
         public SecuritySchemes[] SecuritySchemes { get; set; }
         public BasicApplication.Operations.LearnModeStatuses LearnModeStatus { get; set; }
