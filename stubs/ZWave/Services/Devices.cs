@@ -566,8 +566,6 @@ namespace ZWave.BasicApplication.Devices
     public class Controller : Device
     {
         private readonly Dictionary<ushort, NodeInfo> _nodes = new Dictionary<ushort, NodeInfo>();
-        private readonly Dictionary<ushort, byte[]> _priorityRoutes = new Dictionary<ushort, byte[]>();
-        private readonly Dictionary<ushort, byte[]> _routingInfo = new Dictionary<ushort, byte[]>();
         private readonly StatusSignal _failedNodeStatusSignal = new StatusSignal();
 
         public Controller()
@@ -775,19 +773,11 @@ namespace ZWave.BasicApplication.Devices
         public SetPriorityRouteResult SetPriorityRoute(NodeTag node, NodeTag repeater0, NodeTag repeater1, NodeTag repeater2, NodeTag repeater3, byte routeSpeed)
         {
             byte[] route = new[] { repeater0, repeater1, repeater2, repeater3 }.Select(r => (byte)r.NodeId).ToArray();
-            lock (_priorityRoutes)
-            {
-                _priorityRoutes[node.NodeId] = route;
-            }
             return new SetPriorityRouteResult { PriorityRoute = route, State = ActionStates.Completed };
         }
 
         public ActionResult SetRoutingInfo(NodeTag node, byte[] nodeMask)
         {
-            lock (_routingInfo)
-            {
-                _routingInfo[node.NodeId] = nodeMask;
-            }
             return new ActionResult { State = ActionStates.Completed };
         }
 

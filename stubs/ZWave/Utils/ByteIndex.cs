@@ -1,4 +1,4 @@
-// Stand-in for the maker's Utils library: a byte pattern item (a value under a mask) that a received frame is matched with.
+// Stand-in for the maker's Utils library: a byte pattern item (a value under a mask) that a received frame is matched with, a thread-safe list, and types the services only name.
 using System.Linq;
 
 namespace Utils
