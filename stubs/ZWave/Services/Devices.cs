@@ -75,7 +75,7 @@ namespace ZWave.BasicApplication.Devices
             }
         }
 
-        public void Leave(Device device)
+        internal void Leave(Device device)
         {
             lock (_devices)
             {
@@ -97,7 +97,7 @@ namespace ZWave.BasicApplication.Devices
         /// <summary>
         /// A connected module in learn mode, other than the asking one.
         /// </summary>
-        public Device FindLearner(Device asking)
+        internal Device FindLearner(Device asking)
         {
             lock (_devices)
             {
@@ -121,7 +121,7 @@ namespace ZWave.BasicApplication.Devices
         public NetworkViewPoint Network { get; } = new NetworkViewPoint();
         public StatusSignal SetNodeStatusSignal { get; } = new StatusSignal();
         public StatusSignal SetAssignStatusSignal { get; } = new StatusSignal();
-        public bool IsLearning { get; private set; }
+        internal bool IsLearning { get; private set; }
         public bool IsConnected { get; private set; }
         public byte NodeIdBaseType { get; private set; } = 1;
         public byte Generic { get; set; }
@@ -139,7 +139,7 @@ namespace ZWave.BasicApplication.Devices
             Network.NodeTag = new NodeTag(nodeId);
         }
 
-        public virtual bool OwnsNode(ushort nodeId)
+        internal virtual bool OwnsNode(ushort nodeId)
         {
             return nodeId != 0 && nodeId == Id;
         }
@@ -197,7 +197,7 @@ namespace ZWave.BasicApplication.Devices
         /// <summary>
         /// The frame wrapped as the substitute flags ask: Multi Channel first, then CRC-16.
         /// </summary>
-        public static byte[] Encapsulate(byte[] data, SubstituteSettings settings)
+        private static byte[] Encapsulate(byte[] data, SubstituteSettings settings)
         {
             if (settings == null || data.Length < 2)
             {
@@ -802,7 +802,7 @@ namespace ZWave.BasicApplication.Devices
     {
         private readonly List<ushort> _virtualNodes = new List<ushort>();
 
-        public override bool OwnsNode(ushort nodeId)
+        internal override bool OwnsNode(ushort nodeId)
         {
             lock (_virtualNodes)
             {
