@@ -18,7 +18,7 @@ namespace ZWave
     }
 
     /// <summary>
-    /// The frame types a zniffer watch selects (the header type byte of a frame).
+    /// The frame types a sniffer watch selects (the header type byte of a frame).
     /// </summary>
     public static class HeaderTypes
     {

@@ -1,4 +1,4 @@
-// Stand-in for the maker's Z-Wave library: the zniffer (a radio sniffer) filters and the frames it collects.
+// Stand-in for the maker's Z-Wave library: the filters of a radio sniffer and the frames it collects.
 using System;
 using System.Collections.Generic;
 using Utils;
@@ -42,7 +42,7 @@ namespace ZWave.ZnifferApplication
     }
 
     /// <summary>
-    /// A frame the zniffer caught.
+    /// A frame the sniffer caught.
     /// </summary>
     public class DataItem
     {
