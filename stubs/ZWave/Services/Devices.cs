@@ -75,7 +75,7 @@ namespace ZWave.BasicApplication.Devices
             }
         }
 
-        public void Leave(Device device)
+        internal void Leave(Device device)
         {
             lock (_devices)
             {
@@ -97,7 +97,7 @@ namespace ZWave.BasicApplication.Devices
         /// <summary>
         /// A connected module in learn mode, other than the asking one.
         /// </summary>
-        public Device FindLearner(Device asking)
+        internal Device FindLearner(Device asking)
         {
             lock (_devices)
             {
@@ -121,7 +121,7 @@ namespace ZWave.BasicApplication.Devices
         public NetworkViewPoint Network { get; } = new NetworkViewPoint();
         public StatusSignal SetNodeStatusSignal { get; } = new StatusSignal();
         public StatusSignal SetAssignStatusSignal { get; } = new StatusSignal();
-        public bool IsLearning { get; private set; }
+        internal bool IsLearning { get; private set; }
         public bool IsConnected { get; private set; }
         public byte NodeIdBaseType { get; private set; } = 1;
         public byte Generic { get; set; }
@@ -139,7 +139,7 @@ namespace ZWave.BasicApplication.Devices
             Network.NodeTag = new NodeTag(nodeId);
         }
 
-        public virtual bool OwnsNode(ushort nodeId)
+        internal virtual bool OwnsNode(ushort nodeId)
         {
             return nodeId != 0 && nodeId == Id;
         }
@@ -164,7 +164,7 @@ namespace ZWave.BasicApplication.Devices
             HomeId = homeId ?? RandomNumberGenerator.GetBytes(4);
             Id = nodeId;
             Network.NodeTag = new NodeTag(nodeId);
-            _learnResult = new SetLearnModeResult { NodeId = (byte)nodeId, Node = new NodeTag(nodeId), HomeId = HomeId, Status = 0x06, LearnModeStatus = LearnModeStatuses.Done };
+            _learnResult = new SetLearnModeResult { NodeId = (byte)nodeId, Node = new NodeTag(nodeId), Status = 0x06, LearnModeStatus = LearnModeStatuses.Done };
             IsLearning = false;
             _learned.Set();
         }
@@ -177,7 +177,6 @@ namespace ZWave.BasicApplication.Devices
         protected SendDataResult Transmit(NodeTag srcNode, NodeTag dstNode, byte[] data, SecuritySchemes scheme, SendDataResult result = null)
         {
             result = result ?? new SendDataResult();
-            result.SentData = data;
             Device target = IsConnected ? Medium.Find(HomeId, dstNode.NodeId) : null;
             result.TransmitStatus = target != null ? TransmitStatuses.CompleteOk : TransmitStatuses.CompleteNoAcknowledge;
             result.State = IsConnected ? ActionStates.Completed : ActionStates.Failed;
@@ -192,13 +191,13 @@ namespace ZWave.BasicApplication.Devices
                 Transmit(srcNode, dst, data, scheme);
             }
             // A multicast is not acknowledged: it is done once it went on air.
-            return new SendDataResult { SentData = data, TransmitStatus = TransmitStatuses.CompleteOk, State = IsConnected ? ActionStates.Completed : ActionStates.Failed };
+            return new SendDataResult { TransmitStatus = TransmitStatuses.CompleteOk, State = IsConnected ? ActionStates.Completed : ActionStates.Failed };
         }
 
         /// <summary>
         /// The frame wrapped as the substitute flags ask: Multi Channel first, then CRC-16.
         /// </summary>
-        public static byte[] Encapsulate(byte[] data, SubstituteSettings settings)
+        private static byte[] Encapsulate(byte[] data, SubstituteSettings settings)
         {
             if (settings == null || data.Length < 2)
             {
@@ -223,7 +222,7 @@ namespace ZWave.BasicApplication.Devices
                 encap.data = data.Skip(2).ToList();
                 encap.checksum = new byte[2];
                 byte[] frame = encap;
-                ushort crc = NetworkViewPoint.Crc16(frame, frame.Length - 2);
+                ushort crc = global::Utils.Tools.ZW_CreateCrc16(frame, frame.Length - 2, null, 0);
                 encap.checksum = new byte[] { (byte)(crc >> 8), (byte)crc };
                 data = encap;
             }
@@ -473,7 +472,7 @@ namespace ZWave.BasicApplication.Devices
             SetAssignStatusSignal.Set((int)LearnModeStatuses.Started);
             bool learned = _learned.Wait(timeoutMs);
             IsLearning = false;
-            SetLearnModeResult result = learned ? _learnResult : new SetLearnModeResult { NodeId = (byte)Id, Node = new NodeTag(Id), HomeId = HomeId, LearnModeStatus = LearnModeStatuses.Failed };
+            SetLearnModeResult result = learned ? _learnResult : new SetLearnModeResult { NodeId = (byte)Id, Node = new NodeTag(Id), LearnModeStatus = LearnModeStatuses.Failed };
             result.State = learned ? ActionStates.Completed : ActionStates.Expired;
             SetAssignStatusSignal.Set((int)result.LearnModeStatus);
             return result;
@@ -506,7 +505,6 @@ namespace ZWave.BasicApplication.Devices
                     {
                         RequestDataResult answer = Request(request.DstNode, request.Data, SecuritySchemes.NONE, request.ExpectedData, request.TimeoutMs);
                         requestResult.TransmitStatus = answer.TransmitStatus;
-                        requestResult.SentData = answer.SentData;
                         requestResult.Command = answer.Command;
                         requestResult.SrcNode = answer.SrcNode;
                         return answer.State;
@@ -545,7 +543,6 @@ namespace ZWave.BasicApplication.Devices
                 SetLearnModeResult learned = SetLearnMode(mode, false, timeoutMs);
                 result.NodeId = learned.NodeId;
                 result.Node = learned.Node;
-                result.HomeId = learned.HomeId;
                 result.Status = learned.Status;
                 result.LearnModeStatus = learned.LearnModeStatus;
                 return learned.State;
@@ -569,22 +566,12 @@ namespace ZWave.BasicApplication.Devices
     public class Controller : Device
     {
         private readonly Dictionary<ushort, NodeInfo> _nodes = new Dictionary<ushort, NodeInfo>();
-        private readonly Dictionary<ushort, byte[]> _priorityRoutes = new Dictionary<ushort, byte[]>();
-        private readonly Dictionary<ushort, byte[]> _routingInfo = new Dictionary<ushort, byte[]>();
         private readonly StatusSignal _failedNodeStatusSignal = new StatusSignal();
 
         public Controller()
             : base(1)
         {
             _nodes[1] = new NodeInfo();
-        }
-
-        /// <summary>
-        /// The node ids of the network.
-        /// </summary>
-        public ushort[] IncludedNodes
-        {
-            get { lock (_nodes) { return _nodes.Keys.OrderBy(k => k).ToArray(); } }
         }
 
         protected override void SetDefault()
@@ -786,19 +773,11 @@ namespace ZWave.BasicApplication.Devices
         public SetPriorityRouteResult SetPriorityRoute(NodeTag node, NodeTag repeater0, NodeTag repeater1, NodeTag repeater2, NodeTag repeater3, byte routeSpeed)
         {
             byte[] route = new[] { repeater0, repeater1, repeater2, repeater3 }.Select(r => (byte)r.NodeId).ToArray();
-            lock (_priorityRoutes)
-            {
-                _priorityRoutes[node.NodeId] = route;
-            }
             return new SetPriorityRouteResult { PriorityRoute = route, State = ActionStates.Completed };
         }
 
         public ActionResult SetRoutingInfo(NodeTag node, byte[] nodeMask)
         {
-            lock (_routingInfo)
-            {
-                _routingInfo[node.NodeId] = nodeMask;
-            }
             return new ActionResult { State = ActionStates.Completed };
         }
 
@@ -823,7 +802,7 @@ namespace ZWave.BasicApplication.Devices
     {
         private readonly List<ushort> _virtualNodes = new List<ushort>();
 
-        public override bool OwnsNode(ushort nodeId)
+        internal override bool OwnsNode(ushort nodeId)
         {
             lock (_virtualNodes)
             {

@@ -9,10 +9,6 @@ namespace ZWave.BasicApplication.Operations
     public class SendDataResult : ActionResult
     {
         public TransmitStatuses TransmitStatus { get; set; } = TransmitStatuses.CompleteFail;
-        /// <summary>
-        /// The frame as it went on air, after the session layer's encapsulation.
-        /// </summary>
-        public byte[] SentData { get; set; }
     }
 
     public class RequestDataResult : SendDataResult
@@ -195,20 +191,19 @@ namespace ZWave.UicApplication
 
 namespace ZWave.UicApplication.PayloadWrappers.Enums
 {
-    public enum OnOffStatuses { Off, On }
+    public enum OnOffStatuses { }
 }
 
 namespace ZWave
 {
     /// <summary>
-    /// The outcome of a learn mode: the node id and home id the device was given.
+    /// The outcome of a learn mode: the node id the device was given.
     /// </summary>
     public class SetLearnModeResult : ZipApplication.Operations.RequestDataResult
     {
         public byte NodeId { get; set; }
         public byte Status { get; set; }
         public NodeTag Node { get; set; }
-        public byte[] HomeId { get; set; }
         public BasicApplication.Operations.SubstituteStatuses SubstituteStatus { get; set; }
         public SecuritySchemes[] SecuritySchemes { get; set; }
         public BasicApplication.Operations.LearnModeStatuses LearnModeStatus { get; set; }
