@@ -422,7 +422,7 @@ namespace Zats.Services
             ActionToken aToken = controller.ReplaceFailedNode(node, x => DeviceManager.EnableSmartStart(controllerNumber), 180000);
             // The replacing device is only put into learn mode after the controller reports that
             // it is ready to replace with a new node. That wait can block for up to 180 seconds.
-            controller.WaitFailedNodeStatusSignal(ZWave.BasicApplication.Enums.FailedNodeStatuses.ReplaceWithNewNodeSucceed, 180000);
+            controller.WaitFailedNodeStatusSignal(ZWave.BasicApplication.Enums.FailedNodeStatuses.ReplaceWithNewNodeReady, 180000);
             Device device = DeviceManager.GetDevice(nodeNumber);
             DeviceManager.DisableSmartStart(nodeNumber);
             // This short pause gives the device time after smart start is disabled before learn

@@ -28,10 +28,10 @@ namespace Tests.Services
             var patterns = XmlRoundTrip(new FilePatternDefinition
             {
                 LibTokens = new ObservableCollection<LibToken> { new LibToken { Library = "DoorLock", Token = "DL", SkipFrequency = true } },
-                BinaryPatterns = new ObservableCollection<BinaryPattern> { new BinaryPattern { PathFilters = new[] { new PathFilter { Pattern = "*.hex" } }, ChipSeries = "ZW070x", RegexFilters = new ObservableCollection<string> { "EU" } } }
+                BinaryPatterns = new ObservableCollection<BinaryPattern> { new BinaryPattern { PathFilters = new[] { new PathFilter { Pattern = "*.hex" } }, ChipSeries = "series-A", RegexFilters = new ObservableCollection<string> { "EU" } } }
             }, out _);
             Assert.True(patterns.LibTokens[0].SkipFrequency);
-            Assert.Equal(("*.hex", "ZW070x", "EU"), (patterns.BinaryPatterns[0].PathFilters[0].Pattern, patterns.BinaryPatterns[0].ChipSeries, patterns.BinaryPatterns[0].RegexFilters[0]));
+            Assert.Equal(("*.hex", "series-A", "EU"), (patterns.BinaryPatterns[0].PathFilters[0].Pattern, patterns.BinaryPatterns[0].ChipSeries, patterns.BinaryPatterns[0].RegexFilters[0]));
 
             var item = new ProvisioningItem { Dsk = new byte[] { 0x12, 0xAB }, NodeId = 5, Metadata = new List<ProvisioningItemExtension> { new ProvisioningItemExtension { Type = ProvisioningItemExtensionTypes.Name, Text = "lamp" } } };
             var read = XmlRoundTrip(item, out string xml);

@@ -14,7 +14,7 @@ namespace Tests.Services
             var dm = Bench.Create(LibTypes.ControllerStaticLib, LibTypes.SlaveLib);
             using var dut = TcpPeer.Console(line => line switch
             {
-                "a ZW" => "ZW700 Firmware ID: 0712\r",
+                "a ZW" => "ZW Firmware ID: 0712\r",
                 "echo hi" => "hi\r",
                 "a LearnModeStart" => ThreadPool.QueueUserWorkItem(_ => dm.GetDevice(new Alias(2)).SetLearnMode(ZWave.Enums.LearnModes.LearnModeClassic, false, 5000)) ? null : null,
                 _ => null

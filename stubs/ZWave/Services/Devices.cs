@@ -739,8 +739,15 @@ namespace ZWave.BasicApplication.Devices
                 _failedNodeStatusSignal.Set((int)FailedNodeStatuses.ReplaceFailed);
                 return ActionToken.Done(new InclusionResult(), false);
             }
-            _failedNodeStatusSignal.Set((int)FailedNodeStatuses.ReplaceWithNewNodeSucceed);
-            return Include(node.NodeId, timeoutMs, completedCallback);
+            _failedNodeStatusSignal.Set((int)FailedNodeStatuses.ReplaceWithNewNodeReady);
+            return Include(node.NodeId, timeoutMs, item =>
+            {
+                if (((ActionToken)item).State == ActionStates.Completed)
+                {
+                    _failedNodeStatusSignal.Set((int)FailedNodeStatuses.ReplaceWithNewNodeSucceed);
+                }
+                completedCallback?.Invoke(item);
+            });
         }
 
         public GetNodeProtocolInfoResult GetProtocolInfo(NodeTag node)

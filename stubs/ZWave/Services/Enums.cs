@@ -130,7 +130,7 @@ namespace ZWave.BasicApplication.Enums
 
     public enum FailedNodeStatuses
     {
-        ReplaceWithNewNodeSucceed = 2, ReplaceFailed
+        ReplaceWithNewNodeReady = 1, ReplaceWithNewNodeSucceed, ReplaceFailed
     }
 
     public enum RfRegions : byte
