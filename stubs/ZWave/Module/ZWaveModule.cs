@@ -55,6 +55,10 @@ namespace ZWave.Module
         /// </summary>
         public string Dsk { get; }
         /// <summary>
+        /// Every frame the module was asked to send, in order.
+        /// </summary>
+        public List<SendDataExOperation> SentFrames { get; } = new List<SendDataExOperation>();
+        /// <summary>
         /// A frame for the application (decrypted; the end points are still in its encapsulation).
         /// </summary>
         public event Action<AchData> FrameReceived;
@@ -141,6 +145,7 @@ namespace ZWave.Module
         {
             lock (radio)
             {
+                SentFrames.Add(frame);
                 string line = $"{frame.DstNode.NodeId} {Convert.ToHexString(frame.Data)}";
                 int taken = radio.Count(writer =>
                 {
