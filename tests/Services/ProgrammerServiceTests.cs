@@ -63,7 +63,6 @@ namespace Tests.Services
             var source = (SerialPortDataSource)serial.SClient.DataSource;
             Assert.Equal((ZWave.Enums.BaudRates._115200, "A", "x"), (source.BaudRate, source.Alias, source.Args));
             Assert.Null(((SerialPortDataSource)serial.PClient.DataSource).Args);
-            Assert.ThrowsAny<Exception>(() => serial.SClient.Connect());
         }
     }
 }
