@@ -192,7 +192,8 @@ namespace EmulatorFrontendWpf
         /// <summary>
         /// Connected devices are disconnected before the open tabs are saved, so the saved state
         /// reflects disconnected devices. The backend is shut down last, after the helper windows
-        /// are closed.
+        /// are closed. Once this window has closed the program ends (App.xaml ShutdownMode), also
+        /// with hidden windows left.
         /// </summary>
         private void WindowClosing(object sender, CancelEventArgs e)
         {

@@ -51,9 +51,11 @@ namespace EmulatorFrontendWpf.Actions
             {
                 MainWindow.LogRow.Height = new GridLength(settings.LogRowHeight);
             }
+            // The template column's width is kept as its share of the two columns (0.25 a quarter).
             if (settings.TemplateColumnWidth > 0)
             {
-                MainWindow.TemplateColumnWidth.Width = new GridLength(settings.TemplateColumnWidth);
+                MainWindow.TemplateColumnWidth.Width = new GridLength(settings.TemplateColumnWidth, GridUnitType.Star);
+                MainWindow.DeviceColumnWidth.Width = new GridLength(1 - settings.TemplateColumnWidth, GridUnitType.Star);
             }
         }
 
@@ -69,7 +71,7 @@ namespace EmulatorFrontendWpf.Actions
             settings.MainWindowHight = bounds.Height;
             settings.MainFormState = (int)(MainWindow.WindowState == WindowState.Minimized ? WindowState.Normal : MainWindow.WindowState);
             settings.LogRowHeight = (logPoppedOut ? dockedLogRowHeight : MainWindow.LogRow.Height).Value;
-            settings.TemplateColumnWidth = MainWindow.TemplateColumnWidth.ActualWidth;
+            settings.TemplateColumnWidth = MainWindow.TemplateColumnWidth.ActualWidth / (MainWindow.TemplateColumnWidth.ActualWidth + MainWindow.DeviceColumnWidth.ActualWidth);
             settings.Save();
         }
 

@@ -1,4 +1,4 @@
-using System.Linq;
+using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -23,11 +23,10 @@ public partial class Templates : UserControl
 
     public void UpdateUI(ObservableCollection<DeviceDataModel> deviceViewModels)
     {
-        // The sort by template type, then name, keeps each group together and ordered
-        // alphabetically inside it.
-        TemplateList.ItemsSource = deviceViewModels.OrderBy(d => d.DeviceTemplateType).ThenBy(d => d.Name);
-        // Grouping is re-applied because the new ItemsSource gets a fresh default view with no
-        // groups.
+        // The collection itself is the source, so templates added, deleted or loaded later show
+        // at once.
+        TemplateList.ItemsSource = deviceViewModels;
+        // Grouping and sorting are set on the source's default view.
         SetGroups();
     }
 
@@ -43,6 +42,11 @@ public partial class Templates : UserControl
             // Add a new group description
             var groupDescription = new PropertyGroupDescription("DeviceTemplateType");
             view.GroupDescriptions.Add(groupDescription);
+            // The sort by template type, then name, keeps each group together and ordered
+            // alphabetically inside it, also for templates added later.
+            view.SortDescriptions.Clear();
+            view.SortDescriptions.Add(new SortDescription("DeviceTemplateType", ListSortDirection.Ascending));
+            view.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
         }
     }
 

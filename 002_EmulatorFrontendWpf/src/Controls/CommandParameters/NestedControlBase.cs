@@ -161,7 +161,8 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
         }
 
         /// <summary>
-        /// Makes this control the parent of every registered child editor.
+        /// Makes this control the parent of every registered child editor and hands its model and
+        /// mode on at every depth (a child ran its own SetAsParent before it had them).
         /// </summary>
         public void SetAsParent()
         {
@@ -172,6 +173,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
                 child.ChildControl.InstanceType = child.ChildType;
                 child.ChildControl.CommandClassModel = CommandClassModel;
                 child.ChildControl.Mode = Mode;
+                child.ChildControl.SetAsParent();
                 child.ChildControl.SetAsPlaceholder();
             }
         }
