@@ -1,22 +1,6 @@
 // Stand-in for the chips' programmer tool: each chip's state (image, S2 key pair, NVM) is a file per port in ZATS_PROGRAMMER_STATE (else the temp folder).
-using System.Text.Json;
-
 static class Program
 {
-    class Chip
-    {
-        public string Image { get; set; }
-        public string[] Tokens { get; set; }
-        public string PrivateKey { get; set; }
-        public string PublicKey { get; set; }
-        public string Nvm { get; set; }
-        /// <summary>
-        /// What the chip draws, as its meter reads it (the chip's state file holds it; absent: the chip draws nothing).
-        /// </summary>
-        public double CurrentMa { get; set; }
-        public double VoltageV { get; set; }
-    }
-
     static int Main(string[] args)
     {
         List<string> a = args.ToList();
@@ -41,12 +25,9 @@ static class Program
         {
             return Fail("no port (-c)");
         }
-        string folder = Environment.GetEnvironmentVariable("ZATS_PROGRAMMER_STATE") ?? Path.Combine(Path.GetTempPath(), "zats-programmer");
-        Directory.CreateDirectory(folder);
-        string stateFile = Path.Combine(folder, string.Concat(port.Select(ch => char.IsLetterOrDigit(ch) ? ch : '_')) + ".json");
-        Chip chip = File.Exists(stateFile) ? JsonSerializer.Deserialize<Chip>(File.ReadAllText(stateFile)) : new Chip();
+        Chip chip = Chip.Load(port);
         int ret = Run(a, Value, chip);
-        File.WriteAllText(stateFile, JsonSerializer.Serialize(chip));
+        chip.Save(port);
         return ret;
     }
 

@@ -11,16 +11,13 @@ namespace Tests.Services
 {
     public class ProgrammerServiceTests
     {
-        // A chip's programming interface answers each frame 0xEF 0x00 <command> with <any> 0x01 <command>.
-        static byte[] Chip(byte[] frame) => frame.Length >= 3 && frame[0] == 0xEF ? new byte[] { 0x00, 0x01, frame[2] } : null;
-
         [Fact]
         public void ProgrammingAlpha_ImageWithKeysDskPrkHomeIdAndPower()
         {
             string state = Directory.CreateTempSubdirectory().FullName;
             Environment.SetEnvironmentVariable("ZATS_PROGRAMMER_STATE", state);
             string tool = Environment.GetEnvironmentVariable("ZATS_PROGRAMMER") ?? Path.Combine(AppContext.BaseDirectory, "ProgrammerTool.dll");
-            using var chip = new TcpPeer(4901, Chip);
+            using var chip = new ChipInterface();
             var log = new List<string>();
             var dm = new DeviceManager { ProgrammingProvider = new ProgrammingAlphaProvider(tool, (ok, text) => log.Add(text)) };
             dm.InitDevices(new List<DeviceHost> { new DeviceHost { SName = "SIM0", PName = "127.0.0.1" } }, new[] { new TerminalDeviceMappingAttribute(1, LibTypes.SlaveLib) });
@@ -38,9 +35,10 @@ namespace Tests.Services
             Assert.Equal("S2 key pair: present", service.GetSecurityStatusInfo(a1));
             Assert.Equal(ChipSeries.Default, dm.ProgrammingProvider.GetChipSeries(dm.GetDeviceHostClient(a1)));
             Assert.Equal(0, service.SetHomeId(a1, new byte[] { 0xC0, 0xFF, 0xEE, 0x01 }));
-            Assert.Contains(chip.Received, f => f.SequenceEqual(new byte[] { 0xEF, 0x00, 0x06, 0x00, 0xC0, 0xFF, 0xEE, 0x01 }));
-            string chipState = Path.Combine(state, "127_0_0_1.json");
-            File.WriteAllText(chipState, File.ReadAllText(chipState).Replace("\"CurrentMa\":0", "\"CurrentMa\":2.5").Replace("\"VoltageV\":0", "\"VoltageV\":3.2"));
+            Chip chipState = Chip.Load("127.0.0.1");
+            Assert.Equal("C0FFEE01", chipState.HomeId);
+            (chipState.CurrentMa, chipState.VoltageV) = (2.5, 3.2);
+            chipState.Save("127.0.0.1");
             var power = service.GetPowerMeasure(a1, 1000);
             Assert.True(power.Completed);
             Assert.Equal((1000, 2.5f, 8f, 3.2f), (power.AveragedOver, power.Current, power.Power, power.Voltage));
@@ -52,11 +50,11 @@ namespace Tests.Services
         [Fact]
         public void DeviceHostClient_TcpOnPort4901AndSerial()
         {
-            using var chip = new TcpPeer(4901, Chip);
+            using var chip = new ChipInterface();
             var tcp = new DeviceHostClient(new DeviceHost { SName = "127.0.0.1", SType = InterfaceTypes.COM }, new ApplicationLayer());
             tcp.SClient.Connect();
             Assert.Equal(InterfaceTypes.TCP, (InterfaceTypes)tcp.Host.SType);
-            Assert.Equal(new byte[] { 0x00, 0x01, 0x01 }, tcp.SClient.Request(new byte[] { 0xEF, 0x00, 0x01 }, new[] { Utils.ByteIndex.AnyValue, (Utils.ByteIndex)(byte)1 }, 1000).Payload);
+            Assert.Equal(new byte[] { 0x00, 0x01, 0x02 }, tcp.SClient.Request(new byte[] { 0xEF, 0x00, 0x02 }, new[] { Utils.ByteIndex.AnyValue, (Utils.ByteIndex)(byte)1 }, 1000).Payload);
             tcp.SClient.Disconnect();
 
             var serial = new DeviceHostClient(new DeviceHost { SName = "/dev/zats-none", PName = "/dev/zats-none-p", Alias = "A", SArgs = "x" }, new ApplicationLayer());
