@@ -190,14 +190,14 @@ namespace Zats.Services
                 {
                     byte[] checksum = cmd.Skip(6).Take(2).ToArray();
                     int fragmentSize = version >= 3 && cmd.Length >= 11 ? (cmd[9] << 8) | cmd[10] : 40;
-                    ThreadPool.QueueUserWorkItem(_ => firmware = FetchFirmware(device, src, checksum, fragmentSize));
+                    ThreadPool.QueueUserWorkItem(_ => FetchFirmware(device, src, checksum, fragmentSize, image => firmware = image));
                     return new byte[] { 0x7A, 0x04, 0xFF };
                 }, TransmitOptions.Ack, new byte[] { 0x7A, 0x03 }));
             }
             return tokens;
         }
 
-        private static byte[] FetchFirmware(Device device, NodeTag source, byte[] checksum, int fragmentSize)
+        private static void FetchFirmware(Device device, NodeTag source, byte[] checksum, int fragmentSize, Action<byte[]> store)
         {
             Thread.Sleep(200);
             List<byte> image = new List<byte>();
@@ -207,7 +207,8 @@ namespace Zats.Services
                     TransmitOptions.Ack, null, new byte[] { 0x7A, 0x06 }, 10000);
                 if (report.Command == null || report.Command.Length < 6)
                 {
-                    return new byte[0];
+                    store(new byte[0]);
+                    return;
                 }
                 image.AddRange(report.Command.Skip(4).Take(report.Command.Length - 6));
                 if ((report.Command[2] & 0x80) != 0)
@@ -218,8 +219,8 @@ namespace Zats.Services
             byte[] firmware = image.ToArray();
             ushort crc = Utils.Tools.ZW_CreateCrc16(firmware, firmware.Length, null, 0);
             bool isValid = checksum.Length == 2 && checksum[0] == (byte)(crc >> 8) && checksum[1] == (byte)crc;
+            store(firmware);
             device.SendData(source, new byte[] { 0x7A, 0x07, (byte)(isValid ? 0xFF : 0x00) }, TransmitOptions.Ack);
-            return firmware;
         }
 
         #endregion

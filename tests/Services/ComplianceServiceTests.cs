@@ -128,10 +128,17 @@ namespace Tests.Services
             Bench.Include(dm, 1, 2);
             new FirmwareUpdateMD(dm).EnableSupport(5, A2);
             string file = Path.GetTempFileName();
-            File.WriteAllBytes(file, Enumerable.Range(0, 100).Select(i => (byte)i).ToArray());
+            byte[] image = Enumerable.Range(0, 100).Select(i => (byte)i).ToArray();
+            File.WriteAllBytes(file, image);
+            // What a Meta Data Get reports once the node's status report has come (the update's end).
+            var cs = new ComplianceService(dm);
+            byte[] reported = null;
+            dm.GetDevice(A1).ResponseData((o, d, s, cmd) => { reported = cs.RequestData(A1, new Node(2), new byte[] { 0x7A, 0x01 }, new byte[] { 0x7A, 0x02 }).Command; return null; }, TransmitOptions.Ack, new byte[] { 0x7A, 0x07 });
 
-            Assert.Equal(0xFF, new ComplianceService(dm).FirmwareUpdateV5(A1, new Node(2), file));
-            Assert.Equal(0, new ComplianceService(dm).FirmwareUpdateV5(A1, new Node(2), file + ".missing"));
+            Assert.Equal(0xFF, cs.FirmwareUpdateV5(A1, new Node(2), file));
+            ushort crc = Utils.Tools.ZW_CreateCrc16(image, image.Length, null, 0);
+            Assert.Equal(new[] { (byte)(crc >> 8), (byte)crc }, reported.Skip(6).Take(2));
+            Assert.Equal(0, cs.FirmwareUpdateV5(A1, new Node(2), file + ".missing"));
         }
     }
 }

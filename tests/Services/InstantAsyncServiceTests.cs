@@ -16,7 +16,8 @@ namespace Tests.Services
             var add = service.AddNode(controller);
             Assert.True(add.IsStateActive);
             var learn = service.SetLearnMode(node);
-            Assert.Equal(2, add.WaitCompletedSignal().NodeId);
+            var added = add.WaitCompletedSignal();
+            Assert.Equal(((byte)2, AddRemoveNodeStatuses.Added), (added.NodeId, added.AddRemoveNodeStatus));
             Assert.Equal(2, learn.WaitCompletedSignal().NodeId);
 
             dm.GetDevice(node).ResponseData((o, d, s, cmd) => new byte[] { 0x86, 0x12, 0x07 }, TransmitOptions.Ack, new byte[] { 0x86, 0x11 });

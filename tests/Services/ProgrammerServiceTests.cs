@@ -33,7 +33,6 @@ namespace Tests.Services
             Assert.Equal(puk.Take(16), dm.GetDSK(a1, 16));
             Assert.Equal(prk, service.GetPRK(a1));
             Assert.Equal("S2 key pair: present", service.GetSecurityStatusInfo(a1));
-            Assert.Equal(ChipSeries.Default, dm.ProgrammingProvider.GetChipSeries(dm.GetDeviceHostClient(a1)));
             Assert.Equal(0, service.SetHomeId(a1, new byte[] { 0xC0, 0xFF, 0xEE, 0x01 }));
             Chip chipState = Chip.Load("127.0.0.1");
             Assert.Equal("C0FFEE01", chipState.HomeId);

@@ -649,7 +649,7 @@ namespace ZWave.BasicApplication.Devices
                         result.Generic = learner.Generic;
                         result.Specific = learner.Specific;
                         result.CommandClasses = learner.CommandClasses;
-                        result.Status = (byte)NodeStatuses.Done;
+                        result.Status = 1; // the add status the library's callers read: the node was added
                         result.State = ActionStates.Completed;
                         SetNodeStatusSignal.Set((int)NodeStatuses.Done);
                         return ActionStates.Completed;

@@ -177,7 +177,7 @@ namespace ZWave.Layers.Application
     /// </summary>
     public class ApplicationClient : IApplicationClient
     {
-        public dynamic ChipType { get; set; }
+        public dynamic ChipType { get; set; } = (byte)0;
         public DataSource DataSource { get; set; }
         public TransportClient TransportClient { get; } = new TransportClient();
         public SessionClient SessionClient { get; } = new SessionClient();
