@@ -11,8 +11,6 @@ namespace Zats.Services
     {
         public class ExtenssionInfo
         {
-            public byte Type { get; set; }
-            public byte[] Data { get; set; }
         }
 
         public class Void : BasicResult.Void

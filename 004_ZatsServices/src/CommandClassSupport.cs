@@ -163,7 +163,6 @@ namespace Zats.Services
     public enum SupervisionCommandResults : byte
     {
         NoSupport = 0x00,
-        Working = 0x01,
         Fail = 0x02,
         Success = 0xFF
     }
@@ -182,10 +181,7 @@ namespace Zats.Services
     {
         IndicatorSet = 0x01,
         IndicatorGet = 0x02,
-        IndicatorReport = 0x03,
         IndicatorSupportedGet = 0x04,
-        IndicatorSupportedReport = 0x05,
-        IndicatorDescriptionGet = 0x06,
-        IndicatorDescriptionReport = 0x07
+        IndicatorDescriptionGet = 0x06
     }
 }

@@ -81,8 +81,7 @@ namespace Zats.Services
         KeyHeldDown = 0x02,
         KeyPressed2Times = 0x03,
         KeyPressed3Times = 0x04,
-        KeyPressed4Times = 0x05,
-        KeyPressed5Times = 0x06
+        KeyPressed4Times = 0x05
     }
 
     /// <summary>
@@ -297,14 +296,9 @@ namespace Zats.Services
         Electric_kWh = 0x00,
         Electric_kVah = 0x01,
         Electric_W = 0x02,
-        Electric_Pulses = 0x03,
         Electric_Volt = 0x04,
         Electric_L1_Volt = Electric_Volt,
-        Electric_Ampere = 0x05,
-        Electric_PowerFactor = 0x06,
         Water_m3 = 0x00,
-        Water_ft3 = 0x01,
-        Water_USGallons = 0x02,
         Water_Pulses = 0x03
     }
 

@@ -1,5 +1,3 @@
-using System.Xml.Serialization;
-
 namespace Zats.Services
 {
     /// <summary>
@@ -8,8 +6,6 @@ namespace Zats.Services
     [System.Serializable]
     public class Profile
     {
-        [XmlAttribute]
-        public string Name { get; set; }
     }
 
     /// <summary>
@@ -81,7 +77,6 @@ namespace Zats.Services
     /// </summary>
     public class ReciveDataPacket
     {
-        public byte[] Data { get; set; }
     }
 }
 

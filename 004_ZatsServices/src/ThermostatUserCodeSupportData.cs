@@ -10,66 +10,35 @@ namespace Zats.Services
     public enum ThermostatFanModes : byte
     {
         AutoLow = 0x00,
-        Low = 0x01,
         AutoHigh = 0x02,
-        High = 0x03,
-        AutoMedium = 0x04,
-        Medium = 0x05,
-        Circulation = 0x06,
-        HumidityCirculation = 0x07,
-        LeftRight = 0x08,
-        UpDown = 0x09,
-        Quiet = 0x0A,
-        ExternalCirculation = 0x0B,
         Auto = AutoLow
     }
 
     public enum ThermostatFanStateNames : byte
     {
         Off = 0x00,
-        LowOn = 0x01,
-        HighOn = 0x02,
-        MediumOn = 0x03,
-        Circulation = 0x04,
-        HumidityCirculation = 0x05,
-        RightLeftCirculation = 0x06,
-        UpDownCirculation = 0x07,
-        QuietCirculation = 0x08
+        LowOn = 0x01
     }
 
     public enum ThermostatModes : byte
     {
         Off = 0x00,
         Heat = 0x01,
-        Cool = 0x02,
         Auto = 0x03,
         AuxiliaryEmergencyHeat = 0x04,
-        Resume = 0x05,
-        FanOnly = 0x06,
-        Furnace = 0x07,
-        DryAir = 0x08,
-        MoistAir = 0x09,
-        AutoChangeover = 0x0A,
-        EnergySaveHeating = 0x0B,
-        EnergySaveCooling = 0x0C,
         AwayHeating = 0x0D,
-        AwayCooling = 0x0E,
-        FullPower = 0x0F,
         ManufacturerSpecific = 0x1F
     }
 
     public enum SetbackTypeNames : byte
     {
         NoOverride = 0x00,
-        TemporaryOverride = 0x01,
-        PermanentOverride = 0x02
+        TemporaryOverride = 0x01
     }
 
     public enum PowerlevelTestNodeStatusNames : byte
     {
-        Failed = 0x00,
-        Success = 0x01,
-        InProgress = 0x02
+        Failed = 0x00
     }
 
     public class TargetFirmwareVersion : INestedItem
@@ -163,8 +132,7 @@ namespace Zats.Services
 
     public enum ThermostatSetpointScales : byte
     {
-        Celcius = 0x00,
-        Fahrenheit = 0x01
+        Celcius = 0x00
     }
 
     /// <summary>
@@ -240,8 +208,6 @@ namespace Zats.Services
     public enum UserCodeKeypadMode : byte
     {
         Normal = 0x00,
-        Vacation = 0x01,
-        Privacy = 0x02,
         Duress = 0x03
     }
 

@@ -6,14 +6,7 @@ namespace Zats.Services
     public enum ZPIRoleTypes : byte
     {
         CentralStaticController = 0x00,
-        SubStaticController = 0x01,
-        PortableController = 0x02,
-        PortableReportingController = 0x03,
-        SlavePortable = 0x04,
-        SlaveAlwaysOn = 0x05,
-        SlaveSleepingReporting = 0x06,
-        SlaveSleepingListening = 0x07,
-        NetworkAwareSlave = 0x08
+        SlaveAlwaysOn = 0x05
     }
 
     /// <summary>
@@ -21,7 +14,6 @@ namespace Zats.Services
     /// </summary>
     public enum ZPINodeTypes : byte
     {
-        Node = 0x00,
-        IpGateway = 0x02
+        Node = 0x00
     }
 }

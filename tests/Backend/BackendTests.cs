@@ -125,7 +125,7 @@ public class BackendProcess : IFrontendCallbacks, ILogWriter, ITaskList, IDispos
                 ["Indicator"] = indicator,
                 ["Reset"] = new DeviceResetLocallySupportData(),
                 ["Association"] = association,
-                ["PlusEp1"] = new ZWavePlusInfoSupportData { RoleType = ZPIRoleTypes.SlaveSleepingReporting, UserIconType = new byte[] { 0x07, 0x01 } },
+                ["PlusEp1"] = new ZWavePlusInfoSupportData { RoleType = ZPIRoleTypes.CentralStaticController, UserIconType = new byte[] { 0x07, 0x01 } },
             },
             EndPoints =
             {
@@ -204,7 +204,7 @@ public class BackendTests
         using (var radio = new Radio(backend.Radio0))
         {
             radio.Send("1 600D00015E01");
-            Assert.Equal("1 600D01005E0202060007000701", radio.Next(l => l.Contains("5E02")));
+            Assert.Equal("1 600D01005E0202000007000701", radio.Next(l => l.Contains("5E02")));
         }
 
         Assert.Equal("configured Failed ttyNoModule", backend.Configure("ttyNoModule"));

@@ -44,10 +44,10 @@ namespace Tests.Services
         public void JsonUtils_SavesAndLoadsByTypeNameInAFolder()
         {
             string folder = Directory.CreateTempSubdirectory().FullName;
-            JsonUtils.Save(folder, new ZatsDefinition { Profiles = new ObservableCollection<Profile> { new Profile { Name = "EU" } } });
+            JsonUtils.Save(folder, new ZatsDefinition { Profiles = new ObservableCollection<Profile> { new Profile() } });
 
             Assert.True(File.Exists(Path.Combine(folder, "ZatsDefinition.json")));
-            Assert.Equal("EU", JsonUtils.Load<ZatsDefinition>(folder).Profiles[0].Name);
+            Assert.Single(JsonUtils.Load<ZatsDefinition>(folder).Profiles);
             File.WriteAllText(Path.Combine(folder, "ZatsCache.json"), " ");
             Assert.Null(JsonUtils.Load<ZatsCache>(folder));
             Assert.Null(JsonUtils.ToValue<ZatsCache>("{not json"));

@@ -98,10 +98,10 @@ namespace Tests.Zats
         [Fact]
         public void ZWavePlusInfoGetAnswersRoleNodeTypeAndIcons()
         {
-            var data = new ZWavePlusInfoSupportData { RoleType = ZPIRoleTypes.SlaveSleepingReporting, InstallerIconType = new byte[] { 0x07, 0x00 }, UserIconType = new byte[] { 0x07, 0x01 } };
+            var data = new ZWavePlusInfoSupportData { RoleType = ZPIRoleTypes.CentralStaticController, InstallerIconType = new byte[] { 0x07, 0x00 }, UserIconType = new byte[] { 0x07, 0x01 } };
             var network = Network(new ZWavePlusInfoSupport(data));
 
-            Assert.Equal(new byte[] { 0x5E, 0x02, 0x02, 0x06, 0x00, 0x07, 0x00, 0x07, 0x01 }, Receive(network, new byte[] { 0x5E, 0x01 }).Single().Data);
+            Assert.Equal(new byte[] { 0x5E, 0x02, 0x02, 0x00, 0x00, 0x07, 0x00, 0x07, 0x01 }, Receive(network, new byte[] { 0x5E, 0x01 }).Single().Data);
         }
 
         [Fact]

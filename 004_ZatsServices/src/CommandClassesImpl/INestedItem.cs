@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace ZatsServices_netcore.CommandClassesImpl.Definitions.Interfaces
 {
     /// <summary>
@@ -15,6 +13,5 @@ namespace ZatsServices_netcore.CommandClassesImpl.Definitions.Interfaces
     /// </summary>
     public interface INodeItem
     {
-        IEnumerable<INestedItem> ChildItems { get; }
     }
 }

@@ -10,11 +10,6 @@ public class COMMAND_CLASS_DEVICE_RESET_LOCALLY
     {
         public const byte ID = 0x01;
 
-        public static implicit operator DEVICE_RESET_LOCALLY_NOTIFICATION(byte[] data)
-        {
-            return new DEVICE_RESET_LOCALLY_NOTIFICATION();
-        }
-
         public static implicit operator byte[](DEVICE_RESET_LOCALLY_NOTIFICATION command)
         {
             List<byte> data = new List<byte>();

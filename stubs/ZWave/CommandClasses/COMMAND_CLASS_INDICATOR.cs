@@ -8,7 +8,6 @@ public class COMMAND_CLASS_INDICATOR
 
     public class INDICATOR_SET // 0x01
     {
-        public const byte ID = 0x01;
         public ByteValue value = (byte)0x00;
 
         public static implicit operator INDICATOR_SET(byte[] data)
@@ -21,35 +20,12 @@ public class COMMAND_CLASS_INDICATOR
             }
             return command;
         }
-
-        public static implicit operator byte[](INDICATOR_SET command)
-        {
-            List<byte> data = new List<byte>();
-            data.Add(COMMAND_CLASS_INDICATOR.ID);
-            data.Add(ID);
-            if (command.value.HasValue)
-            {
-                data.Add((byte)command.value);
-            }
-            return data.ToArray();
-        }
     }
 
     public class INDICATOR_REPORT // 0x03
     {
         public const byte ID = 0x03;
         public ByteValue value = (byte)0x00;
-
-        public static implicit operator INDICATOR_REPORT(byte[] data)
-        {
-            INDICATOR_REPORT command = new INDICATOR_REPORT();
-            if (data != null)
-            {
-                int i = 2;
-                command.value = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-            }
-            return command;
-        }
 
         public static implicit operator byte[](INDICATOR_REPORT command)
         {
@@ -74,7 +50,6 @@ public class COMMAND_CLASS_INDICATOR_V2
     /// </summary>
     public class INDICATOR_SET // 0x01
     {
-        public const byte ID = 0x01;
         public ByteValue indicator0Value = (byte)0x00;
         public Tproperties1 properties1 = (byte)0x00;
         public IList<TVG1> vg1 = new List<TVG1>();
@@ -106,36 +81,10 @@ public class COMMAND_CLASS_INDICATOR_V2
             }
             return command;
         }
-
-        public static implicit operator byte[](INDICATOR_SET command)
-        {
-            List<byte> data = new List<byte>();
-            data.Add(COMMAND_CLASS_INDICATOR_V2.ID);
-            data.Add(ID);
-            if (command.indicator0Value.HasValue)
-            {
-                data.Add((byte)command.indicator0Value);
-            }
-            if (command.properties1.HasValue)
-            {
-                data.Add((byte)command.properties1);
-            }
-            if (command.vg1 != null)
-            {
-                foreach (TVG1 tvg1 in command.vg1)
-                {
-                    if (tvg1.indicatorId.HasValue) data.Add((byte)tvg1.indicatorId);
-                    if (tvg1.propertyId.HasValue) data.Add((byte)tvg1.propertyId);
-                    if (tvg1.value.HasValue) data.Add((byte)tvg1.value);
-                }
-            }
-            return data.ToArray();
-        }
     }
 
     public class INDICATOR_GET // 0x02
     {
-        public const byte ID = 0x02;
         public ByteValue indicatorId = (byte)0x00;
 
         public static implicit operator INDICATOR_GET(byte[] data)
@@ -147,18 +96,6 @@ public class COMMAND_CLASS_INDICATOR_V2
                 command.indicatorId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
             }
             return command;
-        }
-
-        public static implicit operator byte[](INDICATOR_GET command)
-        {
-            List<byte> data = new List<byte>();
-            data.Add(COMMAND_CLASS_INDICATOR_V2.ID);
-            data.Add(ID);
-            if (command.indicatorId.HasValue)
-            {
-                data.Add((byte)command.indicatorId);
-            }
-            return data.ToArray();
         }
     }
 
@@ -174,27 +111,6 @@ public class COMMAND_CLASS_INDICATOR_V2
             public ByteValue indicatorId = (byte)0x00;
             public ByteValue propertyId = (byte)0x00;
             public ByteValue value = (byte)0x00;
-        }
-
-        public static implicit operator INDICATOR_REPORT(byte[] data)
-        {
-            INDICATOR_REPORT command = new INDICATOR_REPORT();
-            if (data != null)
-            {
-                int i = 2;
-                command.indicator0Value = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.properties1 = data.Length > i ? (Tproperties1)data[i++] : Tproperties1.Empty;
-                command.vg1 = new List<TVG1>();
-                for (int j = 0; j < command.properties1.indicatorObjectCount; j++)
-                {
-                    TVG1 tvg1 = new TVG1();
-                    tvg1.indicatorId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                    tvg1.propertyId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                    tvg1.value = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                    command.vg1.Add(tvg1);
-                }
-            }
-            return command;
         }
 
         public static implicit operator byte[](INDICATOR_REPORT command)
@@ -225,7 +141,6 @@ public class COMMAND_CLASS_INDICATOR_V2
 
     public class INDICATOR_SUPPORTED_GET // 0x04
     {
-        public const byte ID = 0x04;
         public ByteValue indicatorId = (byte)0x00;
 
         public static implicit operator INDICATOR_SUPPORTED_GET(byte[] data)
@@ -237,18 +152,6 @@ public class COMMAND_CLASS_INDICATOR_V2
                 command.indicatorId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
             }
             return command;
-        }
-
-        public static implicit operator byte[](INDICATOR_SUPPORTED_GET command)
-        {
-            List<byte> data = new List<byte>();
-            data.Add(COMMAND_CLASS_INDICATOR_V2.ID);
-            data.Add(ID);
-            if (command.indicatorId.HasValue)
-            {
-                data.Add((byte)command.indicatorId);
-            }
-            return data.ToArray();
         }
     }
 
@@ -262,27 +165,6 @@ public class COMMAND_CLASS_INDICATOR_V2
         public ByteValue nextIndicatorId = (byte)0x00;
         public Tproperties1 properties1 = (byte)0x00;
         public IList<byte> propertySupportedBitMask = new List<byte>();
-
-        public static implicit operator INDICATOR_SUPPORTED_REPORT(byte[] data)
-        {
-            INDICATOR_SUPPORTED_REPORT command = new INDICATOR_SUPPORTED_REPORT();
-            if (data != null)
-            {
-                int i = 2;
-                command.indicatorId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.nextIndicatorId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.properties1 = data.Length > i ? (Tproperties1)data[i++] : Tproperties1.Empty;
-                command.propertySupportedBitMask = new List<byte>();
-                for (int j = 0; j < command.properties1.propertySupportedBitMaskLength; j++)
-                {
-                    if (data.Length > i)
-                    {
-                        command.propertySupportedBitMask.Add(data[i++]);
-                    }
-                }
-            }
-            return command;
-        }
 
         public static implicit operator byte[](INDICATOR_SUPPORTED_REPORT command)
         {
@@ -328,11 +210,6 @@ public class COMMAND_CLASS_INDICATOR_V2
             get { return indicatorObjectCount; }
             set { indicatorObjectCount = value; }
         }
-        public byte reserved
-        {
-            get { return (byte)((_value >> 5) & 0x07); }
-            set { HasValue = true; _value &= unchecked((byte)(~0xE0)); _value += (byte)((value << (5)) & 0xE0); }
-        }
 
         public static implicit operator Tproperties1(byte data)
         {
@@ -352,7 +229,6 @@ public class COMMAND_CLASS_INDICATOR_V4
 
     public class INDICATOR_SUPPORTED_GET // 0x04
     {
-        public const byte ID = 0x04;
         public ByteValue indicatorId = (byte)0x00;
 
         public static implicit operator INDICATOR_SUPPORTED_GET(byte[] data)
@@ -365,18 +241,6 @@ public class COMMAND_CLASS_INDICATOR_V4
             }
             return command;
         }
-
-        public static implicit operator byte[](INDICATOR_SUPPORTED_GET command)
-        {
-            List<byte> data = new List<byte>();
-            data.Add(COMMAND_CLASS_INDICATOR_V4.ID);
-            data.Add(ID);
-            if (command.indicatorId.HasValue)
-            {
-                data.Add((byte)command.indicatorId);
-            }
-            return data.ToArray();
-        }
     }
 
     public class INDICATOR_DESCRIPTION_REPORT // 0x07
@@ -385,26 +249,6 @@ public class COMMAND_CLASS_INDICATOR_V4
         public ByteValue indicatorId = (byte)0x00;
         public ByteValue descriptionLength = (byte)0x00;
         public IList<byte> description = new List<byte>();
-
-        public static implicit operator INDICATOR_DESCRIPTION_REPORT(byte[] data)
-        {
-            INDICATOR_DESCRIPTION_REPORT command = new INDICATOR_DESCRIPTION_REPORT();
-            if (data != null)
-            {
-                int i = 2;
-                command.indicatorId = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.descriptionLength = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.description = new List<byte>();
-                for (int j = 0; j < command.descriptionLength; j++)
-                {
-                    if (data.Length > i)
-                    {
-                        command.description.Add(data[i++]);
-                    }
-                }
-            }
-            return command;
-        }
 
         public static implicit operator byte[](INDICATOR_DESCRIPTION_REPORT command)
         {

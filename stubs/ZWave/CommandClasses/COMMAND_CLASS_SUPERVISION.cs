@@ -66,11 +66,6 @@ public class COMMAND_CLASS_SUPERVISION
                 get { return (byte)(_value & 0x3F); }
                 set { HasValue = true; _value &= unchecked((byte)(~0x3F)); _value += (byte)((value << (0)) & 0x3F); }
             }
-            public byte reserved
-            {
-                get { return (byte)((_value >> 6) & 0x01); }
-                set { HasValue = true; _value &= unchecked((byte)(~0x40)); _value += (byte)((value << (6)) & 0x40); }
-            }
             public byte statusUpdates
             {
                 get { return (byte)((_value >> 7) & 0x01); }
@@ -95,19 +90,6 @@ public class COMMAND_CLASS_SUPERVISION
         public Tproperties1 properties1 = (byte)0x00;
         public ByteValue status = (byte)0x00;
         public ByteValue duration = (byte)0x00;
-
-        public static implicit operator SUPERVISION_REPORT(byte[] data)
-        {
-            SUPERVISION_REPORT command = new SUPERVISION_REPORT();
-            if (data != null)
-            {
-                int i = 2;
-                command.properties1 = data.Length > i ? (Tproperties1)data[i++] : Tproperties1.Empty;
-                command.status = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.duration = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-            }
-            return command;
-        }
 
         public static implicit operator byte[](SUPERVISION_REPORT command)
         {
@@ -136,7 +118,6 @@ public class COMMAND_CLASS_SUPERVISION
         {
             byte _value;
             public bool HasValue { get; private set; }
-            public static Tproperties1 Empty { get { return new Tproperties1 { _value = 0, HasValue = false }; } }
             public byte sessionId
             {
                 get { return (byte)(_value & 0x3F); }

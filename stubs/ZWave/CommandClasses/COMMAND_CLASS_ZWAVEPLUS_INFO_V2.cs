@@ -33,34 +33,6 @@ public class COMMAND_CLASS_ZWAVEPLUS_INFO_V2
         public byte[] installerIconType = new byte[installerIconTypeBytesCount];
         public byte[] userIconType = new byte[userIconTypeBytesCount];
 
-        public static implicit operator ZWAVEPLUS_INFO_REPORT(byte[] data)
-        {
-            ZWAVEPLUS_INFO_REPORT command = new ZWAVEPLUS_INFO_REPORT();
-            if (data != null)
-            {
-                int i = 2;
-                command.zWaveVersion = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.roleType = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.nodeType = data.Length > i ? (ByteValue)data[i++] : ByteValue.Empty;
-                command.installerIconType = ReadBytes(data, ref i, installerIconTypeBytesCount);
-                command.userIconType = ReadBytes(data, ref i, userIconTypeBytesCount);
-            }
-            return command;
-        }
-
-        /// <summary>
-        /// Takes up to count bytes; a short frame gives a short array.
-        /// </summary>
-        private static byte[] ReadBytes(byte[] data, ref int i, int count)
-        {
-            byte[] value = data.Length - i < count ? new byte[System.Math.Max(data.Length - i, 0)] : new byte[count];
-            for (int j = 0; j < value.Length; j++)
-            {
-                value[j] = data[i++];
-            }
-            return value;
-        }
-
         public static implicit operator byte[](ZWAVEPLUS_INFO_REPORT command)
         {
             List<byte> data = new List<byte>();
