@@ -5,12 +5,12 @@ namespace ZWave
 {
     public enum Modes : byte
     {
-        NodeAny = 0x01, NodeSlave = 0x03, NodeAnyS2 = 0x07
+        NodeAny = 0x01, NodeAnyS2 = 0x07
     }
 
     public enum LearnModes : byte
     {
-        LearnModeDisable = 0, LearnModeClassic = 1
+        LearnModeClassic = 1
     }
 
     public enum ControllerChangeModes : byte
@@ -82,7 +82,7 @@ namespace ZWave.Enums
 {
     public enum Modes : byte
     {
-        NodeAny = 0x01, NodeSlave = 0x03, NodeAnyS2 = 0x07
+        NodeAny = 0x01, NodeAnyS2 = 0x07
     }
 
     public enum LearnModes : byte
