@@ -71,7 +71,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD
     {
         public const byte ID = 0x07;
         public ByteValue status = (byte)0x00;
-        public static implicit operator FIRMWARE_UPDATE_MD_STATUS_REPORT(byte[] data) { return new FIRMWARE_UPDATE_MD_STATUS_REPORT { status = new MessageReader(data).Byte() }; }
         public static implicit operator byte[](FIRMWARE_UPDATE_MD_STATUS_REPORT m) { return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD.ID, ID).Byte(m.status).ToArray(); }
     }
 }
@@ -83,7 +82,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V2
     public class FIRMWARE_MD_GET // 0x01
     {
         public const byte ID = 0x01;
-        public static implicit operator FIRMWARE_MD_GET(byte[] data) { return new FIRMWARE_MD_GET(); }
         public static implicit operator byte[](FIRMWARE_MD_GET m) { return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V2.ID, ID).ToArray(); }
     }
 
@@ -110,11 +108,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V2
         public byte[] manufacturerId = new byte[2];
         public byte[] firmwareId = new byte[2];
         public byte[] checksum = new byte[2];
-        public static implicit operator FIRMWARE_UPDATE_MD_REQUEST_GET(byte[] data)
-        {
-            MessageReader r = new MessageReader(data);
-            return new FIRMWARE_UPDATE_MD_REQUEST_GET { manufacturerId = r.Bytes(2), firmwareId = r.Bytes(2), checksum = r.Bytes(2) };
-        }
         public static implicit operator byte[](FIRMWARE_UPDATE_MD_REQUEST_GET m)
         {
             return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V2.ID, ID).Bytes(m.manufacturerId).Bytes(m.firmwareId).Bytes(m.checksum).ToArray();
@@ -137,7 +130,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V3
     public class FIRMWARE_MD_GET // 0x01
     {
         public const byte ID = 0x01;
-        public static implicit operator FIRMWARE_MD_GET(byte[] data) { return new FIRMWARE_MD_GET(); }
         public static implicit operator byte[](FIRMWARE_MD_GET m) { return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V3.ID, ID).ToArray(); }
     }
 
@@ -174,11 +166,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V3
         public byte[] checksum = new byte[2];
         public ByteValue firmwareTarget = (byte)0x00;
         public byte[] fragmentSize = new byte[2];
-        public static implicit operator FIRMWARE_UPDATE_MD_REQUEST_GET(byte[] data)
-        {
-            MessageReader r = new MessageReader(data);
-            return new FIRMWARE_UPDATE_MD_REQUEST_GET { manufacturerId = r.Bytes(2), firmwareId = r.Bytes(2), checksum = r.Bytes(2), firmwareTarget = r.Byte(), fragmentSize = r.Bytes(2) };
-        }
         public static implicit operator byte[](FIRMWARE_UPDATE_MD_REQUEST_GET m)
         {
             return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V3.ID, ID).Bytes(m.manufacturerId).Bytes(m.firmwareId).Bytes(m.checksum)
@@ -202,7 +189,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5
     public class FIRMWARE_MD_GET // 0x01
     {
         public const byte ID = 0x01;
-        public static implicit operator FIRMWARE_MD_GET(byte[] data) { return new FIRMWARE_MD_GET(); }
         public static implicit operator byte[](FIRMWARE_MD_GET m) { return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5.ID, ID).ToArray(); }
     }
 
@@ -251,14 +237,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5
             public static implicit operator byte(Tproperties1 prm) { return (byte)((prm.activation & 0x01) | (prm.reserved << 1)); }
         }
 
-        public static implicit operator FIRMWARE_UPDATE_MD_REQUEST_GET(byte[] data)
-        {
-            MessageReader r = new MessageReader(data);
-            FIRMWARE_UPDATE_MD_REQUEST_GET m = new FIRMWARE_UPDATE_MD_REQUEST_GET { manufacturerId = r.Bytes(2), firmwareId = r.Bytes(2), checksum = r.Bytes(2), firmwareTarget = r.Byte(), fragmentSize = r.Bytes(2) };
-            m.properties1 = (Tproperties1)(byte)r.Byte();
-            m.hardwareVersion = r.Byte();
-            return m;
-        }
         public static implicit operator byte[](FIRMWARE_UPDATE_MD_REQUEST_GET m)
         {
             return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5.ID, ID).Bytes(m.manufacturerId).Bytes(m.firmwareId).Bytes(m.checksum)
@@ -279,7 +257,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5
         public const byte ID = 0x07;
         public ByteValue status = (byte)0x00;
         public byte[] waittime = new byte[2];
-        public static implicit operator FIRMWARE_UPDATE_MD_STATUS_REPORT(byte[] data) { MessageReader r = new MessageReader(data); return new FIRMWARE_UPDATE_MD_STATUS_REPORT { status = r.Byte(), waittime = r.Bytes(2) }; }
         public static implicit operator byte[](FIRMWARE_UPDATE_MD_STATUS_REPORT m) { return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5.ID, ID).Byte(m.status).Bytes(m.waittime).ToArray(); }
     }
 
@@ -291,11 +268,6 @@ public class COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5
         public byte[] checksum = new byte[2];
         public ByteValue firmwareTarget = (byte)0x00;
         public ByteValue hardwareVersion = (byte)0x00;
-        public static implicit operator FIRMWARE_UPDATE_ACTIVATION_SET(byte[] data)
-        {
-            MessageReader r = new MessageReader(data);
-            return new FIRMWARE_UPDATE_ACTIVATION_SET { manufacturerId = r.Bytes(2), firmwareId = r.Bytes(2), checksum = r.Bytes(2), firmwareTarget = r.Byte(), hardwareVersion = r.Byte() };
-        }
         public static implicit operator byte[](FIRMWARE_UPDATE_ACTIVATION_SET m)
         {
             return new MessageWriter(COMMAND_CLASS_FIRMWARE_UPDATE_MD_V5.ID, ID).Bytes(m.manufacturerId).Bytes(m.firmwareId).Bytes(m.checksum)
