@@ -9,6 +9,10 @@ public class Chip
     public string PublicKey { get; set; }
     public string Nvm { get; set; }
     /// <summary>
+    /// The signature bytes the programming interface answers (hex, e.g. 7F1F04..; absent: a plain acknowledgement).
+    /// </summary>
+    public string Signature { get; set; }
+    /// <summary>
     /// The home id stored through the programming interface (hex).
     /// </summary>
     public string HomeId { get; set; }

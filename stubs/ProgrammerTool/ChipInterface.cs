@@ -5,7 +5,8 @@ using System.Net.Sockets;
 /// <summary>
 /// Listens on 127.0.0.1 at port 4901, where the services reach a chip they are given by IP address; its state is the one
 /// the programmer tool keeps for the port "127.0.0.1". Commands: 0x01 software version (answered when the chip holds an
-/// image), 0x02/0x03 programming mode on/off, 0x04 signature byte (a plain acknowledgement), 0x05 EEPROM access on/off
+/// image), 0x02/0x03 programming mode on/off, 0x04 signature byte (the request's byte, then the chip's signature bytes; a plain
+/// acknowledgement when its state holds none), 0x05 EEPROM access on/off
 /// (first payload byte 1/0), 0x06 store home id (0x00 and four bytes; in programming mode with EEPROM access only).
 /// </summary>
 public sealed class ChipInterface : IDisposable
@@ -64,9 +65,9 @@ public sealed class ChipInterface : IDisposable
                     }
                     byte[] frame = data.Take(length).ToArray();
                     data.RemoveRange(0, length);
-                    if (Execute(frame))
+                    if (Execute(frame, out byte[] answer))
                     {
-                        stream.Write(new byte[] { 0x00, 0x01, frame[2] });
+                        stream.Write(new byte[] { 0x00, 0x01, frame[2] }.Concat(answer).ToArray());
                     }
                 }
             }
@@ -74,8 +75,9 @@ public sealed class ChipInterface : IDisposable
         catch (IOException) { }
     }
 
-    private bool Execute(byte[] frame)
+    private bool Execute(byte[] frame, out byte[] answer)
     {
+        answer = Array.Empty<byte>();
         lock (FrameLengths)
         {
             Chip chip = Chip.Load(Address);
@@ -88,6 +90,10 @@ public sealed class ChipInterface : IDisposable
                     _programming = frame[2] == 0x02;
                     return true;
                 case 0x04:
+                    if (chip.Signature != null)
+                    {
+                        answer = frame.Skip(3).Concat(Convert.FromHexString(chip.Signature)).ToArray();
+                    }
                     return true;
                 case 0x05:
                     _eeprom = frame[3] == 0x01;

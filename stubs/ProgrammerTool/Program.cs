@@ -1,4 +1,7 @@
 // Stand-in for the chips' programmer tool: each chip's state (image, S2 key pair, NVM) is a file per port in ZATS_PROGRAMMER_STATE (else the temp folder).
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Security;
+
 static class Program
 {
     static int Main(string[] args)
@@ -59,8 +62,7 @@ static class Program
             if (a.Contains("-pks"))
             {
                 string[] keys = a.Skip(a.IndexOf("-pks") + 1).TakeWhile(t => !t.StartsWith("-")).ToArray();
-                chip.PrivateKey = keys.Length == 2 ? keys[0] : null;
-                chip.PublicKey = keys.Length == 2 ? keys[1] : null;
+                (chip.PrivateKey, chip.PublicKey) = keys.Length == 2 ? (keys[0], keys[1]) : NewKeyPair();
             }
         }
         if (a.Contains("-pe"))
@@ -95,7 +97,7 @@ static class Program
         }
         if (a.Contains("-renewdsk"))
         {
-            return Fail("the stand-in makes no key pairs");
+            (chip.PrivateKey, chip.PublicKey) = NewKeyPair();
         }
         if (a.Contains("-secinfo"))
         {
@@ -111,6 +113,15 @@ static class Program
             Console.WriteLine("DONE");
         }
         return 0;
+    }
+
+    /// <summary>
+    /// A new S2 key pair (X25519), private and public key as hex.
+    /// </summary>
+    static (string, string) NewKeyPair()
+    {
+        var privateKey = new X25519PrivateKeyParameters(new SecureRandom());
+        return (Convert.ToHexString(privateKey.GetEncoded()), Convert.ToHexString(privateKey.GeneratePublicKey().GetEncoded()));
     }
 
     static int Fail(string text)

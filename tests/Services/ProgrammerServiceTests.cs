@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 using Zats.Services;
+using ZWave.Enums;
 using ZWave.Layers;
 using ZWave.Layers.Application;
 
@@ -44,6 +45,63 @@ namespace Tests.Services
             Assert.Equal(2, dm.GetDevice(a1).NodeIdBaseType);
             service.ProgramSample(a1, image + ".missing");
             Assert.Contains(log, l => l.Contains("image not found"));
+        }
+
+        /// <summary>
+        /// The bootloader files a caller hands the services: the newest file in one folder that matches the pattern.
+        /// </summary>
+        private class BootloaderFolder : IFileSystemManager
+        {
+            public string BasePath { get; set; }
+            public Profile CurrentProfile { get; set; }
+            public string GetLatestFilePath(Libraries lib, ChipSeries chipSeries, string frequency, string ending, DevKits devKit, params string[] regexFilters) => null;
+            public string GetLatestFilePath(Libraries lib, ChipSeries chipSeries, string frequency, DevKits devKit, params string[] regexFilters) => null;
+            public string GetLatestFilePath(string filter, DevKits devKit, params string[] regexFilters) =>
+                new DirectoryInfo(BasePath).GetFiles(filter).OrderBy(f => f.LastWriteTime).LastOrDefault()?.FullName;
+        }
+
+        [Fact]
+        public void ProgrammingAlpha_ChipSeriesRenewedDskBootloaderKeysEraseAndBackUp()
+        {
+            string state = Directory.CreateTempSubdirectory().FullName;
+            Environment.SetEnvironmentVariable("ZATS_PROGRAMMER_STATE", state);
+            string tool = Environment.GetEnvironmentVariable("ZATS_PROGRAMMER") ?? Path.Combine(AppContext.BaseDirectory, "ProgrammerTool.dll");
+            using var chip = new ChipInterface();
+            var provider = new ProgrammingAlphaProvider(tool, null);
+            var dm = new DeviceManager { ProgrammingProvider = provider, FileSystemManager = new BootloaderFolder { BasePath = state } };
+            dm.InitDevices(new List<DeviceHost> { new DeviceHost { SName = "SIM0", PName = "127.0.0.1" } }, new[] { new TerminalDeviceMappingAttribute(1, LibTypes.SlaveLib) });
+            dm.ConnectDevices();
+            var service = new ProgrammerService(dm);
+            Alias a1 = new Alias(1);
+            DeviceHostClient client = dm.GetDeviceHostClient(a1);
+            string image = Path.Combine(state, "sample.hex"), bootloader = Path.Combine(state, "ota-bootloader-ZW050x.s37");
+            File.WriteAllText(image, ":00000001FF");
+            File.WriteAllText(bootloader, "S9030000FC");
+            new Chip { Signature = "7F1F0401", Nvm = "0102" }.Save("127.0.0.1");
+
+            Assert.Equal(ChipSeries.ZW050x, provider.GetChipSeries(client));
+            Assert.Equal(0, provider.ProgramSample(client, image, true, null, null));
+            Assert.Null(Chip.Load("127.0.0.1").Nvm);
+            service.LoadDSK(a1);
+            byte[] dsk = dm.GetDSK(a1, 16);
+            Assert.Equal(16, dsk.Length);
+            service.RenewDsk(a1);
+            Assert.NotEqual(dsk, dm.GetDSK(a1, 16));
+
+            string resources = Path.Combine(Path.GetDirectoryName(typeof(ProgrammerService).Assembly.Location), "Resources");
+            Assert.Equal(0, service.ProgramSampleWithBootloaderKeys(a1, image));
+            Assert.Equal(new[] { Path.Combine(resources, "sample_encrypt.key"), Path.Combine(resources, "sample_sign.key-tokens.txt") }, Chip.Load("127.0.0.1").Tokens);
+            Assert.Equal(0, service.ProgramOTABootloader(a1));
+            Assert.Equal(bootloader, Chip.Load("127.0.0.1").Image);
+
+            Assert.Equal(0, provider.EraseSample(client));
+            Assert.False(provider.HasFirmware(client));
+            Chip erased = Chip.Load("127.0.0.1");
+            erased.Nvm = "0A0B";
+            erased.Save("127.0.0.1");
+            string backUp = Path.Combine(state, "nvm.hex");
+            provider.BackUpSample(client, backUp);
+            Assert.Equal("0A0B", File.ReadAllText(backUp));
         }
 
         [Fact]
