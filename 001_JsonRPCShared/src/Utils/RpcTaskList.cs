@@ -167,7 +167,7 @@ namespace JsonRPC.Shared.Utils
         // Update tasklist state from json request class
         public void UpdateTask(JsonRequest request, bool error = false)
         {
-            int messageId = (int)request.Id;
+            int messageId = Convert.ToInt32(request.Id);
             string methodName = request.Method;
 
             // Requests without an id, or with id 0, are neither recorded nor tracked.
