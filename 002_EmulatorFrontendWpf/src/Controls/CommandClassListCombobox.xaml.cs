@@ -49,9 +49,10 @@ namespace EmulatorFrontendWpf.Controls
                         IEnumerable listData = dataContext?.TryGetPropertyValue(propertyValue, (IEnumerable)null);
                         if (listData != null)
                         {
-                            // Assumes a generic collection; the first type argument decides
+                            // For a generic collection, the first type argument decides
                             // whether items get enum key/value pairs.
-                            var type2 = listData.GetType().GenericTypeArguments[0];
+                            var typeArguments = listData.GetType().GenericTypeArguments;
+                            var type2 = typeArguments.Length > 0 ? typeArguments[0] : null;
                             if (type2 != null && type2.IsEnum)
                             {
                                 ComboBox.SelectedValuePath = "Key";
