@@ -61,6 +61,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.AssociationGroupInfo
                 // The command class template must be set before RefreshBindings so the command
                 // combo box binds to the right class's command list.
                 this.SetCommandClassTemplate();
+                this.SetCommandTemplate();
                 this.RefreshBindings();
             }
         }
