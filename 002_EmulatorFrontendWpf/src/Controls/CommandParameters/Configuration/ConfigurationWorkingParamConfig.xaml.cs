@@ -270,6 +270,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Configuration
 			else
 			{
 				WorkingParameter = ConfiguredParameter;
+				AvailableSizesList.SelectedValue = (NestedControlUtils.ByteSizes)WorkingParameter.Size;
 			}
 		}
 
