@@ -164,7 +164,7 @@ public class GenericParameterLabeledTextInput<T> : UserControl, INotifyPropertyC
                 ParameterList.SetParameterValue(ParameterName, NestedControlUtils.CastObject<T>(InputValue.Text));
             }
             // Hack for byte[]
-            if (ParameterType == typeof(byte[]))
+            if (ParameterType == typeof(byte[]) && Parameter != null)
             {
                 InputValue.TextChanged -= InputChanged;
                 var obj = ParameterList.GetParameterValue(ParameterName);
