@@ -145,6 +145,10 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
             {
                 value = new byte[] { };
             }
+            if (propertyType == typeof(string) && value == null)
+            {
+                value = string.Empty;
+            }
 
             bool enabled = false;
 
@@ -164,8 +168,8 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters
 
 
                     // The row type follows the runtime type of the value, not the declared
-                    // property type. A null value of any type other than byte[] reaches the
-                    // default case.
+                    // property type. A null value of any type other than byte[] or string reaches
+                    // the default case.
                     return value switch
                     {
                         bool boolValue => new GenericParameterLabeledTextInput<bool>(supportParameterAttribute, propertyName, propertyType, boolValue, this, enabled),
