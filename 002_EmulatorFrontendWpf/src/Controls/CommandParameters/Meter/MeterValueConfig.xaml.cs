@@ -128,6 +128,9 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Meter
             {
                 // In edit mode, Cancel reloads a fresh copy of the stored value and stays on it.
                 WorkingValue = ConfiguredValue;
+                ScalesList.SelectedValue = (byte)WorkingValue.ScaleNumber;
+                ImportSizeList.SelectedValue = (NestedControlUtils.ByteSizes)WorkingValue.SizeConsuming;
+                ExportSizeList.SelectedValue = (NestedControlUtils.ByteSizes)WorkingValue.SizeProducing;
                 return;
             }
             // In add mode, the new value is discarded and the parent's selection is reset.
