@@ -197,11 +197,12 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
             {
                 var oldItem = GetLoadedDisplay<ScaleDisplay>(ScaleConfig, ConfiguredScalesList);
                 // Switching away from a scale with invalid input is refused and the old item is
-                // selected again; the code after this still runs for the item that was clicked.
+                // selected again; the item that was clicked is not loaded.
                 if (oldItem is not null && (object)selectedItem != oldItem && !ScaleConfig.InputValidationRecursive())
                 {
                     Notify("Please fix any validation errors in child instances before switching instances!");
                     ConfiguredScalesList.SelectedItem = oldItem;
+                    return;
                 }
 
                 if (selectedItem.IsCreator)
