@@ -161,7 +161,7 @@ namespace EmulatorFrontendWpf.Manager
         {
             // BeginInvoke only queues the message, so the caller does not wait for the window to
             // close.
-            EmulatorFrontendManager.Instance.MainWindow.Dispatcher.BeginInvoke(new EventHandler(delegate (object? a, EventArgs b)
+            EmulatorFrontendManager.Instance.MainWindow.Dispatcher.BeginInvoke(new Action(delegate
             {
                 EmulatorFrontendManager.Instance.MessageWindow.Setup(message, MessageBoxButton.OK, null).ShowDialog();
             }));
