@@ -518,7 +518,7 @@ namespace EmulatorFrontendWpf.Manager
         {
             // Queued on the UI dispatcher, so it can be called from any thread and returns before
             // the dialog opens. isError does not change how the message is shown.
-            MainWindow.Dispatcher.BeginInvoke(new EventHandler((a, b) =>
+            MainWindow.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     MessageWindow.Setup(message, MessageBoxButton.OK, null).ShowDialog();
                 }));
