@@ -56,9 +56,9 @@ namespace EmulatorFrontendWpf.Utils
             if (dt.IsClassic)
             {
                 var genericDT = this.GetGenericDeviceTypeFromByte(generic);
-                var specificDT = this.GetSpecificDeviceTypeFromByte(genericDT, specific);
+                var specificDT = genericDT != null ? this.GetSpecificDeviceTypeFromByte(genericDT, specific) : null;
 
-                return $"Classic: ({genericDT.Name} - {specificDT.Name})";
+                return $"Classic: ({genericDT?.Name} - {specificDT?.Name})";
             }
 
             return dt.VersionName;
