@@ -367,10 +367,11 @@ namespace Zats.Services
         {
             public byte[] DSK { get; set; }
             /// <summary>
-            /// This constructor does not call the base constructor with the source result, unlike
+            /// This constructor passes the source result to the base constructor, like
             /// the other wrappers in this file.
             /// </summary>
             public GetSecurityS2PublicDSK(GetSecurityS2PublicDSKResult value)
+                : base(value)
             {
                 // The DSK is copied only when exactly 16 bytes arrive; any other length, or null,
                 // leaves DSK null, so callers must check for null before reading it.
