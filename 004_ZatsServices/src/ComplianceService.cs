@@ -879,8 +879,8 @@ namespace Zats.Services
                     if (ret == 0xFF)
                     {
                         completedFirmwareUpdateSignal.Reset();
-                        // This wait has no timeout, so it blocks until a status report arrives.
-                        completedFirmwareUpdateSignal.WaitOne();
+                        // This waits up to 30 minutes for a status report, as in V5.
+                        completedFirmwareUpdateSignal.WaitOne(1800000);
                     }
                     controller.Cancel(aToken);
                 }
@@ -932,8 +932,8 @@ namespace Zats.Services
                     if (ret == 0xFF)
                     {
                         completedFirmwareUpdateSignal.Reset();
-                        // This wait has no timeout, so it blocks until a status report arrives.
-                        completedFirmwareUpdateSignal.WaitOne();
+                        // This waits up to 30 minutes for a status report, as in V5.
+                        completedFirmwareUpdateSignal.WaitOne(1800000);
                     }
                     controller.Cancel(aToken);
                 }
