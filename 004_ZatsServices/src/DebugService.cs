@@ -140,7 +140,7 @@ namespace Zats.Services
             for (int i = 0; i < 100; i++)
             {
                 var request = Request(debugDeviceNumber, D_CH.a, D_CMD.ZW, 500);
-                if (request.ReceivedText.Contains("ZW"))
+                if (request?.ReceivedText?.Contains("ZW") == true)
                 {
                     string pattern = "Firmware ID: ";
                     int start = request.ReceivedText.IndexOf(pattern);
@@ -164,7 +164,7 @@ namespace Zats.Services
                 for (int i = 0; i < 100; i++)
                 {
                     var request = Request(debugDeviceNumber, D_CH.a, D_CMD.ZW, 500);
-                    if (request.ReceivedText.Contains("ZW"))
+                    if (request?.ReceivedText?.Contains("ZW") == true)
                         break;
                 }
             }
