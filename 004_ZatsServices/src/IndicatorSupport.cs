@@ -117,12 +117,11 @@ namespace Zats.Services
             {
                 var isr = new COMMAND_CLASS_INDICATOR_V2.INDICATOR_SUPPORTED_REPORT();
 
-                // Indicator ID 0 asks for the first supported indicator, taken as the first entry
-                // in the list rather than the lowest ID, so discovery starts wherever that list
-                // begins.
+                // Indicator ID 0 asks for the first supported indicator, taken as the lowest ID
+                // so discovery covers every indicator whatever the list order.
                 if (requestedIndicatorId == 0 && IndicatorSupportData.Indicators.Count > 0)
                 {
-                    requestedIndicatorId = IndicatorSupportData.Indicators[0].Id;
+                    requestedIndicatorId = IndicatorSupportData.Indicators.Min(ind => ind.Id);
                 }
                 var indicator = IndicatorSupportData.Indicators.Find(indicator => indicator.Id == requestedIndicatorId);
                 if (indicator != null)
@@ -546,7 +545,7 @@ namespace Zats.Services
                         {
                             // The old indicator is removed and the new one appended, so a changed
                             // indicator moves to the end of the list. That can change which
-                            // indicator counts as first for ID 0 and Indicator 0.
+                            // indicator counts as first for Indicator 0.
                             IndicatorSupportData.Indicators.Remove(destIndicator);
                             IndicatorSupportData.Indicators.Add(newInd);
                         }
