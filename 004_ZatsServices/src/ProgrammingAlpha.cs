@@ -115,11 +115,11 @@ namespace Zats.Services
                     {
                         chipSeries = ChipSeries.ZW050x;
                     }
-                    else if ((result.Payload[6] == 0x00) && (result.Payload[7] >= 0x06))
+                    else if ((result.Payload[6] == 0x00) && (result.Payload.Length > 7) && (result.Payload[7] >= 0x06))
                     {
                         chipSeries = ChipSeries.ZW030x;
                     }
-                    else if ((result.Payload[6] == 0x00) && (result.Payload[7] < 0x06))
+                    else if ((result.Payload[6] == 0x00) && (result.Payload.Length > 7) && (result.Payload[7] < 0x06))
                     {
                         chipSeries = ChipSeries.ZW020x;
                     }
@@ -184,11 +184,12 @@ namespace Zats.Services
             deviceHostClient.PClient.Disconnect();
 
             string port = deviceHostClient.Host.PName;
-            string args = String.Format(@"-c " + port + " -pr " + backUpPath);
+            string args = $"-c {port} -pr \"{backUpPath}\"";
 
             string stdErr;
-            ProgrammerAction(args, "BackUp", 240000, out stdErr);
+            res = ProgrammerAction(args, "BackUp", 240000, out stdErr);
 
+            deviceHostClient.PClient.Connect();
             deviceHostClient.SClient?.Connect();
 
             return res;
@@ -274,14 +275,15 @@ namespace Zats.Services
         {
             int result = 0;
 
-            using (deviceHostClient.ProgMode())
+            using (var progMode = deviceHostClient.ProgMode())
             {
-                using (deviceHostClient.NvmMode())
+                using (var nvmMode = deviceHostClient.NvmMode())
                 {
                     // The homeId must hold at least four bytes; only the first four are sent,
                     // after 0x00. Programming mode is entered before NVM mode, and the disposals
                     // undo them in reverse order.
                     var res = deviceHostClient.ProgRequest(ProgrammerCommandTypes.StoreHomeId, new byte[] { 0x00, homeId[0], homeId[1], homeId[2], homeId[3] });
+                    result = (progMode && nvmMode && res) ? 0 : 1;
                 }
             }
 
