@@ -85,8 +85,8 @@ namespace Zats.Services
             {
                 if (Frames == null) return null;
 
-                // Every frame must have a Payload of at least two bytes, or enumeration throws.
-                return Frames.Where(frame => frame.Source == srcNodeId && frame.Destination == destNodeId && frame.Payload[1] == cmdId);
+                // Frames whose Payload is missing or shorter than two bytes are skipped.
+                return Frames.Where(frame => frame.Source == srcNodeId && frame.Destination == destNodeId && frame.Payload != null && frame.Payload.Count() > 1 && frame.Payload[1] == cmdId);
 
             }
         };
