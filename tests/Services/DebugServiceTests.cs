@@ -22,6 +22,7 @@ namespace Tests.Services
             Assert.Equal("ZW Firmware ID: 0712\r", service.Request(console, "a ZW", 1000).ReceivedText);
             Assert.Equal(0x12, (byte)service.InitDUT(console));
             Assert.Equal(1, dut.Resets);
+            Assert.Equal(0, (byte)service.InitDUT(new Alias(2)));
 
             var receive = service.Receive(console, 5000);
             Assert.Equal(2, service.AddDUT(controller, console, Modes.NodeAny).NodeId);

@@ -45,6 +45,8 @@ namespace Tests.Services
             Assert.Equal(2, dm.GetDevice(a1).NodeIdBaseType);
             service.ProgramSample(a1, image + ".missing");
             Assert.Contains(log, l => l.Contains("image not found"));
+            var unplugged = new DeviceHostClient(new DeviceHost { SName = "/dev/zats-none", PName = "/dev/zats-none-p" }, new ApplicationLayer());
+            Assert.Equal(1, dm.SetHomeId(unplugged, new byte[] { 0xC0, 0xFF, 0xEE, 0x02 }));
         }
 
         /// <summary>
@@ -99,9 +101,11 @@ namespace Tests.Services
             Chip erased = Chip.Load("127.0.0.1");
             erased.Nvm = "0A0B";
             erased.Save("127.0.0.1");
-            string backUp = Path.Combine(state, "nvm.hex");
-            provider.BackUpSample(client, backUp);
+            string backUp = Path.Combine(state, "nvm backup.hex");
+            Assert.Equal(0, provider.BackUpSample(client, backUp));
             Assert.Equal("0A0B", File.ReadAllText(backUp));
+            Assert.Equal(ChipSeries.ZW050x, provider.GetChipSeries(client));
+            Assert.NotEqual(0, provider.BackUpSample(client, Path.Combine(state, "missing", "nvm.hex")));
         }
 
         [Fact]

@@ -64,8 +64,13 @@ namespace Tests.Zats
         [Fact]
         public void IndicatorSupportedGetWalksIndicatorsAndDescriptionGetAnswersDescription()
         {
-            var network = Network(new IndicatorSupport(IndicatorData()) { Version = 4 });
+            var data = IndicatorData();
+            var network = Network(new IndicatorSupport(data) { Version = 4 });
 
+            Assert.Equal(new byte[] { 0x87, 0x05, 0x30, 0x50, 0x01, 0x84 }, Receive(network, new byte[] { 0x87, 0x04, 0x00 }).Single().Data);
+            // An update moves a changed indicator to the end of the list; the walk still starts at the lowest id.
+            data.Indicators.Add(data.Indicators[0]);
+            data.Indicators.RemoveAt(0);
             Assert.Equal(new byte[] { 0x87, 0x05, 0x30, 0x50, 0x01, 0x84 }, Receive(network, new byte[] { 0x87, 0x04, 0x00 }).Single().Data);
             Assert.Equal(new byte[] { 0x87, 0x05, 0x50, 0x80, 0x01, 0x08 }, Receive(network, new byte[] { 0x87, 0x04, 0x50 }).Single().Data);
             Assert.Equal(new byte[] { 0x87, 0x05, 0x80, 0x00, 0x01, 0x02 }, Receive(network, new byte[] { 0x87, 0x04, 0x80 }).Single().Data);
