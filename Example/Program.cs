@@ -1,4 +1,4 @@
-// The test-system services (004) as a test system calls them; the devices and hosts are the stand-ins of stubs/.
+// The test-system services (ZatsServices) as a test system calls them; the devices and hosts are the stand-ins of stubs/.
 using StandIns;
 using Zats.Services;
 using ZWave.Enums;

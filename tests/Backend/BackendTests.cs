@@ -52,7 +52,7 @@ public class BackendProcess : IFrontendCallbacks, ILogWriter, ITaskList, IDispos
     public (Process, JsonRpcClient) Start()
     {
         string dir = AppContext.BaseDirectory.TrimEnd('/'), tfm = Path.GetFileName(dir), config = Path.GetFileName(Path.GetDirectoryName(dir));
-        string dll = Path.Combine(dir, "../../../../003_JsonRPCBackend/bin", config, tfm, "JsonRPC.Backend.dll");
+        string dll = Path.Combine(dir, "../../../../JsonRPCBackend/bin", config, tfm, "JsonRPC.Backend.dll");
         var start = new ProcessStartInfo("script") { RedirectStandardInput = true, RedirectStandardOutput = true };
         foreach (string arg in new[] { "-qfc", $"dotnet '{dll}'", "/dev/null" })
             start.ArgumentList.Add(arg);
