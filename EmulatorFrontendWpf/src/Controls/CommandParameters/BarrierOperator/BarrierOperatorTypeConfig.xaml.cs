@@ -175,7 +175,7 @@ public partial class BarrierOperatorTypeConfig : NestedControlBase, INestedContr
         // GenericParameters must point at the new list so that validation uses the current
         // controls.
         GenericParameters = (IParameterList)TypeConfigParams.Children[0];
-        ((IParameterList)GenericParameters!).ForceLabelWidth(40);
+        GenericParameters!.ForceLabelWidth(40);
     }
 
     /// <summary>

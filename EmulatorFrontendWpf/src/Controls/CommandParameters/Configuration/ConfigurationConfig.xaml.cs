@@ -110,10 +110,10 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Configuration
                 {
                     // One more than the largest NestedId, because removal leaves gaps: ids 1 and 4
                     // give 5; an empty list gives 1.
-                    var newId = (ConfiguredSupportData.Params.Any() ? (int)ConfiguredSupportData.Params.Max(x => x.NestedId) + 1 : 1);
+                    var newId = (ConfiguredSupportData.Params.Any() ? ConfiguredSupportData.Params.Max(x => x.NestedId) + 1 : 1);
                     // The numbers already in use are passed in, so the editor can check the new
                     // parameter's number against them.
-                    ParameterConfig.InitializeNewParameter(newId, ConfiguredSupportData.Params.Select(param => (uint)param.Number).ToList());
+                    ParameterConfig.InitializeNewParameter(newId, ConfiguredSupportData.Params.Select(param => param.Number).ToList());
                 }
                 else if (selected.IsPlaceholder)
                 {
@@ -122,7 +122,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Configuration
                 else
                 {
                     // The list of numbers includes the selected parameter's own number.
-                    ParameterConfig.SetParameter(selected.Parameter, ConfiguredSupportData.Params.Select(param => (uint)param.Number).ToList());
+                    ParameterConfig.SetParameter(selected.Parameter, ConfiguredSupportData.Params.Select(param => param.Number).ToList());
                 }
 
                 RefreshBindings();

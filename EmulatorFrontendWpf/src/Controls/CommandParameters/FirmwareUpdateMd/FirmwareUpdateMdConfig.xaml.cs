@@ -117,7 +117,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.FirmwareUpdateMd
                 {
                     // A new id is one more than the largest existing NestedId, not the count: ids
                     // 1, 2 and 5 give 6; an empty list gives 1.
-                    var newId = (ConfiguredSupportData.FirmwareTargets.Any() ? (int)ConfiguredSupportData.FirmwareTargets.Max(x => x.NestedId) + 1 : 1);
+                    var newId = (ConfiguredSupportData.FirmwareTargets.Any() ? ConfiguredSupportData.FirmwareTargets.Max(x => x.NestedId) + 1 : 1);
                     TargetConfig.InitializeNewFirmwareTarget(newId);
                 }
                 else if (selected.IsPlaceholder)

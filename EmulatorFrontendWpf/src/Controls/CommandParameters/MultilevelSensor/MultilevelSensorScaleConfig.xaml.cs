@@ -203,7 +203,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
         {
             if (ConfirmDeletion("Sensor Scale"))
             {
-                (ParentControl as MultilevelSensorTypeConfig).RemoveScale(ConfiguredScale);
+                ParentControl.RemoveScale(ConfiguredScale);
             }
         }
 
@@ -218,7 +218,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
             else
             {
                 DiscardChanges = true;
-                (ParentControl as MultilevelSensorTypeConfig).ResetItemSelection(InstanceType);
+                ParentControl.ResetItemSelection(InstanceType);
             }
         }
 
@@ -234,14 +234,14 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
 
             AddMode = false;
 
-            (ParentControl as MultilevelSensorTypeConfig).AddScale(ConfiguredScale, switchToInstance);
+            ParentControl.AddScale(ConfiguredScale, switchToInstance);
         }
 
         protected override void ApplyInstance()
         {
             ObjectCopier.CopyProperties(WorkingScale, ConfiguredScale);
 
-            (ParentControl as MultilevelSensorTypeConfig).UpdateScale();
+            ParentControl.UpdateScale();
         }
 
         #endregion

@@ -145,20 +145,20 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
         public void RemoveScale(MultilevelSensorScale scale)
         {
             NestedControlUtils.RemoveItem(ConfiguredType.Scales, scale);
-            ((MultilevelSensorConfig)ParentControl).UpdateType();
+            ParentControl.UpdateType();
             UpdateScaleDisplays();
         }
 
         public void AddScale(MultilevelSensorScale configuredScale, bool switchToInstance)
         {
             ConfiguredType.Scales.Add(configuredScale);
-            ((MultilevelSensorConfig)ParentControl).UpdateType();
+            ParentControl.UpdateType();
             UpdateScaleDisplays(!switchToInstance, switchToInstance ? configuredScale : null);
         }
 
         public void UpdateScale()
         {
-            ((MultilevelSensorConfig)ParentControl).UpdateType();
+            ParentControl.UpdateType();
             UpdateScaleDisplays(true);
         }
 
@@ -198,7 +198,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
                 var oldItem = GetLoadedDisplay<ScaleDisplay>(ScaleConfig, ConfiguredScalesList);
                 // Switching away from a scale with invalid input is refused and the old item is
                 // selected again; the item that was clicked is not loaded.
-                if (oldItem is not null && (object)selectedItem != oldItem && !ScaleConfig.InputValidationRecursive())
+                if (oldItem is not null && selectedItem != oldItem && !ScaleConfig.InputValidationRecursive())
                 {
                     Notify("Please fix any validation errors in child instances before switching instances!");
                     ConfiguredScalesList.SelectedItem = oldItem;
@@ -238,7 +238,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
         {
             if (ConfirmDeletion("Sensor Type"))
             {
-                ((MultilevelSensorConfig)ParentControl).RemoveType(ConfiguredType);
+                ParentControl.RemoveType(ConfiguredType);
             }
         }
 
@@ -266,7 +266,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
 
             AddMode = false;
 
-            ((MultilevelSensorConfig)ParentControl).AddType(ConfiguredType, switchToInstance);
+            ParentControl.AddType(ConfiguredType, switchToInstance);
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.MultilevelSensor
         /// </summary>
         protected override void ApplyInstance()
         {
-            ((MultilevelSensorConfig)ParentControl).UpdateType();
+            ParentControl.UpdateType();
         }
 
         #endregion
