@@ -341,8 +341,7 @@ namespace EmulatorFrontendWpf.Controls
         {
             // Rebuilds the specific list for the chosen generic class; a null selection would
             // throw on the cast.
-            ListCollectionView deviceView = new ListCollectionView(((GenericDeviceType)this.genericDeviceTypes.SelectedItem).SpecificDeviceTypes);
-            this.specificDeviceTypes.ItemsSource = deviceView;
+            this.specificDeviceTypes.ItemsSource = new ListCollectionView(((GenericDeviceType)this.genericDeviceTypes.SelectedItem).SpecificDeviceTypes);
             OnPropertyChanged(nameof(this.ValidationGenericDT));
             OnPropertyChanged(nameof(this.ConfigurationValid));
         }

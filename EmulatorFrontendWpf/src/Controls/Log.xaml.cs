@@ -16,8 +16,7 @@ namespace EmulatorFrontendWpf.Controls
             InitializeComponent();
             // Routes the shared console logger's output into this control's text box, replacing
             // whatever writer was set before.
-            TextBoxLog textBoxLog = new TextBoxLog(tbxLogOutput);
-            JsonRPC.Shared.Utils.ConsoleLogger.Instance.LogWriter = (ILogWriter)textBoxLog;
+            JsonRPC.Shared.Utils.ConsoleLogger.Instance.LogWriter = new TextBoxLog(tbxLogOutput);
         }
 
         private void ButtonPopOutClick(object sender, RoutedEventArgs e)

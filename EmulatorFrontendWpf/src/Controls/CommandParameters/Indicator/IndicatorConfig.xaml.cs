@@ -90,8 +90,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Indicator {
         }
 
         public void RemoveIndicatorProperty(int removeId) {
-            Zats.Services.Indicator instanceType = ConfiguredIndicator;
-            NestedControlUtils.RemoveItem(instanceType.Properties, removeId);
+            NestedControlUtils.RemoveItem(ConfiguredIndicator.Properties, removeId);
             // Refreshes without preselecting, so the list falls back to whatever UpdateDisplays
             // chooses after removal.
             UpdateIndicatorPropertyDisplays(false);

@@ -142,8 +142,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.Meter
         {
             if (ScalesList.SelectedValue != null)
             {
-                var scale = (ScaleNames)ScalesList.SelectedValue;
-                WorkingValue.ScaleNumber = scale;
+                WorkingValue.ScaleNumber = (ScaleNames)ScalesList.SelectedValue;
             }
         }
 

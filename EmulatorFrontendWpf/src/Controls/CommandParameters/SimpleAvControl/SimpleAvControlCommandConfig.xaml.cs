@@ -84,15 +84,13 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.SimpleAvControl
 
         public void Add_Click(object sender, RoutedEventArgs e)
         {
-            Button button = (Button)sender;
-            if (InputValidationWithToolTip(button))
+            if (InputValidationWithToolTip((Button)sender))
                 AddInstance();
         }
 
         public void Apply_Click(object sender, RoutedEventArgs e)
         {
-            Button button = (Button)sender;
-            if (InputValidationWithToolTip(button))
+            if (InputValidationWithToolTip((Button)sender))
                 ApplyInstance();
         }
 
