@@ -264,7 +264,7 @@ namespace Zats.Services
         public BasicResult.SendData SendDataEx(Alias senderNumber, Node receiverNode, byte[] cmdData,
                    TransmitOptions txOptions, TransmitSecurityOptions txSecOptions, SecuritySchemes scheme, TransmitOptions2 txOptions2)
         {
-            return new BasicActionResult.SendData(DeviceManager.GetDevice(senderNumber).SendDataEx(receiverNode, cmdData, txOptions, txSecOptions, (ZWave.Enums.SecuritySchemes)scheme, txOptions2));
+            return new BasicActionResult.SendData(DeviceManager.GetDevice(senderNumber).SendDataEx(receiverNode, cmdData, txOptions, txSecOptions, scheme, txOptions2));
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace Zats.Services
         public BasicResult.SendData SendDataEx(Alias senderNumber, Node receiverNode, byte[] cmdData,
                    TransmitOptions txOptions, TransmitSecurityOptions txSecOptions, SecuritySchemes scheme, TransmitOptions2 txOptions2, int Timeout)
         {
-            return new BasicActionResult.SendData(DeviceManager.GetDevice(senderNumber).SendDataEx(receiverNode, cmdData, txOptions, txSecOptions, (ZWave.Enums.SecuritySchemes)scheme, txOptions2, Timeout));
+            return new BasicActionResult.SendData(DeviceManager.GetDevice(senderNumber).SendDataEx(receiverNode, cmdData, txOptions, txSecOptions, scheme, txOptions2, Timeout));
         }
         /// <summary>
         /// Function to send securely encapsulated command to its destination
@@ -334,7 +334,7 @@ namespace Zats.Services
         {
             // The multicast is sent to the group first. Then each receiver gets a supervised
             // singlecast follow-up, unless follow-ups are suppressed for this sender.
-            var transmitResult = DeviceManager.GetDevice(senderNumber).SendDataMultiEx(data, TX_OPTIONS, (ZWave.Enums.SecuritySchemes)scheme, groupId);
+            var transmitResult = DeviceManager.GetDevice(senderNumber).SendDataMultiEx(data, TX_OPTIONS, scheme, groupId);
             if (!SendDataSettings.GetSupressMulticastFollowUp(senderNumber))
             {
                 TransmitSecurityOptions txOptionsEx = TransmitSecurityOptions.S2_TXOPTION_VERIFY_DELIVERY |
@@ -615,7 +615,7 @@ namespace Zats.Services
         public BasicResult.RequestData RequestDataEx(Alias senderNumber, Node receiverNode, byte[] data, TransmitOptions txOptions, TransmitSecurityOptions txSecOptions,
           SecuritySchemes scheme, TransmitOptions2 txOptions2, byte[] expectedData, int timeoutMs)
         {
-            return new BasicActionResult.RequestData(DeviceManager.GetDevice(senderNumber).RequestDataEx(receiverNode, data, txOptions, txSecOptions, (ZWave.Enums.SecuritySchemes)scheme, txOptions2, expectedData, timeoutMs));
+            return new BasicActionResult.RequestData(DeviceManager.GetDevice(senderNumber).RequestDataEx(receiverNode, data, txOptions, txSecOptions, scheme, txOptions2, expectedData, timeoutMs));
         }
         #endregion
 
@@ -736,23 +736,23 @@ namespace Zats.Services
                 ZWave.Enums.SecuritySchemes[] storedSchemes = device.Network.GetSecuritySchemes(node);
                 if (storedSchemes == null)
                 {
-                    storedSchemes = new ZWave.Enums.SecuritySchemes[] { (ZWave.Enums.SecuritySchemes)activeSecurityScheme };
+                    storedSchemes = new ZWave.Enums.SecuritySchemes[] { activeSecurityScheme };
                 }
                 else
                 {
                     // The new scheme is merged into the stored list without duplicates, and it
                     // also becomes the current scheme.
-                    storedSchemes = storedSchemes.Union(new ZWave.Enums.SecuritySchemes[] { (ZWave.Enums.SecuritySchemes)activeSecurityScheme }).ToArray();
+                    storedSchemes = storedSchemes.Union(new ZWave.Enums.SecuritySchemes[] { activeSecurityScheme }).ToArray();
                 }
                 device.Network.SetSecuritySchemes(node, storedSchemes);
-                device.Network.SetCurrentSecurityScheme(node, (ZWave.Enums.SecuritySchemes)activeSecurityScheme);
+                device.Network.SetCurrentSecurityScheme(node, activeSecurityScheme);
                 ZWave.Security.InvariantPeerNodeId peer = new ZWave.Security.InvariantPeerNodeId(device.Network.NodeTag, node);
                 ZWave.BasicApplication.SecurityManager secManager = (ZWave.BasicApplication.SecurityManager)secMan;
                 // Only the S2 classes and the temporary S2 key activate a key in the security
                 // manager. S0 is merely recorded in the network state.
                 if (activeSecurityScheme == SecuritySchemes.S2_ACCESS || activeSecurityScheme == SecuritySchemes.S2_AUTHENTICATED || activeSecurityScheme == SecuritySchemes.S2_UNAUTHENTICATED)
                 {
-                    secManager.SecurityManagerInfo.ActivateNetworkKeyS2ForNode(peer, (ZWave.Enums.SecuritySchemes)activeSecurityScheme, isLRScheme);
+                    secManager.SecurityManagerInfo.ActivateNetworkKeyS2ForNode(peer, activeSecurityScheme, isLRScheme);
                 }
                 else if (activeSecurityScheme == SecuritySchemes.S2_TEMP)
                 {
