@@ -218,11 +218,9 @@ namespace Zats.Services
                     IsSkipWaitingSendCallbackEnabled = SendDataSettings.GetSkipWaitingSendCallback(senderNumber),
                     CallbackWaitTimeoutMs = SendDataSettings.GetCallbackWaitTimeoutMs(senderNumber)
                 };
-                TransmitOptions txOptionsVar = txOptions;
-                
                 // Unlike the multicast branch, this path passes the caller's transmit options
                 // through unchanged.
-                return new BasicActionResult.SendData(device.SendData(receiverNode, cmdDataActive, txOptionsVar, substituteSettings));
+                return new BasicActionResult.SendData(device.SendData(receiverNode, cmdDataActive, txOptions, substituteSettings));
             }
         }
 
@@ -550,9 +548,7 @@ namespace Zats.Services
                 DstEndPoint = SendDataSettings.GetDstEndPoint(senderNumber),
                 SrcEndPoint = SendDataSettings.GetSrcEndPoint(senderNumber)
             };
-            TransmitOptions txOptionsVar = txOptions;
-            
-            return new BasicActionResult.RequestData(device.RequestData(receiverNode, cmdDataToSend, txOptionsVar, substituteSettings, expectedData, timeoutMs));
+            return new BasicActionResult.RequestData(device.RequestData(receiverNode, cmdDataToSend, txOptions, substituteSettings, expectedData, timeoutMs));
         }
 
         /// <summary>
