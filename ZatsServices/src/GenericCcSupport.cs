@@ -29,12 +29,12 @@ namespace Zats.Services
             if (IsCommandCallbackRegistered(supervisionGet.encapsulatedCommand[1]))
             {
                 // Success
-                supervisionReport.status = (byte)0xFF;
+                supervisionReport.status = (byte)SupervisionCommandResults.Success;
             }
             else
             {
                 // No support
-                supervisionReport.status = (byte)0x00;
+                supervisionReport.status = (byte)SupervisionCommandResults.NoSupport;
             }
         }
 
