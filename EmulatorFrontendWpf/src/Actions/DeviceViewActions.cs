@@ -214,7 +214,7 @@ namespace EmulatorFrontendWpf.Actions
                     // channel addressing.
                     if (deviceView.DeviceDataModel.EndPoints.Count == 1)
                     {
-                        deviceView.DeviceDataModel.EndPoints[0].RemoveCommandClass((byte)EmulatorFrontendWpf.CommandClasses.MultiChannel.CommandClass.Id);
+                        deviceView.DeviceDataModel.EndPoints[0].RemoveCommandClass(EmulatorFrontendWpf.CommandClasses.MultiChannel.CommandClass.Id);
                         deviceView.DeviceDataModel.EmulatedDeviceConfig.MultiChannelSupport = false;
                     }
 
@@ -270,7 +270,7 @@ namespace EmulatorFrontendWpf.Actions
                         }
 
                         // Delete Basic mapped Command Class config file configuration
-                        CommandClassConfig basicConfig = parent.EndPointConfig.CommandClassConfigs.Find(ccc => ccc.CommandClassId == (byte)CommandClasses.Basic.CommandClass.Id);
+                        CommandClassConfig basicConfig = parent.EndPointConfig.CommandClassConfigs.Find(ccc => ccc.CommandClassId == CommandClasses.Basic.CommandClass.Id);
                         // If Basic was mapped to the command class being deselected, the mapping
                         // is cleared by blanking its data key, so Basic no longer points at data
                         // that has gone.
@@ -319,7 +319,7 @@ namespace EmulatorFrontendWpf.Actions
                             // commandClassModel is dereferenced here, before the null check below,
                             // so IsCommandClassUsed returning true must mean GetCommandClassModel
                             // returns a model.
-                            if (commandClassModel.CommandClassId == (byte)CommandClasses.Basic.CommandClass.Id)
+                            if (commandClassModel.CommandClassId == CommandClasses.Basic.CommandClass.Id)
                             {
                                 SetBasicMapping(editCommandClassWindow, updatedCommandClassModel, endPointViewModel);
                             }
@@ -551,7 +551,7 @@ namespace EmulatorFrontendWpf.Actions
                 FrontendServicesProxy proxy = new FrontendServicesProxy(WSClients.Client());
                 // Endpoint 0x00 addresses the root device, matching the lookup on EndPoints[0]
                 // above.
-                proxy.EmulatedDeviceUpdate(deviceDataModel.ComPort, (byte)EmulatorFrontendWpf.CommandClasses.WakeUp.CommandClass.Id, new Dictionary<byte, CommandClassSupportData>()
+                proxy.EmulatedDeviceUpdate(deviceDataModel.ComPort, EmulatorFrontendWpf.CommandClasses.WakeUp.CommandClass.Id, new Dictionary<byte, CommandClassSupportData>()
                 {
                     { 0x00, wakeUpSupportData }
                 });

@@ -42,7 +42,7 @@ namespace EmulatorFrontendWpf.Manager
                     // Built from the list above plus 0x85, so it always holds every entry of
                     // CommandClassesRequiringAssociationCC. It is created only once, so later
                     // changes to that list do not show up here.
-                    associationRelatedCCs = new((List<byte>)CommandClassesRequiringAssociationCC) { 0x85 };
+                    associationRelatedCCs = new(CommandClassesRequiringAssociationCC) { 0x85 };
                 }
                 return associationRelatedCCs;
             }

@@ -396,7 +396,7 @@ namespace EmulatorFrontendWpf.Models
         public byte GetNewEndPointId()
         {
             if (EndPoints.Any())
-                return (byte)(EndPoints.Max(ep => (byte)ep.EndPointConfig.EndPointId) + 1);
+                return (byte)(EndPoints.Max(ep => ep.EndPointConfig.EndPointId) + 1);
             else return 0;
         }
 

@@ -1075,7 +1075,7 @@ namespace EmulatorFrontendWpf.Utils
                                 EmulatorFrontendManager.Instance.ZWaveDefinitions.CommandClasses.ToList()
                                     .FindAll(x => x.KeyId >= 0x20 && x.KeyId < 0xef)          // Only between 0x20 and 0xee commands are supported for emulated devices
                                     .OrderBy(x => x.Version)
-                                    .GroupBy(x => (byte)x.KeyId)
+                                    .GroupBy(x => x.KeyId)
                                     .Select(v => v.Last()).OrderBy(x => x.Text).ToList());
 
             return listOfZWCommandClasses;
