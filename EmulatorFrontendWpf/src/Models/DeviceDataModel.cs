@@ -381,9 +381,9 @@ namespace EmulatorFrontendWpf.Models
                 }
                 else
                 {
-                    var switchedViewModel = new EndPointViewModel(deviceEndPoint, this);
-                    DeviceDataModelUtils.SetCommandClassViewModels(switchedViewModel);
-                    EndPoints.Add(switchedViewModel);
+                    var newEndPointViewModel = new EndPointViewModel(deviceEndPoint, this);
+                    DeviceDataModelUtils.SetCommandClassViewModels(newEndPointViewModel);
+                    EndPoints.Add(newEndPointViewModel);
                 }
             }
         }
