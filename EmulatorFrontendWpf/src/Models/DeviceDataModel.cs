@@ -22,7 +22,7 @@ namespace EmulatorFrontendWpf.Models
     [Serializable]
     public class DeviceDataModel : DeviceDataModelVersioning, System.ComponentModel.INotifyPropertyChanged
     {
-        private const byte AntiTheftCommandClassId = 0x7E;
+        private const byte AntiTheftUnlockCommandClassId = 0x7E;
 
         [JsonIgnore]
         public static Version CurrentObjectTypeVersion = new(0, 8, 0, 0);
@@ -203,7 +203,7 @@ namespace EmulatorFrontendWpf.Models
 
         /// <summary>
         /// Keeps CommandClassSupportData in step with selection. A selected command class writes
-        /// its data under its key. A deselected one removes it, except Association, AntiTheft and
+        /// its data under its key. A deselected one removes it, except Association, AntiTheftUnlock and
         /// command classes that require Association, which keep their data.
         /// </summary>
         public void UpdateCommandClassDictionary(CommandClassModel commandClassModel)
@@ -230,7 +230,7 @@ namespace EmulatorFrontendWpf.Models
             else
             {
                 if (!EmulatorFrontendManager.Instance.CommandClassesRequiringAssociationCC.Contains(commandClassModel.CommandClassId)
-                    && commandClassModel.CommandClassId != AntiTheftCommandClassId)
+                    && commandClassModel.CommandClassId != AntiTheftUnlockCommandClassId)
                 {
                     EmulatedDeviceConfig.CommandClassSupportData.Remove(commandClassModel.CommandClassConfig.DataKey);
                 }
@@ -511,7 +511,7 @@ namespace EmulatorFrontendWpf.Models
 
         public bool IsAntiTheftCommandClassRequired()
         {
-            return IsCommandClassUsed(AntiTheftCommandClassId);
+            return IsCommandClassUsed(AntiTheftUnlockCommandClassId);
         }
 
         /// <summary>
