@@ -15,7 +15,7 @@ public class DoubleRule : ValidationRule
 {
 	public override ValidationResult Validate(object value, CultureInfo info)
 	{
-		var propertyName = "Value must be a valid double. (e.g. 12.34)";
+		var errorMessage = "Value must be a valid double. (e.g. 12.34)";
 		if (value is string v)
 		{
 			// Rejected before parsing because the culture-dependent parse may read ',' as a group
@@ -31,18 +31,18 @@ public class DoubleRule : ValidationRule
 				// explicitly.
 				if (double.IsNaN(d))
 				{
-					return new ValidationResult(false, $"Value is not a number. {propertyName}");
+					return new ValidationResult(false, $"Value is not a number. {errorMessage}");
 				}
 
 				// Out-of-range input such as "1e400" parses to infinity rather than failing.
 				if (double.IsInfinity(d))
 				{
-					return new ValidationResult(false, $"Value is infinite. {propertyName}");
+					return new ValidationResult(false, $"Value is infinite. {errorMessage}");
 				}
 				return new ValidationResult(true, null);
 			}
 		}
-		return new ValidationResult(false, propertyName);
+		return new ValidationResult(false, errorMessage);
 	}
 }
 /// <summary>
