@@ -339,8 +339,7 @@ namespace Zats.Services
             byte[] prog = new byte[] { 0xEF, 0x00, (byte)cmd }.Concat(payload ?? Enumerable.Empty<byte>()).ToArray();
             // A reply matches on any first byte, then 1, then the same command byte.
             ByteIndex[] req = new[] { ByteIndex.AnyValue, (ByteIndex)(byte)1, (ByteIndex)(byte)cmd };
-            var result = client.PClient.Request(prog, req, timeout);
-            return result;
+            return client.PClient.Request(prog, req, timeout);
         }
     }
 
