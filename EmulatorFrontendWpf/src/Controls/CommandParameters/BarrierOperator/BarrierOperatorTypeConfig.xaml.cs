@@ -95,7 +95,7 @@ public partial class BarrierOperatorTypeConfig : NestedControlBase, INestedContr
         AddMode = true;
         AvailableTypes = availableTypes;
 
-        // The starting type is only a default; line 285 then selects the first type that is still
+        // The starting type is only a default; SelectedIndex = 0 below then selects the first type that is still
         // available.
         ConfiguredSubsystem = new(BarrierOperatorSubsystemTypes.AudibleNotification, BarrierOperatorSubsystemStateNames.Off);
 
