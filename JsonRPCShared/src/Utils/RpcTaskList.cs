@@ -18,7 +18,7 @@ namespace JsonRPC.Shared.Utils
     public sealed class RpcTaskList
     {
         private static readonly Lazy<RpcTaskList> lazy = new Lazy<RpcTaskList>(() => new RpcTaskList());
-        private readonly List<RpcTask> TaskDictionary = new List<RpcTask>();
+        private readonly List<RpcTask> TaskList = new List<RpcTask>();
         /// <summary>
         /// Maps request id to method name. The JsonRequest overload of UpdateTask fills it.
         /// </summary>
@@ -31,7 +31,7 @@ namespace JsonRPC.Shared.Utils
 
         //Properties
         public static RpcTaskList Instance => lazy.Value;
-        public List<RpcTask> TrackedTasks =>  TaskDictionary;
+        public List<RpcTask> TrackedTasks =>  TaskList;
         public Dictionary<int, string> Requests =>  RequestDictionary;
 
         //Find task
