@@ -66,7 +66,7 @@ public partial class BarrierOperatorConfig : NestedControlBase
     /// <summary>
     /// Initializes a new instance of the <see cref="BarrierOperatorConfig"/> class (used by the XAML processor).
     /// </summary>
-    public BarrierOperatorConfig(BarrierOperatorSupportData configuredSwitch, CommandClassModel commandClassModel, ControlMode mode = ControlMode.Configure)
+    public BarrierOperatorConfig(BarrierOperatorSupportData configuredSupportData, CommandClassModel commandClassModel, ControlMode mode = ControlMode.Configure)
     {
         CommandClassModel = commandClassModel;
         // Mode is set before InitializeComponent so bindings created by the XAML already see the
@@ -83,7 +83,7 @@ public partial class BarrierOperatorConfig : NestedControlBase
 
         // Assigning support data last fills the list only once the child control is registered and
         // the parent link is set.
-        ConfiguredSupportData = configuredSwitch;
+        ConfiguredSupportData = configuredSupportData;
     }
     #endregion
 
@@ -203,11 +203,11 @@ public partial class BarrierOperatorConfig : NestedControlBase
     /// <summary>
     /// Update the displays to match the current supportData list and selects the last loaded subsystem.
     /// </summary>
-    /// <param name="selectedType">The subsystem of the display loaded into the subsystem type controls.</param>
+    /// <param name="selectedSubsystem">The subsystem of the display loaded into the subsystem type controls.</param>
     /// <param name="noEvents">True to suppress event handlers while the displays update, false to allow them.</param>
-    private void UpdateSubsystemDisplays(bool noEvents = false, BarrierOperatorSubsystem? selectedType = null)
+    private void UpdateSubsystemDisplays(bool noEvents = false, BarrierOperatorSubsystem? selectedSubsystem = null)
     {
-        this.UpdateDisplays(ConfiguredTypesList, ConfiguredSupportData.SupportedSubsystemTypes, AddChildEnabled, TypeSelected, noEvents, selectedType);
+        this.UpdateDisplays(ConfiguredTypesList, ConfiguredSupportData.SupportedSubsystemTypes, AddChildEnabled, TypeSelected, noEvents, selectedSubsystem);
     }
 
     /// <summary>

@@ -177,9 +177,9 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ColorSwitch
             return availableComponentIds;
         }
 
-        private void UpdateComponentDisplays(bool noEvents = false, ColorComponent? selectedColorId = null)
+        private void UpdateComponentDisplays(bool noEvents = false, ColorComponent? selectedComponent = null)
         {
-            UpdateDisplays<ComponentDisplay, ColorComponent>(ConfiguredColorIdsList, ConfiguredSupportData.SupportedColorComponents, AddChildEnabled, ColorIdSelected, noEvents, selectedColorId);
+            UpdateDisplays<ComponentDisplay, ColorComponent>(ConfiguredColorIdsList, ConfiguredSupportData.SupportedColorComponents, AddChildEnabled, ColorIdSelected, noEvents, selectedComponent);
         }
 
         private void Panel_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -35,7 +35,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatOperatingStat
         /// setter builds the ComboBox displays and needs LogConfig and the child registration to
         /// exist.
         /// </summary>
-        public ThermostatOperatingStateConfig(ThermostatOperatingStateSupportData configuredSwitch, CommandClassModel commandClassModel, ControlMode mode = ControlMode.Configure)
+        public ThermostatOperatingStateConfig(ThermostatOperatingStateSupportData configuredSupportData, CommandClassModel commandClassModel, ControlMode mode = ControlMode.Configure)
         {
             CommandClassModel = commandClassModel;
             Mode = mode;
@@ -50,7 +50,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatOperatingStat
 
             // Setting this fills the ComboBox and selects the first log, or none when the list is
             // empty.
-            ConfiguredSupportData = configuredSwitch;
+            ConfiguredSupportData = configuredSupportData;
         }
 
         /// <summary>

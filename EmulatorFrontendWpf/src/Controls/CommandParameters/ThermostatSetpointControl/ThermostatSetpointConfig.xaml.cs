@@ -58,13 +58,13 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatSetpointContr
                 SupportDataInstance = value;
                 // Setting the data rebuilds the list and selects the first setpoint, or nothing if
                 // the list is empty.
-                UpdateSetpointDisplays(selectedLog: ConfiguredSupportData.Setpoints.FirstOrDefault());
+                UpdateSetpointDisplays(selectedSetpoint: ConfiguredSupportData.Setpoints.FirstOrDefault());
                 RefreshBindings();
             }
         }
         public List<ThermostatSetpointTypes> TotalSetpointTypes { get; } = Zats.Services.ThermostatSetpoint.GetAllSupportedSetpointTypes();
 
-        public ThermostatSetpointConfig(ThermostatSetpointSupportData configuredSwitch, CommandClassModel commandClassModel, ControlMode mode = ControlMode.Configure)
+        public ThermostatSetpointConfig(ThermostatSetpointSupportData configuredSupportData, CommandClassModel commandClassModel, ControlMode mode = ControlMode.Configure)
         {
             CommandClassModel = commandClassModel;
             Mode = mode;
@@ -73,7 +73,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatSetpointContr
             SetAsParent();
             Tag = "Thermostat Operating State Logs";
 
-            ConfiguredSupportData = configuredSwitch;
+            ConfiguredSupportData = configuredSupportData;
         }
 
         public void RemoveSetpoint(ThermostatSetpoint setpoint)
@@ -158,10 +158,10 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatSetpointContr
             return availableTypes;
         }
 
-        private void UpdateSetpointDisplays(bool noEvents = false, ThermostatSetpoint selectedLog = null)
+        private void UpdateSetpointDisplays(bool noEvents = false, ThermostatSetpoint selectedSetpoint = null)
         {
             UpdateDisplays<SetpointDisplay, ThermostatSetpoint>(ConfiguredSetpointsList, ConfiguredSupportData.Setpoints, 
-                AddChildEnabled, new SelectionChangedEventHandler(SetpointSelected), noEvents, selectedLog);
+                AddChildEnabled, new SelectionChangedEventHandler(SetpointSelected), noEvents, selectedSetpoint);
         }
 
         private void Panel_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -33,7 +33,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatSetpointContr
                 // The editor works on a clone, and edits reach ConfiguredSetpoint only through
                 // AddInstance or ApplyInstance.
                 WorkingNestedInstance = ObjectCopier.Clone(value);
-                GenerateLogControls();
+                GenerateSetpointControls();
                 RefreshBindings();
             }
         }
@@ -58,10 +58,10 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatSetpointContr
             AvailableTypes = availableTypes;
             ConfiguredSetpoint = configuredSetpoint;
         }
-        public void InitializeNewSetpoint(List<ThermostatSetpointTypes> availableStates)
+        public void InitializeNewSetpoint(List<ThermostatSetpointTypes> availableTypes)
         {
             AddMode = true;
-            AvailableTypes = availableStates;
+            AvailableTypes = availableTypes;
             ConfiguredSetpoint = new ThermostatSetpoint();
             // The first free type is preselected when there is one. With none free, nothing is
             // selected.
@@ -111,7 +111,7 @@ namespace EmulatorFrontendWpf.Controls.CommandParameters.ThermostatSetpointContr
             }
         }
 
-        private void GenerateLogControls()
+        private void GenerateSetpointControls()
         {
             SetpointConfigParams.Children.Clear();
             SetpointConfigParams.Children.Insert(0, new GenericParameterList<ThermostatSetpoint>(WorkingSetpoint, CommandClassModel, Mode));
