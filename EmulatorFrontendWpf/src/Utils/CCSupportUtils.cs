@@ -234,19 +234,19 @@ namespace EmulatorFrontendWpf.Utils
                                     Command currentCommand = null;
                                     byte commandClassVersion = commandClassModel.Version;
                                     XmlDataParameterAttribute xmlDataParameterAttribute = (XmlDataParameterAttribute)attribute;
-                                    // MultiChannelV4 encap doesn't have version dependent commands
-                                    // so we need to retrieve command class version from MultiChannelV4
+                                    // Anti-Theft Unlock doesn't have version dependent commands
+                                    // so we need to retrieve command class version from Anti-Theft
                                     if (commandClassModel.CommandClassId == 0x7E)
                                     {
-                                        var multiChannelV4CommandClassModel = commandClassModel.Parent.GetCommandClassModel(0x5D);
-                                        if (multiChannelV4CommandClassModel != null)
+                                        var antiTheftCommandClassModel = commandClassModel.Parent.GetCommandClassModel(0x5D);
+                                        if (antiTheftCommandClassModel != null)
                                         {
-                                            if (multiChannelV4CommandClassModel.Version < xmlDataParameterAttribute.MinVersion
-                                                || multiChannelV4CommandClassModel.Version > xmlDataParameterAttribute.MaxVersion)
+                                            if (antiTheftCommandClassModel.Version < xmlDataParameterAttribute.MinVersion
+                                                || antiTheftCommandClassModel.Version > xmlDataParameterAttribute.MaxVersion)
                                             {
                                                 continue;
                                             }
-                                            commandClassVersion = multiChannelV4CommandClassModel.Version;
+                                            commandClassVersion = antiTheftCommandClassModel.Version;
                                         }
                                     }
                                     else if (commandClassModel.Version < xmlDataParameterAttribute.MinVersion
@@ -554,19 +554,19 @@ namespace EmulatorFrontendWpf.Utils
                                     Command currentCommand = null;
                                     byte commandClassVersion = commandClassModel.Version;
                                     XmlDataParameterAttribute xmlDataParameterAttribute = (XmlDataParameterAttribute)attribute;
-                                    // MultiChannelV4 encap doesn't have version dependent commands
-                                    // so we need to retrieve command class version from MultiChannelV4
+                                    // Anti-Theft Unlock doesn't have version dependent commands
+                                    // so we need to retrieve command class version from Anti-Theft
                                     if (commandClassModel.CommandClassId == 0x7E)
                                     {
-                                        var multiChannelV4CommandClassModel = commandClassModel.Parent.GetCommandClassModel(0x5D);
-                                        if (multiChannelV4CommandClassModel != null)
+                                        var antiTheftCommandClassModel = commandClassModel.Parent.GetCommandClassModel(0x5D);
+                                        if (antiTheftCommandClassModel != null)
                                         {
-                                            if (multiChannelV4CommandClassModel.Version < xmlDataParameterAttribute.MinVersion
-                                                || multiChannelV4CommandClassModel.Version > xmlDataParameterAttribute.MaxVersion)
+                                            if (antiTheftCommandClassModel.Version < xmlDataParameterAttribute.MinVersion
+                                                || antiTheftCommandClassModel.Version > xmlDataParameterAttribute.MaxVersion)
                                             {
                                                 continue;
                                             }
-                                            commandClassVersion = multiChannelV4CommandClassModel.Version;
+                                            commandClassVersion = antiTheftCommandClassModel.Version;
                                         }
                                     }
                                     else if (commandClassModel.Version < xmlDataParameterAttribute.MinVersion
@@ -764,14 +764,14 @@ namespace EmulatorFrontendWpf.Utils
                         SetHasParameters(commandClassModelMultiChannelAssociation);
                         commandClassModels.Add(commandClassModelMultiChannelAssociation);
                     }
-                    // Multi Channel encapsulation shares the Multi Channel support data in the
+                    // Anti-Theft Unlock shares the Anti-Theft support data in the
                     // same way.
                     if (commandClassModel.CommandClassId == 0x5D)
                     {
-                        var resultCCSupportReflectionDataMultiChannelEncap = ccSupportReflectionDatas.Find(ccRD => ccRD.CommandClassId == 0x7E);
-                        CommandClassModel commandClassModelMultiChannelEncap = new CommandClassModel(commandClassSupportData, resultCCSupportReflectionDataMultiChannelEncap);
-                        SetHasParameters(commandClassModelMultiChannelEncap);
-                        commandClassModels.Add(commandClassModelMultiChannelEncap);
+                        var resultCCSupportReflectionDataAntiTheftUnlock = ccSupportReflectionDatas.Find(ccRD => ccRD.CommandClassId == 0x7E);
+                        CommandClassModel commandClassModelAntiTheftUnlock = new CommandClassModel(commandClassSupportData, resultCCSupportReflectionDataAntiTheftUnlock);
+                        SetHasParameters(commandClassModelAntiTheftUnlock);
+                        commandClassModels.Add(commandClassModelAntiTheftUnlock);
                     }
                 }
             }
