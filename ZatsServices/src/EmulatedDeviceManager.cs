@@ -115,7 +115,7 @@ namespace Zats.Services
                 }
                 // Groups devices per host so each host gets one POST containing all of its
                 // devices.
-                structure[dev.Value.HostAddress].Add(dev.Value.DeviceId, dev.Value.Libraries[0].ToString());
+                structure[dev.Value.HostAddress].Add(dev.Value.DeviceId, dev.Value.Libraries.FirstOrDefault().ToString());
             }
 
             foreach (var hostData in structure)

@@ -149,7 +149,7 @@ namespace Zats.Services
 
             // After a successful flash on ZW050x the NVM is erased. In every other case, an
             // extern_eep.hex next to the sample is programmed if it exists, and its exit code
-            // becomes the return value.
+            // becomes the return value unless the flash failed.
             if (res == 0 && deviceHostClient.Host.ChipSeries == ChipSeries.ZW050x.ToString())
             {
                 EraseNvm(deviceHostClient.Host.PName, 1);
@@ -159,7 +159,8 @@ namespace Zats.Services
                 string extFile = Path.Combine(Path.GetDirectoryName(samplePath), "extern_eep.hex");
                 if (File.Exists(extFile))
                 {
-                    res = ProgramNvm(deviceHostClient.Host.PName, extFile);
+                    int nvmRes = ProgramNvm(deviceHostClient.Host.PName, extFile);
+                    res = res == 0 ? nvmRes : res;
                 }
             }
 

@@ -12,8 +12,7 @@ namespace Zats.Services
         public int DeviceId { get; set; }
 
         /// <summary>
-        /// Holds the host's full supported list, not the device's own list; only the first entry is
-        /// sent on connect.
+        /// The required device's libraries; only the first entry is sent on connect.
         /// </summary>
         public Libraries[] Libraries { get; set; }
     }

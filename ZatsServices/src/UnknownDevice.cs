@@ -76,8 +76,8 @@ namespace Zats.Services
 
         public override string ToString()
         {
-            // Throws when Libraries is null or empty, because the first library is always read.
-            return string.Format("<{0}, {1}, {2}, {3}>", this.Number, this.Alias, this.ChipSeries, this.Libraries[0]);
+            // A null library list shows as nothing and an empty one as None.
+            return string.Format("<{0}, {1}, {2}, {3}>", this.Number, this.Alias, this.ChipSeries, this.Libraries?.FirstOrDefault());
         }
     }
 }

@@ -21,6 +21,10 @@ namespace Tests.Services
             Assert.Equal(new[] { "SendNif(2)" }, host.Calls[1]);
             manager.ResetConfiguredState();
             Assert.Empty(host.Devices);
+            var noLibrary = new UnknownDevice(2, null, new Libraries[0], ChipSeries.Default, InterfaceTypes.HTTP, "EU", DevKits.Default, null, null);
+            Assert.Equal("<2, , Default, None>", noLibrary.ToString());
+            manager.InitDevices(new List<UnknownDevice> { noLibrary });
+            Assert.False(manager.ConnectDevices(new[] { 2 }));
         }
     }
 }

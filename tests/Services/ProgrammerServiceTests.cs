@@ -106,6 +106,8 @@ namespace Tests.Services
             Assert.Equal("0A0B", File.ReadAllText(backUp));
             Assert.Equal(ChipSeries.ZW050x, provider.GetChipSeries(client));
             Assert.NotEqual(0, provider.BackUpSample(client, Path.Combine(state, "missing", "nvm.hex")));
+            File.WriteAllText(Path.Combine(state, "extern_eep.hex"), "0102");
+            Assert.NotEqual(0, provider.ProgramSample(client, image + ".missing", false, null, null));
         }
 
         [Fact]

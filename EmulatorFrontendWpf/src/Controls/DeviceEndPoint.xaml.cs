@@ -269,12 +269,13 @@ namespace EmulatorFrontendWpf.Controls
                 DeviceType deviceType = DeviceTypeList.GetDeviceTypeFromBytes(endPoint.ZWavePlusVersion,
                     endPoint.GenericDeviceClass, endPoint.SpecificDeviceClass);
 
-                // For classic types the stored generic and specific bytes are selected directly;
-                // the handler is detached so the device-type change below does not overwrite them
-                // with the type's default bytes.
+                // For classic types the type and then the stored generic and specific bytes are
+                // selected while the handler is detached, so it does not overwrite them with the
+                // type's default bytes; the selection below then changes nothing.
                 if (deviceType.IsClassic)
                 {
                     this.deviceTypes.SelectionChanged -= this.DeviceTypeSelected;
+                    this.deviceTypes.SelectedItem = deviceType;
                     SetClassicTypes(endPoint.GenericDeviceClass, endPoint.SpecificDeviceClass);
                     this.deviceTypes.SelectionChanged += this.DeviceTypeSelected;
                 }

@@ -602,12 +602,12 @@ namespace EmulatorFrontendWpf.Manager
                 }
             }
             // Computed before the merge, so only the old entries can be removed. New entries are
-            // appended even if they duplicate a kept one.
+            // appended unless a kept one has the same name.
             List<SerialDeviceEx>? removeLst = devList?.ToList().FindAll(x => x == null || x.IsConnected == false);
             if (serialDevices != null)
             {
                 removeLst?.ForEach(x => devList?.Remove(x));
-                devList?.AddRange(serialDevices);
+                devList?.AddRange(serialDevices.FindAll(x => !devList.Exists(kept => kept.SName == x?.SName)));
             }
             SerialDevices = new ObservableCollection<SerialDeviceEx>(devList);
         }
